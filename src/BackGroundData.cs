@@ -1,0 +1,5 @@
+public class BackGroundData
+{
+    public ushort ID;
+    public string PicName;
+}

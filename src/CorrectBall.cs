@@ -1,0 +1,56 @@
+using UnityEngine;
+using cn.bmob.io;
+using cn.bmob.api;
+using cn.bmob.exception;
+using cn.bmob.response;
+using cn.bmob.tools;
+using cn.bmob.json;
+using cn.bmob.http;
+using cn.bmob.config;
+using BestHTTP;
+using cn.bmob.extensions;
+using cn.bmob.enums;
+using UnityEngine.Networking;
+
+
+/// <summary>
+/// Ball that adds its points when the hand passes fully through it.
+/// </summary>
+public class CorrectBall : MotherBall
+{
+    public override void CustomSetting(CustomBallData data)
+    {
+        Debug.Log("Correct");
+        this.ballType = data.ballType;
+        this.ballPoint = data.ballPoint;
+    }
+
+    public void ResetAllSetting(GameModeData data)
+    {
+        base.ResetAllSetting(data);
+    }
+
+    /// <summary>
+    /// Entry only marks the ball; scoring waits for the exit so a pass must go in and come out.
+    /// </summary>
+    void OnTriggerEnter2D(Collider2D C)
+    {
+        Debug.Log(C.gameObject.tag);
+        if (C.gameObject.tag == "UserHand")
+        {
+            this.cutInBall = true;
+        }
+    }
+
+    void OnTriggerExit2D(Collider2D C)
+    {
+        Debug.Log(C.gameObject.tag);
+        // Requires a prior entry, so a hand starting inside the ball scores nothing.
+        if (C.gameObject.tag == "UserHand" && this.cutInBall)
+        {
+            // The ball is handed back before scoring.
+            CutWordController.Instance.ReturnBall(ball);
+            CutWordController.Instance.IncreaseUserScore(ballPoint);
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using System;
+
+public class Message_02 : MonoBehaviour, IMessageDialog
+{
+    public Text ic_Title;
+    public Text ic_Context;
+    public Text ic_Button_1;
+    public Text ic_Button_2;
+
+    private MessageDialog _dialog;
+
+    public void Click_1()
+    {
+        Command(0);
+    }
+
+    public void Click_2()
+    {
+        Command(1);
+    }
+
+    void Command(byte index)
+    {
+        this.gameObject.SetActive(false);
+        var _commands = _dialog.Commands;
+        if (_commands != null && _commands.Length > index && _commands[index] != null)
+        {
+            _commands[index]();
+        }
+    }
+
+    void IMessageDialog.SetDialog(MessageDialog dialog)
+    {
+        _dialog = dialog;
+        if (dialog == null)
+        {
+            return;
+        }
+        R_Message data = dialog.Data;
+        ic_Title.text = dialog.Title;
+        ic_Context.text = dialog.Content;
+        if (data == null)
+        {
+            // Default labels: the first button cancels, the second confirms.
+            ic_Button_1.text = "取消";
+            ic_Button_2.text = "確認";
+        }
+        else
+        {
+            // Msg2 must hold at least two parts split by the full-width bar, one per button.
+            string[] str = data.Msg2.Split('｜');
+            ic_Button_1.text = str[0];
+            ic_Button_2.text = str[1];
+        }
+    }
+
+    void OnBackPressed()
+    {
+        this.gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows a webcam feed on the RawImage of g.
+/// </summary>
+public class Test2 : MonoBehaviour {
+
+
+	WebCamTexture c;
+	public GameObject g;
+	public Quaternion baseRotation;
+	void Start ()
+	{
+
+		WebCamDevice[] devices = WebCamTexture.devices;
+		if ( devices.Length == 0 ){
+			print ( "找不到實體攝影機" );
+		}
+		else{
+			foreach ( WebCamDevice device  in devices ) {
+				print ( "目前可用的攝影機有：" + device.name );
+			}
+			print( "----------------------------------------------------------------" );
+			// Index 1 needs at least two cameras; with only one this throws
+			// IndexOutOfRangeException.
+			print ( "目前使用的攝影機是：" + devices [ 1 ].name );
+			c = new WebCamTexture (devices [ 1 ].name );
+			g.GetComponent<UnityEngine.UI.RawImage>().texture = c;
+			g.GetComponent<UnityEngine.UI.RawImage>().material.mainTexture  = c ;
+
+			c.Play();
+
+		}
+	}
+	
+	void Update () {
+
+
+	}
+	/// <summary>
+	/// Stops the camera so it is released while this object is disabled.
+	/// </summary>
+	void OnDisable (){
+		if(c != null)
+		{
+			c.Stop();
+
+		}
+	}
+
+
+}
