@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class RegisteredUI : UIController {
-
+    public const ushort MESSAGE_35 = 35;
 
     private UI_Registered _reg;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Newtonsoft.Json;
 using Facebook.Unity;
 
 public class PlayGroundController : MonoBehaviour

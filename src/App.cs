@@ -1,4 +1,5 @@
 using UnityEngine;
+using Kogarasi.WebView;
 
 public sealed class App {
 	private static App Instance;

@@ -1,4 +1,3 @@
-using UI_Message;
 using UnityEngine;
 
 /// <summary>
@@ -11,7 +10,7 @@ public class Clearance
     //挑戰結束資料
     GamePassData _GamePassData;
     
-    Clearance()
+    protected Clearance()
     {
         Init();
     }

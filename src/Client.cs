@@ -3,9 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using MeowsBattleStation.Game.Network;
-using MeowsBattleStation.Game.Table;
-using Developer;
 
 public sealed class Client : MonoBehaviour
 {

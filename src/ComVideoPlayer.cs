@@ -3,12 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Global;
-using Global.Data;
-using Data;
-using AssetsLoad;
-using Main;
-using Prepare;
 
 public class ComVideoPlayer : MonoBehaviour
 {

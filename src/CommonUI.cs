@@ -1,7 +1,4 @@
 using UnityEngine;
-using Lanvanex.Protocol;
-using Lanvanex;
-using Lanvanex.Protocol.Account;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Lanvanex;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,15 +1,4 @@
 using UnityEngine;
-using cn.bmob.io;
-using cn.bmob.api;
-using cn.bmob.exception;
-using cn.bmob.response;
-using cn.bmob.tools;
-using cn.bmob.json;
-using cn.bmob.http;
-using cn.bmob.config;
-using BestHTTP;
-using cn.bmob.extensions;
-using cn.bmob.enums;
 using UnityEngine.Networking;
 
 

@@ -50,7 +50,7 @@ public static class ImageManageExtension
     }
 
     /// <summary>載入玩家圖片/FB圖</summary>
-    public static void LoadPersonalImage(this RawImage image, uint cardID, string facebookUserID)
+    public static void LoadPersonalImage(this RawImage image, uint cardID, string facebookUserID = null)
     {
         if (_manager == null)
             _manager = CommonObject<ImageManager>.Object;

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using System;
 using Debug = UnityEngine.Debug;
-using profile = CommonData.UserProfileData;
-using Parameter;
 
 // [Network Data] 伺服器處理客戶端訊息
 #region Protocol

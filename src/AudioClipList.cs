@@ -1,0 +1,7 @@
+/// <summary>
+/// R_Sound ids of the playground.
+/// </summary>
+public static class AudioClipList
+{
+    public const int Cancel = 12;
+}

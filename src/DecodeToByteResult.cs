@@ -1,0 +1,6 @@
+public enum DecodeToByteResult
+{
+    Success,
+    Fail,
+    Error,
+}

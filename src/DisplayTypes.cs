@@ -1,0 +1,7 @@
+/// <summary>
+/// R_Setting ids.
+/// </summary>
+public enum DisplayTypes
+{
+    Interval = 3,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Told when the picture of a BackGround changes.
+/// </summary>
+public interface IBackGroundListener
+{
+    void PicID();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A screen told when its prefab is ready.
+/// </summary>
+public interface ICInterface
+{
+    void InitComplete();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Receives the observer ids sent through GameListener.
+/// </summary>
+public interface IGameListener
+{
+    void OnMessage(int observer);
+}

@@ -1,0 +1,5 @@
+public enum LoadingStage
+{
+    APP,
+    DATA,
+}

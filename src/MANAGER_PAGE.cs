@@ -1,0 +1,5 @@
+public enum MANAGER_PAGE
+{
+    Manager,
+    Rank,
+}

@@ -1,0 +1,5 @@
+public enum PlayerState
+{
+    NotPlaying = 0,
+    Playing = 1,
+}

@@ -1,0 +1,6 @@
+public enum SlotAnswer
+{
+    Correct,
+    Wrong,
+    Ignore,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// R_Sound ids.
+/// </summary>
+public enum eSoundItem
+{
+    None = 0,
+}
