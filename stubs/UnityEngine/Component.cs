@@ -2,7 +2,6 @@
 // player loop (PlayerLoop) calls the messages of MonoBehaviours and runs their coroutines and invokes.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

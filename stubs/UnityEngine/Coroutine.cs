@@ -22,7 +22,6 @@ namespace UnityEngine
         internal int doneFrame = Time.frameCount + 1;
         public bool isDone { get { return Time.frameCount >= doneFrame; } }
         public float progress { get { return isDone ? 1f : 0f; } }
-        public int priority { get; set; }
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -3,7 +3,6 @@
 // GetComponent with a blank component of the type asked.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -95,7 +94,9 @@ namespace UnityEngine
             List<T> list = new List<T>();
             foreach (Component c in components)
                 if (c is T t) list.Add(t);
-            if (list.Count == 0 && placeholder && GetComponent(typeof(T)) is T made) list.Add(made);
+            // A placeholder answers as a serialized array does: with 10 blank components.
+            for (int i = 0; list.Count == i && i < Placeholders.Items && placeholder; i++)
+                if (Placeholders.ComponentFor(this, typeof(T)) is T made) list.Add(made);
             return list.ToArray();
         }
 
@@ -153,7 +154,7 @@ namespace UnityEngine
             if (destroyed) return;
             if (activeInHierarchy) PlayerLoop.Activation(this, false, true);
             Transform p = transform.parent;
-            if (p != null) p.children.Remove(transform);
+            if ((object)p != null) p.children.Remove(transform);
             DestroyTree();
         }
 

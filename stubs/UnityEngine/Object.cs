@@ -2,7 +2,6 @@
 // Instantiate (deep copy of a GameObject tree, see Cloner), and the null semantics of Unity: a destroyed
 // object compares equal to null and is false.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -54,6 +53,7 @@ namespace UnityEngine
         // GameObject and Component override this to run OnDisable/OnDestroy and detach.
         internal virtual void DestroyNow() { destroyed = true; }
 
+        // There is one scene and it is never unloaded, so every object already lives on.
         public static void DontDestroyOnLoad(Object target) { }
 
         public static Object Instantiate(Object original) { return Cloner.Instantiate(original); }
@@ -66,7 +66,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in PlayerLoop.objects)
             {
-                if (go.destroyed || !go.activeInHierarchy) continue;
+                if (go.destroyed || !go.activeInHierarchy || !go.InScene) continue;
                 if (type == typeof(GameObject)) return go;
                 foreach (Component c in go.components)
                     if (type.IsInstanceOfType(c)) return c;

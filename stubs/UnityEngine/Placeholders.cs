@@ -14,7 +14,8 @@ namespace UnityEngine
 {
     internal static class Placeholders
     {
-        const int Items = 10, MaxDepth = 8;
+        internal const int Items = 10;
+        const int MaxDepth = 8;
         static readonly Dictionary<string, List<Type>> typesByName = new Dictionary<string, List<Type>>();
 
         // A loaded asset: prefabs are roots outside the scene (no messages until instantiated).

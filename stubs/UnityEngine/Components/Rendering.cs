@@ -20,7 +20,7 @@ namespace UnityEngine
                 List<Camera> list = new List<Camera>();
                 foreach (GameObject go in PlayerLoop.objects.ToArray())
                     if (go && go.InScene && go.activeInHierarchy)
-                        foreach (Camera c in go.GetComponents<Camera>()) if (c.enabled) list.Add(c);
+                        foreach (Component c in go.components) if (c is Camera cam && cam.enabled) list.Add(cam);
                 return list.ToArray();
             }
         }

@@ -58,7 +58,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    string path = url.StartsWith("file:", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(new Uri(url).AbsolutePath) : url;
+                    string path = url.StartsWith("file:", StringComparison.OrdinalIgnoreCase) ? "/" + Uri.UnescapeDataString(url.Substring(5)).TrimStart('/') : url;
                     if (!File.Exists(path))
                         throw new FileNotFoundException("Cannot open file " + path);
                     data = await File.ReadAllBytesAsync(path, _cancel.Token);
