@@ -82,7 +82,7 @@ public sealed class GameLaunchTask : MonoBehaviour {
 
     private void OnDestroy() {
         if (_appBackGroundQuitThread != null) {
-            _appBackGroundQuitThread.Abort();
+            _appBackGroundQuitThread.Interrupt();
             _appBackGroundQuitThread = null;
         }
     }
@@ -103,10 +103,11 @@ public sealed class GameLaunchTask : MonoBehaviour {
     private Thread _appBackGroundQuitThread;
     private void OnApplicationPause(bool pause) {
         _AppPause = pause;
-        // Any pending quit timer is aborted on every pause change. Resuming therefore cancels the
-        // countdown, and a new pause restarts the full 600 seconds.
+        // Any pending quit timer is interrupted on every pause change (Thread.Abort is not supported
+        // on this runtime). Resuming therefore cancels the countdown, and a new pause restarts the
+        // full 600 seconds.
         if (_appBackGroundQuitThread != null) {
-            _appBackGroundQuitThread.Abort();
+            _appBackGroundQuitThread.Interrupt();
             _appBackGroundQuitThread = null;
         }
 
@@ -129,12 +130,12 @@ public sealed class GameLaunchTask : MonoBehaviour {
     }
 
     /// <summary>
-    /// Runs on a worker thread and sleeps 600 × 1000 = 600000 ms. Aborting the thread during the
-    /// sleep prevents the quit.
+    /// Runs on a worker thread and sleeps 600 × 1000 = 600000 ms. Interrupting the thread during the
+    /// sleep ends it quietly and prevents the quit.
     /// </summary>
     void RunBackGroundTimer() {
         // Kick player after going out 10 minutes from game.
-        Thread.Sleep(MAX_BACKGROUND_TIMER * 1000);
+        try { Thread.Sleep(MAX_BACKGROUND_TIMER * 1000); } catch (ThreadInterruptedException) { return; }
         Client.Instance.Quit();
 
         // client may be holding db handle.  close it here to prevent

@@ -4,7 +4,8 @@
 // The manifest: asking a bundle for the asset "AssetBundleManifest" reads the bundle file as plain
 // text, one bundle a line, either "name" or "name: dep1 dep2" (its direct dependencies, separated by
 // spaces); blank lines and lines starting with '#' are skipped. As in Unity, a bundle file can be loaded
-// only once until it is unloaded, and loading a missing file gives null.
+// only once until it is unloaded, and loading a missing file gives null. Each bundle loaded is reported on
+// the console ("[AssetBundle] ui/loginui"); the clones of a prefab loaded from one report being shown or hidden.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,6 +40,8 @@ namespace UnityEngine
                 Debug.LogError("The AssetBundle '" + path + "' can't be loaded because another AssetBundle with the same files is already loaded.");
                 return null;
             }
+            string persistent = Application.persistentDataPath + "/";
+            Console.Out.WriteLine("[AssetBundle] " + (full.StartsWith(persistent) ? full.Substring(persistent.Length) : full));
             return new AssetBundle(full, File.ReadAllBytes(full));
         }
 
@@ -60,6 +63,7 @@ namespace UnityEngine
             if (!assets.TryGetValue(key, out asset) || !asset)
             {
                 asset = Placeholders.Asset(type, name);
+                if (asset is GameObject prefab) prefab.screen = name;
                 assets[key] = asset;
             }
             return asset;

@@ -45,6 +45,7 @@ namespace UnityEngine
             dst.layer = src.layer;
             dst.hideFlags = src.hideFlags;
             dst.placeholder = src.placeholder;
+            dst.screen = src.screen;
             map[src] = dst;
             map[src.transform] = dst.transform;
             for (int i = 1; i < src.components.Count; i++)

@@ -12,6 +12,8 @@ namespace UnityEngine
         [NonSerialized] internal bool activeField = true;
         // A loaded prefab: outside the scene, so its components get no messages until instantiated.
         [NonSerialized] internal bool asset;
+        // The name of a prefab loaded from an asset bundle (a screen), kept by its clones.
+        [NonSerialized] internal string screen;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, null) { }
@@ -54,6 +56,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (screen != null) Console.Out.WriteLine("[Screen] " + screen + (value ? " shown" : " hidden"));
             if (activeField == value) return;
             Transform p = transform.parent;
             bool parentOn = p == null || p.go.activeInHierarchy;

@@ -1,6 +1,6 @@
 // Stand-ins for Unity's UnityEngine.WWW and WWWForm, and the fetch they share with
 // UnityWebRequest: file:// URLs, plain paths and http(s):// URLs are read for real on a Task;
-// isDone turns true when the answer is in.
+// isDone turns true when the answer is in; each answer is reported on the console in one line.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,6 +74,7 @@ namespace UnityEngine
                 error = ex.Message;
                 networkError = true;
             }
+            Console.Out.WriteLine("[Web] " + method + " " + url + ": " + (error ?? (data == null ? 0 : data.Length) + " bytes"));
             if (_onDone != null)
                 _onDone(this);
             _done = true;
