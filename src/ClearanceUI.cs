@@ -195,9 +195,9 @@ public class ClearanceUI : UIController
                     _View.TimeDown.SetActive (false);
                     _View.NewTimeRecord.SetActive (false);
                 } else {
-                    _View.TimeUp.SetActive (true);
-                    _View.TimeDown.SetActive (false);
-                    _View.NewTimeRecord.SetActive (true);
+                    _View.TimeUp.SetActive (false);
+                    _View.TimeDown.SetActive (true);
+                    _View.NewTimeRecord.SetActive (false);
                 }
                 _View.ReTimeAvg.SetActive (true);
                 _View.ReTimeAvgText.text = string.Format (R_String.Get (String_1593), _GamePassData.TimeSpan.Minutes, _GamePassData.TimeSpan.Seconds, _GamePassData.TimeSpan.Milliseconds / Except);

@@ -318,15 +318,15 @@ public class ComVideoPlayer : MonoBehaviour
 				}
 			};
 			// Resolving the stream URL blocks, so it runs on a pool thread while the coroutine
-			// checks for completion once per frame.
-			IAsyncResult asy = action.BeginInvoke(null, null);
+			// checks for completion once per frame. Task.Run: .NET has no delegate BeginInvoke.
+			IAsyncResult asy = System.Threading.Tasks.Task.Run(action);
 			if (asy != null)
 			{
 				while (!asy.IsCompleted)
 				{
 					yield return null;
 				}
-				action.EndInvoke(asy);
+				((System.Threading.Tasks.Task)asy).Wait();
 				if (!string.IsNullOrEmpty(videoUrl))
 				{
 					if (ic_MediaPlayer != null)

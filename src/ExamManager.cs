@@ -330,6 +330,8 @@ public class ExamManager
     /// <param name="iAnsData"></param>
     public void SetAnsData(AnsData iAnsData)
     {
+        // One answer a question: in GSControlStageToEnd both the click and the mode's Judge store it.
+        PointList.RemoveAll(a => a.QuestIndex == iAnsData.QuestIndex);
         PointList.Add(iAnsData);
     }
     public void SendGSData(AnsData iAnsData)

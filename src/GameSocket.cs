@@ -115,6 +115,10 @@ public class GameSocket {
             if (e.BytesTransferred > 0) {
                 OnReceiveCallback(e.Buffer, e.BytesTransferred);
             }
+            else {
+                // 0 bytes: the server closed the connection.
+                Disconnect();
+            }
         }
 
         // Re-arms the receive args over the whole buffer so the next ReceiveAsync can fill all of

@@ -167,7 +167,11 @@ public class MessageDialog
 		{
 			dialogUI.SetActive(false);
 		}
+		// Closed by its UI rather than by ShowReconnect(false): its command (back to login) runs.
+		bool closed = _reconnectDialog != null;
 		_reconnectDialog = null;
+		if(closed && dialog.Commands[0] != null)
+			dialog.Commands[0]();
 
 		// Leave the mask on if ordinary dialogs are still queued behind the warning.
 		if(_allShowDialog.Count == 0)
@@ -299,7 +303,7 @@ public class MessageDialog
 
     public static void Show(R_Message data, DialogCommand command1 = null, DialogCommand command2 = null, DialogCommand command3 = null)
     {
-        SetParams(data, data.Msg1, command1, command2, command3);
+        SetParams(data, data == null ? null : data.Msg1, command1, command2, command3);
     }
 
     public static void ShowContent(UInt16 id, object[]contentArgs, DialogCommand command1 = null, DialogCommand command2 = null, DialogCommand command3 = null)

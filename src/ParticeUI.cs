@@ -554,7 +554,6 @@ public class ParticeUI : UIController
             !ParticeController.Instance.IsClientTimeUp && !ParticeController.Instance.IsServerTimeUp &&
             ParticeController.Instance.GetUserLifePoint() >= 0)
         {
-            // Relies on switchPos entries being valid slot indexes for the cached arrays.
             ResetAllEffect();
         }
         ParticeController.Instance.CleanTopicData();
@@ -569,7 +568,7 @@ public class ParticeUI : UIController
         int[] switchPos = ParticeController.Instance.GetSwitchPos();
         for (int i = 0; i < switchPos.Length; i++)
         {
-            int ii = switchPos[i];
+            int ii = switchPos[i] + startP;
             
             LeftWordPositionRight[ii].ResetToBeginning();
             LeftWordPositionLeft[ii].ResetToBeginning();
@@ -717,11 +716,11 @@ public class ParticeUI : UIController
             {
                 if (ans[orderCount] == kv.Value)
                 {
-                    EffectFinishTopic(kv.Key, kv.Value, true);
+                    EffectFinishTopic(kv.Key + startP, kv.Value, true);
                 }
                 else
                 {
-                    EffectFinishTopic(kv.Key, kv.Value, false);
+                    EffectFinishTopic(kv.Key + startP, kv.Value, false);
                 }
                 orderCount++;
             }
@@ -789,10 +788,10 @@ public class ParticeUI : UIController
         int[] allNumber = ParticeController.Instance.GetSwitchPos();
         for (int i = 0; i < allNumber.Length; i++)
         {
-            int realIndex = allNumber[i] - startP;
+            int realIndex = allNumber[i];
             ParticeController.Instance.AddTopicPass(realIndex, (int)WordPosition.Null);
             ParticeController.Instance.RemoveNotAnsList(realIndex);
-            DisableTopicButtonByIndex(allNumber[i]);
+            DisableTopicButtonByIndex(allNumber[i] + startP);
         }
         ParticeController.Instance.OrgTopicPass();
         ParticeController.Instance.PushTopicPass();

@@ -149,7 +149,7 @@ public class PlayerControl : MonoBehaviour
             if (_lastUpdateTime >= 1)
             {
                 byte a = (byte)_lastUpdateTime;
-                _serverTime = _serverTime.AddSeconds(_lastUpdateTime);
+                _serverTime = _serverTime.AddSeconds(a);
                 _lastUpdateTime -= a;
             }
             _lastUpdateTime += Time.deltaTime;

@@ -153,8 +153,7 @@ public class PlayerData
 
     public string AliasName
     {
-        // This is indexed by _CityID, not _Unit.
-        get { return CStr.JobName[(int)_CityID]; }
+        get { return CStr.JobName[(int)_Unit]; }
     }
     
     public string PhoneNumber

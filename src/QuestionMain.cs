@@ -308,8 +308,8 @@ public class QuestionMain : MonoBehaviour {
 
             case ExamMode.GSControlStageToEnd:
                 // In this mode a click is judged at once but the round still runs to zero. Only a
-                // round with no answer for the current quest is judged here.
-                if (_ansdata.QuestIndex != NowQuestNum)
+                // round with no answer for the current quest (or none at all yet) is judged here.
+                if (_ansdata == null || _ansdata.QuestIndex != NowQuestNum)
                 {
                     TimeoutLight.SetActive(true);
                     AudioClipManager.Instance.PlaySound((int)SoundClip.Sound_fx_Timer_Timeout);
@@ -329,8 +329,9 @@ public class QuestionMain : MonoBehaviour {
                 TimeoutLight.SetActive(true);
                 AudioClipManager.Instance.PlaySound((int)SoundClip.Sound_fx_Timer_Timeout);
 
-                // A round already judged on click is ignored by the mode's once-per-round guard.
-                GameMode.Judge(GameMode.Data.Sec, GameMode.Data.Sec);
+                // A round already judged on click is ignored by the mode's once-per-round guard. A
+                // timeout is answer 0 with the time left, as in the GSControlStageToEnd branch.
+                GameMode.Judge(_showSec, 0);
                 break;
         }
 

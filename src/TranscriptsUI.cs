@@ -84,8 +84,9 @@ public class Transcripts
                 int max = 100;
                 // Integer percentage, truncated. The ushort values become int, so Answer * 100
                 // cannot overflow. For example, 3 of 20 gives 15 (first band), 8 of 20 gives 40
-                // (middle band), and 9 of 20 gives 45 (above 40).
-                int result = ((_DateQA.Answer * max) / _DateQA.Question);
+                // (middle band), and 9 of 20 gives 45 (above 40). No question (an exam closed before
+                // its first) counts as 0.
+                int result = _DateQA.Question == 0 ? 0 : ((_DateQA.Answer * max) / _DateQA.Question);
                 if (result <= 15)
                 {
                     _UI._View.Content.text = string.Format(R_String.Get(134), _player.CardID.ToString(), _player.Name, _DateQA.Question, _DateQA.Answer, Math.Round(_DateQA.Time, 2).ToString());

@@ -99,7 +99,8 @@ namespace Servers
             catch (Exception e)
             {
                 note = e.Message;
-                status = Reply(context, 500, Encoding.UTF8.GetBytes(e.Message), "text/plain");
+                status = 500;
+                try { Reply(context, 500, Encoding.UTF8.GetBytes(e.Message), "text/plain"); } catch (Exception) { } // the client may be gone
             }
             Log(string.Format("[file {0:HH:mm:ss}] {1} {2} -> {3} {4}", DateTime.Now, request.HttpMethod, request.RawUrl, status, note));
         }

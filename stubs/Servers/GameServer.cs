@@ -39,6 +39,7 @@ namespace Servers
 
         readonly object _sync = new object();
         readonly Dictionary<int, Handler> _handlers = new Dictionary<int, Handler>();
+        readonly Dictionary<string, Func<string[], bool>> _commands = new Dictionary<string, Func<string[], bool>>();
         readonly List<Session> _sessions = new List<Session>();
         TcpListener _listener;
         Timer _pingTimer;
@@ -50,10 +51,17 @@ namespace Servers
             StateFile = stateFile;
             State = GameState.Load(stateFile);
             RegisterLogin();
+            RegisterGm();
+            RegisterStages();
+            RegisterExam();
+            RegisterMenu();
         }
 
         /// <summary>Sets the handler of client packet C:main-sub.</summary>
         public void On(byte main, byte sub, Handler handler) { _handlers[main * 256 + sub] = handler; }
+
+        /// <summary>Adds a console command from a handler file: it gets the words after its name, false if they are wrong.</summary>
+        public void OnCommand(string name, Func<string[], bool> command) { _commands[name] = command; }
 
         public void Start()
         {
@@ -204,6 +212,9 @@ namespace Servers
                     case "clock":
                         ForEach(false, s => SendClock(s));
                         return true;
+                    case "ping":
+                        ForEach(true, s => Send(s, 1, 6, new PacketWriter(), "ping"));
+                        return true;
                     case "kick":
                         byte reason;
                         if (!KickReasons.TryGetValue(arg, out reason) && !byte.TryParse(arg, out reason))
@@ -259,7 +270,10 @@ namespace Servers
                         ForEach(true, s => SetSign(s, sign));
                         break;
                     default:
-                        return false;
+                        Func<string[], bool> command;
+                        if (!_commands.TryGetValue(words[0], out command) || !command(args))
+                            return false;
+                        break;
                 }
                 Changed();
                 return true;
@@ -282,7 +296,8 @@ namespace Servers
         }
 
         public const string CommandHelp =
-            "commands: clock | kick relogin|maintain|full|changeip|<n> | ip <127.x.x.x> | restart 1|2 | text <msg> | msg <id>\n" +
-            "          gold <n> | diamond <n> | level <lv> [exp] | sign <id> | quit";
+            "commands: clock | ping | kick relogin|maintain|full|changeip|<n> | ip <127.x.x.x> | restart 1|2 | text <msg> | msg <id>\n" +
+            "          gold <n> | diamond <n> | level <lv> [exp] | sign <id> | quit\n" +
+            "          competence <n> | live <youtube link> | exam open auto|manual|toend|onelife [pwd] [questions] [sec] | exam start|next|close";
     }
 }

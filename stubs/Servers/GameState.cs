@@ -28,10 +28,19 @@ namespace Servers
         public ulong Gold;
         public ushort Lv = 1;
         public uint Exp;
+        public byte Competence;        // S:18-4: 0 a player; any other value an administrator (exam gate, GM panel)
 
         // Signs by 1-based id (sign n is bit (n-1)%8 of byte (n-1)/8) and counters by id (S:3-3).
         public List<int> Signs = new List<int>();
         public Dictionary<int, int> Counts = new Dictionary<int, int>();
+
+        // Practice stages (StageHandlers.cs): best right count by stage, answer totals, stages given one more
+        // attempt by an ad (C:10-13). Attempts used are counted in Counts under the stage's PlayTimeMark.
+        public Dictionary<int, int> StageBest = new Dictionary<int, int>();
+        public uint AnsTotal;
+        public uint AnsRight;
+        public uint AnsWrong;
+        public List<int> StageAds = new List<int>();
 
         // What the client told about itself.
         public uint Platform;

@@ -12,6 +12,7 @@ namespace Servers
         public const byte LoginWrongPassword = 1;    // "帳號已存在或密碼錯誤"
         public const byte LoginAccountTaken = 11;    // "此帳號已有人登錄"
         public const byte LoginAccountNotFound = 12; // "帳號不存在"
+        public const byte RoleEditOK = 10;           // S:1-3 "編輯個人資料成功" (src/CStr.cs CreateRoleResults)
 
         const byte WayNewAccount = 1;                // LOGIN_WAY.NEWACCOUNT
         const byte TypeNormal = 0;                   // Login.AccountType
@@ -140,6 +141,7 @@ namespace Servers
             Send(s, 1, 1, new PacketWriter().U8(LoginOK), "login result 0");
             SendClock(s);
             SendSigns(s);
+            SendCompetence(s);
             SendProfile(s, way);
         }
 
@@ -157,13 +159,14 @@ namespace Servers
             Print(s, string.Format("C:1-2 profile \"{0}\" gender {1} birth {2}-{3}-{4} star {5} city {6} unit {7}",
                 nick, gender, year, month, day, star, city, unit));
 
-            byte result = 0;
+            // Results index CStr.CreateRoleResults; 10 "編輯個人資料成功" makes the client show R_Message 29 and the lobby.
             if (s.Account == null)
-                result = 10;                                  // no player data to register
-            else if (nick.Length < 2 || nick.Length > 7)
-                result = 5;                                   // name must be 2 to 7 characters
+                return;                                       // no player data to register
+            byte result = RoleEditOK;
+            if (nick.Length > 8)
+                result = 6;                                   // "中文名稱不得超過8個字"
             Send(s, 1, 3, new PacketWriter().U8(result), "register result " + result);
-            if (result != 0)
+            if (result != RoleEditOK)
                 return;
 
             Account a = s.Account;

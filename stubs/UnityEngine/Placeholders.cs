@@ -3,7 +3,8 @@
 // stands for missing prefab content: GetComponent makes a component of the type asked (for an interface
 // or base class, the project's class named like the object), Transform.Find makes the child asked, and
 // such a made component gets its serialized reference fields filled with blank placeholders (arrays and
-// lists with 10 items; a reference back to a component being filled reuses it, so cycles end).
+// lists with 10 items, an array the code sized keeps its size; a reference back to a component being
+// filled reuses it, so cycles end).
 #pragma warning disable SYSLIB0050 // IsSerializable/IsNotSerialized: Unity's own serialization rules
 using System;
 using System.Collections;
@@ -104,7 +105,15 @@ namespace UnityEngine
                 Type et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
                 if (et != null)
                 {
-                    if (!Fillable(et) || (v != null && ((IList)v).Count > 0)) continue;
+                    if (!Fillable(et)) continue;
+                    if (v != null && ((IList)v).Count > 0)
+                    {
+                        // An array the code sized (`new GameObject[9]`) stands for the prefab's items too: its empty items are filled.
+                        IList items = (IList)v;
+                        for (int i = 0; i < items.Count; i++)
+                            if (items[i] == null) items[i] = Make(et, f.Name + i, owner, depth);
+                        continue;
+                    }
                     IList list = ft.IsArray ? Array.CreateInstance(et, Items) : (IList)Activator.CreateInstance(ft);
                     for (int i = 0; i < Items; i++)
                     {

@@ -1,11 +1,101 @@
+using System;
+using System.IO;
+using Servers;
+using UnityEngine;
 using Xunit;
 
-// J13-J14: a new account made from the login screen, then the main menu.
+// J13-J14, J21, J41: the login screen's rules, a new account to the main menu and its first-login tour,
+// then the next start with the saved account.
 public class LoginTests {
+	// The text of the dialog on screen, or null.
+	internal static string Dialog() {
+		GameObject o = MessageDialog.UI.activeObject;
+		if (!o || !o.activeSelf) return null;
+		IMessageDialog d = o.GetComponent<IMessageDialog>();
+		return d is Message_02 ? ((Message_02)d).ic_Context.text : d is Message_01 ? ((Message_01)d).ic_Context.text
+			: d is Message_03 ? ((Message_03)d).ic_Context.text : ((Message_06)d).context.text;
+	}
+
+	internal static string Msg(ushort id) { return TableData.GetData<R_Message>(id).Msg1; }
+
+	// Waits for the dialog, then taps its first button.
+	internal static bool Answer(string text) {
+		if (!Harness.Until(() => Dialog() == text, 10)) return false;
+		((Message_01)MessageDialog.UI.activeObject.GetComponent<IMessageDialog>()).Click_1();
+		return true;
+	}
+
+	static readonly string Saved = Path.Combine(Path.GetTempPath(), "login-next-" + Environment.ProcessId);
+
 	[Fact]
-	public void NewAccountReachesMainMenu() { Isolated.Run(() => {
+	public void CreateAccountChecksShowTheirMessages() { Isolated.Run(() => {
 		using (Harness h = new Harness()) {
-			Assert.True(h.StartLoggedIn());
+			Assert.True(h.StartToLogin());
+			LoginFM form = Harness.LoginForm;
+			Harness.LogIn("player01", "secret1");
+			Assert.True(Answer(Msg(8)));
+			Harness.CreateAccount("player01", "secret1");
+			Assert.True(Answer(Msg(8)));
+			Harness.AcceptTerms();
+			Assert.Equal(1, PlayerPrefs.GetInt("Terms_Accepted", 0));
+
+			Harness.CreateAccount("play1", "secret1");
+			Assert.True(Answer(Msg(12)));
+			Harness.CreateAccount("player01", "abc12");
+			Assert.True(Answer(Msg(12)));
+			Harness.CreateAccount("player01", "secret1", "secret2");
+			Assert.True(Answer(Msg(10)));
+			Assert.Equal("", form.set_Password.text + form.set_chkPassword.text);
+			Harness.CreateAccount("player_01", "secret1");
+			Assert.True(Answer(Msg(10)));
+			Harness.CreateAccount("player01", "secret-1");
+			Assert.True(Answer(Msg(10)));
+			Assert.Empty(h.Game.State.Accounts);
 		}
 	}); }
+
+	[Fact]
+	public void NewAccountReachesMainMenuAndIsFilledInOnTheNextStart() {
+		Isolated.Run(() => {
+			using (Harness h = new Harness()) {
+				Assert.True(h.StartLoggedIn());
+				Account a = h.Game.State.Accounts["player01"];
+				Assert.Equal(ClientState.Entered, ClientTask.Instance.State);
+				Assert.Equal("127.0.0.1", Client.GameServerIP);
+				Assert.Equal("player01", PlayerPrefs.GetString(Login.PREFS_ACCOUNT));
+				Assert.True(Harness.Until(() => a.Device == SystemInfo.deviceModel && a.Token == SystemInfo.deviceUniqueIdentifier, 5));
+
+				// First login: the tour's five pages, then C:2-9 sets sign 3.
+				Assert.True(Harness.Until(Harness.Shown<DescriptionUI>, 5));
+				DescriptionView tour = UnityEngine.Object.FindObjectOfType<DescriptionView>();
+				for (int step = 0; step < 5; step++) {
+					Assert.Equal(R_String.Get(53 + step), tour.NpcTalk.text);
+					Harness.Click(tour.BtnNext);
+				}
+				Assert.True(Harness.Until(() => a.HasSign(3) && !Harness.Shown<DescriptionUI>(), 5));
+
+				h.Game.State.Save(Path.Combine(h.Data, "server.json"));
+				Directory.Move(h.Data, Saved);
+				Directory.CreateDirectory(h.Data);
+			}
+		});
+		Isolated.Run(() => {
+			using (Harness h = new Harness()) {
+				Directory.Delete(h.Data, true);
+				Directory.Move(Saved, h.Data);
+				h.Game.State = GameState.Load(Path.Combine(h.Data, "server.json"));
+				Assert.True(h.StartToLogin());
+				Assert.Equal("player01", Harness.LoginForm.ic_Account.text);
+				Assert.Equal("secret1", Harness.LoginForm.ic_Password.text);
+
+				Harness.LogIn("player01", "wrong1");
+				Assert.True(Answer(CStr.LoginResult[GameServer.LoginWrongPassword]));
+				Assert.True(Harness.Shown<LoginUI>());
+
+				Harness.LogIn("player01", "secret1");
+				Assert.True(Harness.Until(Harness.Shown<MainUI>, 20));
+				Assert.False(UIStation.Exist<DescriptionUI>());
+			}
+		});
+	}
 }

@@ -49,6 +49,7 @@ public class StartTests {
 					Assert.True(File.Exists(Path.Combine(Data, "dat/stage")));
 					Assert.EndsWith("10000002", File.ReadAllText(Path.Combine(Data, "UpdateList.xml")).Trim());
 					Assert.Equal("夏季檢定開跑", R_String.Get(148));
+					Assert.Equal(R_String.Get(35), Harness.LoginForm.LoginTxt.text);
 
 					// J19: resuming cancels the pending quit; the timer's thread ends at once.
 					PlayerLoop.Pause(true);

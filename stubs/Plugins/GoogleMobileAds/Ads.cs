@@ -1,6 +1,7 @@
 // Stand-in for the Google Mobile Ads Unity plugin (GoogleMobileAds.Api, 3.x API): no ad network here. It prints what
 // it was asked; LoadAd answers "loaded" and Show answers "shown and closed" (a rewarded video also "watched to the end").
-// Events are raised at once on the caller's thread.
+// Events are raised on the main thread: the load's answer on the next frame (the network answers after LoadAd returns),
+// the others at once.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -84,7 +85,7 @@ namespace GoogleMobileAds.Api
 		{
 			Debug.Log("[GoogleMobileAds] interstitial " + adUnitId + " LoadAd " + request);
 			loaded = true;
-			if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
+			AdAnswers.NextFrame(() => { if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty); });
 		}
 
 		public bool IsLoaded()
@@ -138,7 +139,7 @@ namespace GoogleMobileAds.Api
 			Debug.Log("[GoogleMobileAds] rewarded video " + adUnitId + " LoadAd " + request);
 			this.adUnitId = adUnitId;
 			loaded = true;
-			if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
+			AdAnswers.NextFrame(() => { if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty); });
 		}
 
 		public bool IsLoaded()
@@ -157,4 +158,26 @@ namespace GoogleMobileAds.Api
 		}
 	}
 #pragma warning restore 0067
+
+	// Runs the ad network's answers on the next frame.
+	class AdAnswers : MonoBehaviour
+	{
+		static AdAnswers instance;
+		readonly List<Action> pending = new List<Action>();
+
+		public static void NextFrame(Action answer)
+		{
+			if (instance == null)
+				instance = new GameObject("GoogleMobileAds").AddComponent<AdAnswers>();
+			instance.pending.Add(answer);
+		}
+
+		void Update()
+		{
+			Action[] answers = pending.ToArray();
+			pending.Clear();
+			foreach (Action answer in answers)
+				answer();
+		}
+	}
 }

@@ -1,6 +1,7 @@
 // Small working replacement for the base class of the LoopScrollRect asset (UnityEngine.UI.LoopScrollRect): the
 // scroll list makes one cell per item, a clone of cellPrefab under content, and sends each cell ScrollCellIndex(index).
-// No layout, scrolling or recycling by view bounds here: RefillCells(offset) makes the cells offset..totalCount-1.
+// No layout, scrolling or recycling by view bounds here: RefillCells(offset) makes the cells offset..totalCount-1, and
+// LateUpdate adds the cells up to a totalCount raised since, as the asset does while the view has room.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -34,6 +35,14 @@ namespace UnityEngine.UI
 			cells.Clear();
 			itemTypeStart = 0;
 			itemTypeEnd = 0;
+		}
+
+		protected virtual void LateUpdate()
+		{
+			while (itemTypeEnd < totalCount)
+			{
+				NewItemAtEnd();
+			}
 		}
 
 		public void RefillCells(int offset = 0)
