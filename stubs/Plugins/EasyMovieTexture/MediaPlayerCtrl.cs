@@ -58,7 +58,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 
 	public void Pause()
 	{
-		Debug.Log("[MediaPlayerCtrl] Pause");
+		if (playing) Debug.Log("[MediaPlayerCtrl] Pause");
 		playing = false;
 	}
 
