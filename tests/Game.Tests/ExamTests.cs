@@ -46,7 +46,7 @@ public class ExamTests {
 	public void ExamButtonBranchesLocalTestAndTranscript() { Isolated.Run(() => {
 		using (Harness h = new Harness())
 		using (Steps.Tee log = Steps.Capture()) {
-			Assert.True(Steps.LogInAs(h, "exam01"));
+			Assert.True(h.LogInAs("exam01", 3));
 			ExamScreenOfFourPoints();
 			TableData.GetData<R_Setting>(1).Val = 2;      // two questions of 2 seconds keep the run short
 			TableData.GetData<R_Setting>(2).Val = 2;
@@ -126,7 +126,7 @@ public class ExamTests {
 	public void LobbySignUpAndServerExams() { Isolated.Run(() => {
 		using (Harness h = new Harness())
 		using (Steps.Tee log = Steps.Capture()) {
-			Assert.True(Steps.LogInAs(h, "taker01", 12));
+			Assert.True(h.LogInAs("taker01", 3, 12));
 			ExamScreenOfFourPoints();
 			h.Game.Command("exam open onelife 12 2");
 			Assert.True(Harness.Until(() => Steps.Menu.HasExam.activeSelf, 5));
@@ -185,7 +185,7 @@ public class ExamTests {
 	public void ExamModesJudgeAndEnd() { Isolated.Run(() => {
 		using (Harness h = new Harness())
 		using (Steps.Tee log = Steps.Capture()) {
-			Assert.True(Steps.LogInAs(h, "rules01", 12));
+			Assert.True(h.LogInAs("rules01", 3, 12));
 			ExamScreenOfFourPoints();
 			Assert.True(SignUp(h, "toend 0 2 1", 1));
 			h.Game.Command("exam start");

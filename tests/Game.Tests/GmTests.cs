@@ -14,7 +14,7 @@ public class GmTests {
 			h.Game.State.Create("gm01", "secret1", 0).Competence = 1;
 			Account player = h.Game.State.Create("player02", "secret2", 0);
 			player.Nick = "小華";
-			Assert.True(Taps.LogIn(h, "gm01"));
+			Assert.True(h.LogInAs("gm01"));
 			Assert.Equal(1, GManager.Instance.Competence);
 
 			// A player online beside the administrator (a plain C:1-1), who joins the table's open room.

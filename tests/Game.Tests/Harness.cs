@@ -63,11 +63,51 @@ public sealed class Harness : IDisposable {
 		Click(LoginForm.ic_UserLogin);
 	}
 
+	// An account the server holds (made with "secret1" when new), given the signs, logged in from a fresh start to
+	// the main menu.
+	public bool LogInAs(string account, params int[] signs) {
+		Account a;
+		if (!Game.State.Accounts.TryGetValue(account, out a)) a = Game.State.Create(account, "secret1", 0);
+		foreach (int sign in signs) a.SetSign(sign);
+		if (!StartToLogin()) return false;
+		AcceptTerms();
+		LogIn(a.Name, a.Password);
+		return Until(Shown<MainUI>, 30);
+	}
+
 	// A fresh start, the terms accepted and a new account made: ends on the main menu.
 	public bool StartLoggedIn(string account = "player01", string password = "secret1") {
 		if (!StartToLogin()) return false;
 		AcceptTerms();
 		CreateAccount(account, password);
 		return Until(Shown<MainUI>, 30);
+	}
+}
+
+// Taps on the dialogs and toggles of the screens.
+public static class Taps {
+	public static void Tap(Toggle toggle) { toggle.OnPointerClick(null); }
+
+	public static string Text(ushort id, params object[] args) { return string.Format(TableData.GetData<R_Message>(id).Msg1, args); }
+
+	public static string Shown() {
+		GameObject o = MessageDialog.UI.activeObject;
+		if (!o || !o.activeSelf) return null;
+		IMessageDialog d = o.GetComponent<IMessageDialog>();
+		return d is Message_02 ? ((Message_02)d).ic_Context.text : d is Message_01 ? ((Message_01)d).ic_Context.text
+			: d is Message_03 ? ((Message_03)d).ic_Context.text : ((Message_06)d).context.text;
+	}
+
+	// Waits for the dialog showing text and presses its button 1 or 2, then gives the queue its 0.3 s pause, as a
+	// reader would: a dialog shown within that pause starts a second drain loop (MessageDialog.ProcessDialog), which
+	// shows again the dialog just pressed or drops the next one.
+	public static bool Answer(string text, int button = 1) {
+		if (!Harness.Until(() => Shown() == text, 10)) return false;
+		IMessageDialog d = MessageDialog.UI.activeObject.GetComponent<IMessageDialog>();
+		if (d is Message_01 m) m.Click_1();
+		else if (button == 1) ((Message_02)d).Click_1();
+		else ((Message_02)d).Click_2();
+		Harness.Until(() => false, 0.35f);
+		return true;
 	}
 }

@@ -7,24 +7,6 @@ using Xunit;
 // J13-J14, J21, J41: the login screen's rules, a new account to the main menu and its first-login tour,
 // then the next start with the saved account.
 public class LoginTests {
-	// The text of the dialog on screen, or null.
-	internal static string Dialog() {
-		GameObject o = MessageDialog.UI.activeObject;
-		if (!o || !o.activeSelf) return null;
-		IMessageDialog d = o.GetComponent<IMessageDialog>();
-		return d is Message_02 ? ((Message_02)d).ic_Context.text : d is Message_01 ? ((Message_01)d).ic_Context.text
-			: d is Message_03 ? ((Message_03)d).ic_Context.text : ((Message_06)d).context.text;
-	}
-
-	internal static string Msg(ushort id) { return TableData.GetData<R_Message>(id).Msg1; }
-
-	// Waits for the dialog, then taps its first button.
-	internal static bool Answer(string text) {
-		if (!Harness.Until(() => Dialog() == text, 10)) return false;
-		((Message_01)MessageDialog.UI.activeObject.GetComponent<IMessageDialog>()).Click_1();
-		return true;
-	}
-
 	static readonly string Saved = Path.Combine(Path.GetTempPath(), "login-next-" + Environment.ProcessId);
 
 	[Fact]
@@ -33,23 +15,23 @@ public class LoginTests {
 			Assert.True(h.StartToLogin());
 			LoginFM form = Harness.LoginForm;
 			Harness.LogIn("player01", "secret1");
-			Assert.True(Answer(Msg(8)));
+			Assert.True(Taps.Answer(Taps.Text(8)));
 			Harness.CreateAccount("player01", "secret1");
-			Assert.True(Answer(Msg(8)));
+			Assert.True(Taps.Answer(Taps.Text(8)));
 			Harness.AcceptTerms();
 			Assert.Equal(1, PlayerPrefs.GetInt("Terms_Accepted", 0));
 
 			Harness.CreateAccount("play1", "secret1");
-			Assert.True(Answer(Msg(12)));
+			Assert.True(Taps.Answer(Taps.Text(12)));
 			Harness.CreateAccount("player01", "abc12");
-			Assert.True(Answer(Msg(12)));
+			Assert.True(Taps.Answer(Taps.Text(12)));
 			Harness.CreateAccount("player01", "secret1", "secret2");
-			Assert.True(Answer(Msg(10)));
+			Assert.True(Taps.Answer(Taps.Text(10)));
 			Assert.Equal("", form.set_Password.text + form.set_chkPassword.text);
 			Harness.CreateAccount("player_01", "secret1");
-			Assert.True(Answer(Msg(10)));
+			Assert.True(Taps.Answer(Taps.Text(10)));
 			Harness.CreateAccount("player01", "secret-1");
-			Assert.True(Answer(Msg(10)));
+			Assert.True(Taps.Answer(Taps.Text(10)));
 			Assert.Empty(h.Game.State.Accounts);
 		}
 	}); }
@@ -89,7 +71,7 @@ public class LoginTests {
 				Assert.Equal("secret1", Harness.LoginForm.ic_Password.text);
 
 				Harness.LogIn("player01", "wrong1");
-				Assert.True(Answer(CStr.LoginResult[GameServer.LoginWrongPassword]));
+				Assert.True(Taps.Answer(CStr.LoginResult[GameServer.LoginWrongPassword]));
 				Assert.True(Harness.Shown<LoginUI>());
 
 				Harness.LogIn("player01", "secret1");

@@ -7,17 +7,6 @@ using Xunit;
 
 // Steps shared by the menu and exam tests.
 static class Steps {
-	// Logs in an account the server already holds with the signs given (sign 3: the tutorial was seen).
-	public static bool LogInAs(Harness h, string name, params int[] signs) {
-		Account a = h.Game.State.Create(name, "secret1", 0);
-		a.SetSign(3);
-		foreach (int s in signs) a.SetSign(s);
-		if (!h.StartToLogin()) return false;
-		Harness.AcceptTerms();
-		Harness.LogIn(name, "secret1");
-		return Harness.Until(Harness.Shown<MainUI>, 30);
-	}
-
 	public static T View<T>(UIController ui) where T : Component { return ui.GetComponentsInChildren<T>(true)[0]; }
 
 	public static UI_Main Menu { get { return UIStation.Class<MainUI>().bigmap; } }
@@ -48,7 +37,7 @@ public class MenuTests {
 		Isolated.Run(() => {
 			using (Harness h = new Harness())
 			using (Steps.Tee log = Steps.Capture()) {
-				Assert.True(Steps.LogInAs(h, "menu01"));
+				Assert.True(h.LogInAs("menu01", 3));
 				UI_Main menu = Steps.Menu;
 				Assert.Equal("檢定考試", menu.Lblexam.text);
 				Assert.Equal(R_String.Get(4), menu.Lblfanse.text);
@@ -103,7 +92,7 @@ public class MenuTests {
 				Directory.CreateDirectory(h.Data);
 				File.Copy(Environment.GetEnvironmentVariable("MENU_PREFS"), Path.Combine(h.Data, "PlayerPrefs.json"));
 				File.Delete(Environment.GetEnvironmentVariable("MENU_PREFS"));
-				Assert.True(Steps.LogInAs(h, "menu01"));
+				Assert.True(h.LogInAs("menu01", 3));
 				UI_Main menu = Steps.Menu;
 				Assert.True(menu.ic_OFF.gameObject.activeSelf);
 				AudioSource sound = UnityEngine.Object.FindObjectOfType<AudioListener>().GetComponent<AudioSource>();

@@ -63,10 +63,10 @@ public class ProtocolTests {
 			h.Game.Command("level 4 60");
 			h.Game.Command("sign 3");
 			h.Game.Command("msg 33");
-			Assert.True(LoginTests.Answer(LoginTests.Msg(33)));
+			Assert.True(Taps.Answer(Taps.Text(33)));
 			Assert.True(data.Gold == 1200 && data.Diamond == 35 && data.Lv == 4 && data.Exp == 60 && data.StaticSign.HasSign(3));
 			h.Game.Command("text 今晚十點維護");
-			Assert.True(LoginTests.Answer("今晚十點維護"));
+			Assert.True(Taps.Answer("今晚十點維護"));
 			Harness.Until(() => false, 2);
 			Assert.Equal(0, control.ServerTime.Millisecond);
 			Assert.InRange((control.ServerTime - clock).TotalSeconds, 1, 10);
@@ -80,17 +80,17 @@ public class ProtocolTests {
 
 			// J18: back on the main menu asks to quit; "cancel" keeps playing.
 			Input.PressKey(KeyCode.Escape);
-			Assert.True(Harness.Until(() => LoginTests.Dialog() == LoginTests.Msg(1), 5));
+			Assert.True(Harness.Until(() => Taps.Shown() == Taps.Text(1), 5));
 			Message_02 quit = (Message_02)MessageDialog.UI.activeObject.GetComponent<IMessageDialog>();
 			quit.Click_2();
 
 			// J15: the server goes away: the reconnect prompt, then the login screen.
 			h.Game.Stop();
-			Assert.True(Harness.Until(() => LoginTests.Dialog() == LoginTests.Msg(2), 10));
+			Assert.True(Harness.Until(() => Taps.Shown() == Taps.Text(2), 10));
 			Assert.True(Harness.Until(Harness.Shown<LoginUI>, 10));
 
 			Input.PressKey(KeyCode.Escape);
-			Assert.True(Harness.Until(() => LoginTests.Dialog() == LoginTests.Msg(1), 5));
+			Assert.True(Harness.Until(() => Taps.Shown() == Taps.Text(1), 5));
 			quit.Click_1();
 			DateTime asked = DateTime.Now;
 			Assert.False(Harness.Until(() => false, 10));

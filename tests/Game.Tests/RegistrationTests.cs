@@ -29,7 +29,7 @@ public class RegistrationTests {
 		File.WriteAllBytes(saved, new Texture2D(48, 32).EncodeToPNG());
 		try {
 			using (Harness h = new Harness()) {
-				Assert.True(Taps.LogIn(h, "reg01", 3, 11));
+				Assert.True(h.LogInAs("reg01", 3, 11));
 				UI_Registered form = OpenForm();
 				Taps.Tap(form.Sex_F);
 				form.pName.text = "王小明";
@@ -82,7 +82,7 @@ public class RegistrationTests {
 	[Fact]
 	public void EachEmptyFieldIsNamedAndTheServersResultIsShown() { Isolated.Run(() => {
 		using (Harness h = new Harness()) {
-			Assert.True(Taps.LogIn(h, "reg01", 3, 4, 11));
+			Assert.True(h.LogInAs("reg01", 3, 4, 11));
 			UI_Registered form = OpenForm();
 			form.pName.text = "";
 			// Each send names the first field still empty (CStr.EditMsg), which is then filled.
@@ -115,38 +115,3 @@ public class RegistrationTests {
 
 // What a user's taps do on the screens these tests cross: logging in an account on the server (made unless it is), the
 // message dialog on screen (UI_Message's Message_01 or Message_02), read and answered with its buttons.
-public static class Taps {
-	public static bool LogIn(Harness h, string account, params int[] signs) {
-		Account a;
-		if (!h.Game.State.Accounts.TryGetValue(account, out a)) a = h.Game.State.Create(account, "secret1", 0);
-		foreach (int sign in signs) a.SetSign(sign);
-		if (!h.StartToLogin()) return false;
-		Harness.AcceptTerms();
-		Harness.LogIn(account, "secret1");
-		return Harness.Until(Harness.Shown<MainUI>, 30);
-	}
-
-	public static void Tap(Toggle toggle) { toggle.OnPointerClick(null); }
-
-	public static string Text(ushort id, params object[] args) { return string.Format(TableData.GetData<R_Message>(id).Msg1, args); }
-
-	public static string Shown() {
-		GameObject o = MessageDialog.UI.activeObject;
-		if (!o || !o.activeSelf) return null;
-		IMessageDialog d = o.GetComponent<IMessageDialog>();
-		return d is Message_01 m ? m.ic_Context.text : ((Message_02)d).ic_Context.text;
-	}
-
-	// Waits for the dialog showing text and presses its button 1 or 2, then gives the queue its 0.3 s pause, as a
-	// reader would: a dialog shown within that pause starts a second drain loop (MessageDialog.ProcessDialog), which
-	// shows again the dialog just pressed or drops the next one.
-	public static bool Answer(string text, int button = 1) {
-		if (!Harness.Until(() => Shown() == text, 10)) return false;
-		IMessageDialog d = MessageDialog.UI.activeObject.GetComponent<IMessageDialog>();
-		if (d is Message_01 m) m.Click_1();
-		else if (button == 1) ((Message_02)d).Click_1();
-		else ((Message_02)d).Click_2();
-		Harness.Until(() => false, 0.35f);
-		return true;
-	}
-}

@@ -9,14 +9,6 @@ using Xunit;
 public class StageTests {
 	static T View<T>(UIController ui) { return ui.GetComponentsInChildren<T>(true)[0]; }
 
-	static bool LogInAs(Harness h, Account a) {
-		a.SetSign(3);
-		if (!h.StartToLogin()) return false;
-		Harness.AcceptTerms();
-		Harness.LogIn(a.Name, a.Password);
-		return Harness.Until(Harness.Shown<MainUI>, 30);
-	}
-
 	// The list cell the screen's prefab carries (the prefab content is missing here): a placeholder named as in
 	// the prefab with the cell's component; a stage row also holds one on each of its books.
 	static GameObject Cell<T>(string name) where T : Component {
@@ -75,7 +67,7 @@ public class StageTests {
 			a.Counts[201] = 1;
 			a.AnsTotal = 10; a.AnsRight = 6; a.AnsWrong = 4;
 			PlayerPrefs.SetString(a.CardID + "-TWD_Stage01-0100", "0:5:0/");    // stage 1's best time on this device
-			Assert.True(LogInAs(h, a));
+			Assert.True(h.LogInAs(a.Name, 3));
 
 			// J31: rows of ten stages.
 			LevelMainView list = StageList(h, "2 60");
@@ -165,7 +157,7 @@ public class StageTests {
 			Account a = h.Game.State.Create("stage02", "secret1", 0);
 			a.StageBest[1] = 6;
 			a.Counts[202] = 7;
-			Assert.True(LogInAs(h, a));
+			Assert.True(h.LogInAs(a.Name, 3));
 			LevelMainView list = StageList(h, "1 0");
 			Harness.Click(Book(list, 2).BookButton);
 			Assert.True(Harness.Until(Harness.Shown<AboutLevelUI>, 10));
