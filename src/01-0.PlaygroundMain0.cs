@@ -46,8 +46,8 @@ public class SingleStage : MonoBehaviour
 
     private void CheckCostFreeOrDimImg()
     {
-        // Whether the price shows depends on the sign count of row 1, not of this row's stage.
-        if (R_CardGameParser.Instance.GetSignNumberByIndex(1) < 2)
+        // Whether the price shows depends on the sign count of this row's stage.
+        if (R_CardGameParser.Instance.GetSignNumberByIndex(stageIndex) < 2)
         {
             this.DimImage.SetActive(false);
             this.enterCose.text = "免費";

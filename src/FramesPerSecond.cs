@@ -4,8 +4,7 @@ using UnityEngine;
 /// </summary>
 public class FramesPerSecond : MonoBehaviour {
     /// <summary>
-    /// Only the first instance is kept. A later one disables and destroys itself, but still sets
-    /// Instance on the next line.
+    /// Only the first instance is kept. A later one disables and destroys itself.
     /// </summary>
     public static FramesPerSecond Instance { get; private set; }
     public const float Interval = 0.50f; //取樣間隔時間
@@ -29,6 +28,7 @@ public class FramesPerSecond : MonoBehaviour {
         if (Instance) {
             this.enabled = false;
             Destroy(this);
+            return;
         }
         Instance = this;
     }

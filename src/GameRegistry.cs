@@ -89,6 +89,9 @@ public static class GameRegistry {
         new TableField<R_Exam>("testQA"),
         new TableField<R_Setting>("setting"),
         new TableField<R_WordGame>("WordGame"),
+        new TableField<R_CardGame>("CardGame"),
+        new TableField<R_Push>("Push"),
+        new TableField<R_Time>("Time"),
         new TableField<R_Stage>("Stage"),
         new TableField<R_Term>("Terms"),
         new TableField<R_Level>("level")

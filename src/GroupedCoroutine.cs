@@ -18,6 +18,8 @@ public class GroupedCoroutine : ICoroutineBase, IEnumerator
 	{
 		_former = new CoroutineBase();
 		_latter = new CoroutineBase();
+		_coroutineStack[0] = new Stack<IEnumerator>(1);
+		_coroutineStack[1] = new Stack<IEnumerator>(1);
 	}
 
 	public GroupedCoroutine(IEnumerator former, IEnumerator latter)

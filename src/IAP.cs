@@ -66,7 +66,7 @@ public class IAP
 
         if (AppSettings.TestMoneyFlag)
         {
-            m_MoneyUrl = "http://money1.game-billing.example/GoogleAddPoint.aspx";
+            m_MoneyUrl = Client.FileIP + "GoogleAddPoint.aspx";
         }
 
         m_Self.SetIAPData();
@@ -209,27 +209,27 @@ public class IAP
             switch (RebKey)
             {
                 case 0:
-                    SuccessEvent.Invoke();
+                    SuccessEvent?.Invoke();
                     break;
                 case 1:
                     ErrMsg = "1: 購買資料有誤";
-                    FailEvent.Invoke();
+                    FailEvent?.Invoke();
                     break;
                 case 2:
                     ErrMsg = "2: 此訂單已存在";
-                    FailEvent.Invoke();
+                    FailEvent?.Invoke();
                     break;
                 case 3:
                     ErrMsg = "3: 伺服器維護中";
-                    FailEvent.Invoke();
+                    FailEvent?.Invoke();
                     break;
                 case 4:
                     ErrMsg = "4: 儲值失敗";
-                    FailEvent.Invoke();
+                    FailEvent?.Invoke();
                     break;
                 default:
                     ErrMsg = "錯誤" + RebKey;
-                    FailEvent.Invoke();
+                    FailEvent?.Invoke();
                     break;
             }
         }

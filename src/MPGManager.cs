@@ -146,7 +146,7 @@ public class MPGManager   {
 		string notifyUrl = string.Format("{0}g={1}&id={2}&db={3}&s={4}", MPGConfig.NotifyURL, gameId, accountName, serverNo, serverFlow);
 		mpgForm.AddField("NotifyURL", notifyUrl);
 		mpgForm.AddField("LoginType",MPGConfig.LoginType);
-		mpgForm.AddField("CREEDIT",MPGConfig.CREDIT);
+		mpgForm.AddField("CREDIT",MPGConfig.CREDIT);
 
 		m_callback = new WebViewCallbackTest();
 		webview = App.goObjects.GetComponent<WebViewBehavior>();

@@ -25,7 +25,7 @@ public class MenuDrag : MonoBehaviour, IDragHandler, IDropHandler
     public void OnDrag(PointerEventData eventData)
     {
         
-            this.GetComponent<RectTransform>().pivot.Set(0, 0);
+            this.GetComponent<RectTransform>().pivot = new Vector2(0, 0);
             // Follows the raw mouse or touch position converted through the main camera.
             this.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
     }

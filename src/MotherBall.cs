@@ -244,7 +244,7 @@ public class MotherBall : MonoBehaviour
     private void CalEndPositionY()
     {
         _endPositionY = UnityEngine.Random.Range(screenMiddleBoundry, screenTopBoundary);
-        heighDistance = _endPositionY - this.ball.transform.localScale.y;
+        heighDistance = _endPositionY - this.ball.transform.localPosition.y;
         isCalEndPositionY = !isCalEndPositionY;
     }
 

@@ -110,8 +110,7 @@ public class MovieInfo : MonoBehaviour {
     }
 
     /// <summary>
-    /// Waits until RequestVideo sets GetUrl, then wires the player callbacks. Url is never assigned
-    /// in the code shown, so the null branch is taken unless it is set elsewhere.
+    /// Waits until RequestVideo sets GetUrl, then wires the player callbacks to the resolved url.
     /// </summary>
     private IEnumerator Process_YoutubeVedio() {
 
@@ -190,6 +189,7 @@ public class MovieInfo : MonoBehaviour {
 
     private void RequestVideo() {
         string videoID = CommonObject<YoutubeVideo>.Object.GetYoutubeID(Link);   // YouTube影片ID
+        url = CommonObject<YoutubeVideo>.Object.RequestStreamVideo(videoID);
 
         // Set at once, so the coroutine's wait loop ends on its next frame.
         GetUrl = true;

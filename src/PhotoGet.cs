@@ -38,7 +38,7 @@ public class PhotoGet : MonoBehaviour
 
         TurnL.onClick.AddListener(TurnLeft);
     }
-    void Updata()
+    void Update()
     {
         if (CountLoad)
         {
@@ -119,7 +119,7 @@ public class PhotoGet : MonoBehaviour
         mBytes = VideoBitmap.CallStatic<byte[]>("createSampleBitmapJPG", new object[] { PicPath, 1024, 1024, 75 }); //創建一個 byte陣列
         CountLoad = true;
 
-        while (mBytes == null && mBytes.Length == 0 || !CountLoad)
+        while ((mBytes == null || mBytes.Length == 0) && CountLoad)
         {
             yield return null;
         }

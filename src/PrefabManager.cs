@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -57,7 +58,7 @@ public class PrefabManager : MonoBehaviour
         // unloaded once nobody else uses it.
         if (slot.Prefab)
         {
-            string preName = slot.Prefab.name;
+            string preName = _dict.Keys.FirstOrDefault(k => _dict[k].Prefab == slot.Prefab);
 
             if (!string.IsNullOrEmpty(preName))
             {

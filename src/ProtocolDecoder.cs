@@ -671,7 +671,10 @@ public class ProtocolDecoder : MonoBehaviour
         {
             if (FacebookClient.IsLoggedIn == true)
             {
-                ApplicationUpload.UploadPlayerPicture(null, null, null);
+                // The player's Facebook picture becomes the game picture when it can be fetched.
+                yield return FacebookClient.RequestGetPicture(FacebookClient.UserId);
+                if (FacebookClient.PictureBytes != null)
+                    ApplicationUpload.UploadPlayerPicture(FacebookClient.Picture, FacebookClient.PictureBytes, null);
             }
         }
         _control.Send_DeviceName();

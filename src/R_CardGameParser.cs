@@ -51,7 +51,7 @@ public class R_CardGameParser
 
     private int GetSignNumberMaxByIndex(int index = 1)
     {
-        return TableData.GetData<R_CardGame>(index).DaySignID;
+        return TableData.GetData<R_CardGame>(index).DaySignMaximum;
     }
 
     public int GetTypeByIndex(int index)

@@ -239,10 +239,9 @@ public class R_WordGameParser
         int[] wrongTopics = new int[20];
         for(int i =0; i< 20; i++)
         {
-            // Random.Next excludes its upper bound, so this draws from 1 to stageNumbers - 1. For
-            // example, with 10 stages it yields 1 to 9. At least one value in that range must
-            // differ from index, or the loop cannot end.
-            int randomNumber = CutWordController.Instance.random.Next(1, stageNumbers);
+            // Random.Next excludes its upper bound, so this draws from 1 to stageNumbers. At least
+            // one other stage must exist, or the loop cannot end.
+            int randomNumber = CutWordController.Instance.random.Next(1, stageNumbers + 1);
             if (randomNumber != index)
             {
                 wrongTopics[i] = randomNumber;

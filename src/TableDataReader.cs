@@ -20,6 +20,7 @@ public class TableDataReader
     { typeof(R_AD), ReadObj_R_AD },
     { typeof(R_Announcement), ReadObj_R_Announcement },
     { typeof(R_Bulletin), ReadObj_R_Bulletin },
+    { typeof(R_CardGame), ReadObj_R_CardGame },
     { typeof(R_Doll), ReadObj_R_Doll },
     { typeof(R_Exam), ReadObj_R_Exam },
     { typeof(R_FAQ), ReadObj_R_FAQ },
@@ -28,12 +29,14 @@ public class TableDataReader
     { typeof(R_MailMsg), ReadObj_R_MailMsg },
     { typeof(R_Marquee), ReadObj_R_Marquee },
     { typeof(R_Message), ReadObj_R_Message },
+    { typeof(R_Push), ReadObj_R_Push },
     { typeof(R_Setting), ReadObj_R_Setting },
     { typeof(R_ShopItem), ReadObj_R_ShopItem },
     { typeof(R_Sound), ReadObj_R_Sound },
     { typeof(R_Stage), ReadObj_R_Stage },
     { typeof(R_String), ReadObj_R_String },
     { typeof(R_Term), ReadObj_R_Term },
+    { typeof(R_Time), ReadObj_R_Time },
     { typeof(R_Title), ReadObj_R_Title },
     { typeof(R_VideoAD), ReadObj_R_VideoAD },
     { typeof(R_WordGame), ReadObj_R_WordGame },
@@ -168,6 +171,39 @@ public class TableDataReader
     public static object ReadObj_R_Bulletin(BinaryReader br)
     {
         return Read_R_Bulletin(br);
+    }
+
+    public static R_CardGame Read_R_CardGame(BinaryReader br)
+    {
+        return new R_CardGame()
+        {
+            ID = br.ReadUInt16(),
+            GameType = br.ReadByte(),
+            StageName = ReadString(br),
+            Cost = br.ReadUInt16(),
+            StageRoll = ReadString(br),
+            StageTime = br.ReadUInt16(),
+            StartPanel = br.ReadByte(),
+            EndPanel = br.ReadByte(),
+            DaySignID = br.ReadUInt16(),
+            DaySignMaximum = br.ReadUInt16(),
+            ScoreD = br.ReadUInt16(),
+            ScoreC = br.ReadUInt16(),
+            ScoreB = br.ReadUInt16(),
+            ScoreA = br.ReadUInt16(),
+            Special_1 = br.ReadByte(),
+            Special_2 = br.ReadByte(),
+            Special_3 = br.ReadByte(),
+            Special_4 = br.ReadByte(),
+            Special_5 = br.ReadByte(),
+            Special_6 = br.ReadByte(),
+            Special_7 = br.ReadByte()
+        };
+    }
+
+    public static object ReadObj_R_CardGame(BinaryReader br)
+    {
+        return Read_R_CardGame(br);
     }
 
     public static R_Doll Read_R_Doll(BinaryReader br)
@@ -323,6 +359,22 @@ public class TableDataReader
         return Read_R_Message(br);
     }
 
+    public static R_Push Read_R_Push(BinaryReader br)
+    {
+        return new R_Push()
+        {
+            ID = br.ReadUInt16(),
+            TimeID = br.ReadByte(),
+            aheadMinute = br.ReadByte(),
+            Message = ReadString(br)
+        };
+    }
+
+    public static object ReadObj_R_Push(BinaryReader br)
+    {
+        return Read_R_Push(br);
+    }
+
     public static R_Setting Read_R_Setting(BinaryReader br)
     {
         return new R_Setting()
@@ -443,6 +495,30 @@ public class TableDataReader
     public static object ReadObj_R_Term(BinaryReader br)
     {
         return Read_R_Term(br);
+    }
+
+    public static R_Time Read_R_Time(BinaryReader br)
+    {
+        return new R_Time()
+        {
+            ID = br.ReadUInt16(),
+            sYear = br.ReadUInt16(),
+            sMonth = br.ReadByte(),
+            sDay = br.ReadByte(),
+            sHour = br.ReadByte(),
+            sMinute = br.ReadByte(),
+            eYear = br.ReadUInt16(),
+            eMonth = br.ReadByte(),
+            eDay = br.ReadByte(),
+            eHour = br.ReadByte(),
+            eMinute = br.ReadByte(),
+            Week = br.ReadByte()
+        };
+    }
+
+    public static object ReadObj_R_Time(BinaryReader br)
+    {
+        return Read_R_Time(br);
     }
 
     public static R_Title Read_R_Title(BinaryReader br)

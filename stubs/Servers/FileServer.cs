@@ -1,7 +1,9 @@
 // Stand-in file and picture server: plain HTTP on 127.0.0.1 (System.Net.HttpListener). GET serves a folder
 // (Config.xml, UpdateList.xml, GameIP.xml, android-<version>/..., query strings ignored, see src/Downloader.cs);
 // POST PhotoUpload.aspx takes the multipart picture that src/ApplicationUpload.cs sends and answers
-// "UploadSuccess <cardID>"; GET PhotoDownload.aspx?id=<10-digit card>_<fbid> hands that picture back.
+// "UploadSuccess <cardID>"; GET PhotoDownload.aspx?id=<10-digit card>_<fbid> hands that picture back. POST
+// GoogleAddPoint.aspx is the test money server of src/IAP.cs: it checks a Google Play purchase and answers 0 (credited),
+// 1 (bad data or hash) or 2 (order already credited).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +24,8 @@ namespace Servers
         public Action<string> Log = Console.WriteLine;
 
         readonly Dictionary<uint, byte[]> _photos = new Dictionary<uint, byte[]>();
+        readonly HashSet<string> _orders = new HashSet<string>();
+        public string MoneyKey = "YOUR_SERVER_KEY";    // the key the game hashes with (src/IAP.cs m_ServerKey)
         HttpListener _listener;
 
         public FileServer(string root, int port = 8089, string photoDir = null)
@@ -91,6 +95,8 @@ namespace Servers
             {
                 if (path.Equals("PhotoUpload.aspx", StringComparison.OrdinalIgnoreCase) && request.HttpMethod == "POST")
                     status = Upload(context, out note);
+                else if (path.Equals("GoogleAddPoint.aspx", StringComparison.OrdinalIgnoreCase) && request.HttpMethod == "POST")
+                    status = AddPoint(context, out note);
                 else if (path.Equals("PhotoDownload.aspx", StringComparison.OrdinalIgnoreCase))
                     status = Download(context, out note);
                 else
@@ -137,6 +143,34 @@ namespace Servers
             }
             note = string.Format("picture of {0}, {1} bytes", card, data.Length);
             return Reply(context, 200, data, "image/jpeg");
+        }
+
+        // The body (src/IAP.cs PostToServer), not URL-encoded: uid=&serverno=&flow=&signature= (its '+' sent as '_')
+        // &message=<the purchase JSON>&hash=<md5 of uid, serverno, flow, signature and the key>.
+        int AddPoint(HttpListenerContext context, out string note)
+        {
+            Dictionary<string, string> f = new Dictionary<string, string>();
+            foreach (string pair in new StreamReader(context.Request.InputStream).ReadToEnd().Split('&'))
+            {
+                int eq = pair.IndexOf('=');
+                if (eq > 0)
+                    f[pair.Substring(0, eq)] = pair.Substring(eq + 1);
+            }
+            string uid, no, flow, sign, message, hash;
+            f.TryGetValue("uid", out uid);
+            f.TryGetValue("serverno", out no);
+            f.TryGetValue("flow", out flow);
+            f.TryGetValue("signature", out sign);
+            f.TryGetValue("message", out message);
+            f.TryGetValue("hash", out hash);
+            Match order = Regex.Match(message ?? string.Empty, "\"orderId\"\\s*:\\s*\"([^\"]+)\"");
+            string expected = Convert.ToHexString(MD5.HashData(Encoding.ASCII.GetBytes(uid + no + flow + (sign ?? string.Empty).Replace("_", "+") + MoneyKey)));
+            string reply;
+            lock (_orders)
+                reply = string.IsNullOrEmpty(uid) || !order.Success || !expected.Equals(hash, StringComparison.OrdinalIgnoreCase) ? "1"
+                    : _orders.Add(order.Groups[1].Value) ? "0" : "2";
+            note = string.Format("uid {0} server {1}/{2} order {3}: {4}", uid, no, flow, order.Groups[1].Value, reply);
+            return Reply(context, 200, Encoding.ASCII.GetBytes(reply), "text/plain");
         }
 
         // The body (src/ApplicationUpload.cs UploadOneFile): for each field "\r\n--B\r\nContent-Disposition: form-data;

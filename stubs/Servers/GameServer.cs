@@ -55,6 +55,8 @@ namespace Servers
             RegisterStages();
             RegisterExam();
             RegisterMenu();
+            RegisterDormant();
+            RegisterDevice();
         }
 
         /// <summary>Sets the handler of client packet C:main-sub.</summary>
@@ -298,6 +300,7 @@ namespace Servers
         public const string CommandHelp =
             "commands: clock | ping | kick relogin|maintain|full|changeip|<n> | ip <127.x.x.x> | restart 1|2 | text <msg> | msg <id>\n" +
             "          gold <n> | diamond <n> | level <lv> [exp] | sign <id> | quit\n" +
-            "          competence <n> | live <youtube link> | exam open auto|manual|toend|onelife [pwd] [questions] [sec] | exam start|next|close";
+            "          competence <n> | live <youtube link> | exam open auto|manual|toend|onelife [pwd] [questions] [sec] | exam start|next|close\n" +
+            "          marquee <text> | marqueeid <id> | ad <youtube link>";
     }
 }

@@ -1,6 +1,7 @@
-// Stand-in for the Facebook SDK for Unity (Facebook.Unity): prints what it was asked and never signs in by itself.
-// Init succeeds at once; login, dialogs and app requests answer "cancelled", Graph API calls answer "not logged in".
-// Callbacks run at once, on the caller's thread.
+// Stand-in for the Facebook SDK for Unity (Facebook.Unity): prints what it was asked. Init succeeds at once; login
+// signs in this machine's user (an id from the device id, the OS user name, a new token each time) until LogOut.
+// Graph API calls answer that user's profile ("me...") and an empty friend list ("me/friends"), or "not logged in";
+// dialogs and app requests answer "cancelled" (no one to pick). Callbacks run at once, on the caller's thread.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -36,12 +37,11 @@ namespace Facebook.Unity
 
 	public class AccessToken
 	{
-		// Nobody is signed in here, so there is never a current token.
-		public static AccessToken CurrentAccessToken { get; private set; }
+		public static AccessToken CurrentAccessToken { get; internal set; }
 
-		public string UserId { get; private set; }
+		public string UserId { get; internal set; }
 
-		public string TokenString { get; private set; }
+		public string TokenString { get; internal set; }
 	}
 
 	internal class Result : ILoginResult, IGraphResult, IShareResult, IAppRequestResult
@@ -52,6 +52,11 @@ namespace Facebook.Unity
 		public static Result Cancelled()
 		{
 			return new Result { RawResult = "{\"cancelled\":true}" };
+		}
+
+		public static Result Succeeded(string rawResult)
+		{
+			return new Result { RawResult = rawResult };
 		}
 
 		public static Result Failed(string error)
@@ -78,24 +83,31 @@ namespace Facebook.Unity
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
 		{
-			Debug.Log("[Facebook] LogInWithReadPermissions " + (permissions == null ? "" : string.Join(",", permissions)) + ": cancelled (no sign-in here)");
+			string id = Convert.ToUInt64(SystemInfo.deviceUniqueIdentifier.Substring(0, 12), 16).ToString();
+			AccessToken.CurrentAccessToken = new AccessToken { UserId = id, TokenString = Guid.NewGuid().ToString("N") };
+			Debug.Log("[Facebook] LogInWithReadPermissions " + (permissions == null ? "" : string.Join(",", permissions)) + ": signed in as " + id);
 			if (callback != null)
 			{
-				callback(Result.Cancelled());
+				callback(Result.Succeeded("{\"user_id\":\"" + id + "\",\"access_token\":\"" + AccessToken.CurrentAccessToken.TokenString + "\"}"));
 			}
 		}
 
 		public static void LogOut()
 		{
 			Debug.Log("[Facebook] LogOut");
+			AccessToken.CurrentAccessToken = null;
 		}
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
 		{
-			Debug.Log("[Facebook] API " + method + " " + query + ": not logged in");
+			Result result = !IsLoggedIn ? Result.Failed("not logged in")
+				: query.StartsWith("me/friends") ? Result.Succeeded("{\"data\":[]}")
+				: query.StartsWith("me") ? Result.Succeeded("{\"id\":\"" + AccessToken.CurrentAccessToken.UserId + "\",\"name\":\"" + Environment.UserName + "\"}")
+				: Result.Failed("unknown query");
+			Debug.Log("[Facebook] API " + method + " " + query + ": " + (result.Error ?? result.RawResult));
 			if (callback != null)
 			{
-				callback(Result.Failed("not logged in"));
+				callback(result);
 			}
 		}
 

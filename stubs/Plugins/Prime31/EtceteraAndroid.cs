@@ -1,6 +1,8 @@
 // Stand-in for Prime31's Etcetera plugin for Android (EtceteraAndroid, EtceteraAndroidManager,
 // EtceteraAndroidEventListener): there is no device here. It prints what it was asked (text to speech, local
-// notifications, share sheet, album and camera pickers); no picture is ever picked. textureFromFileAtPath loads the file.
+// notifications, share sheet, album and camera pickers). The album picker picks the newest picture of the device's
+// album folders (/sdcard/DCIM, /sdcard/Pictures) and raises albumChooserSucceededEvent at once, or is cancelled when
+// there is none; there is no camera, so taking a photo is cancelled. textureFromFileAtPath loads the file.
 using System;
 using System.IO;
 using UnityEngine;
@@ -31,12 +33,25 @@ public static class EtceteraAndroid
 
 	public static void promptForPictureFromAlbum(string name)
 	{
-		Debug.Log("[EtceteraAndroid] promptForPictureFromAlbum " + name + ": nothing picked");
+		string picked = null;
+		foreach (string folder in new[] { "/sdcard/DCIM", "/sdcard/Pictures" })
+		{
+			if (!Directory.Exists(folder)) continue;
+			foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+			{
+				string ext = Path.GetExtension(file).ToLowerInvariant();
+				if ((ext == ".png" || ext == ".jpg" || ext == ".jpeg") && (picked == null || File.GetLastWriteTimeUtc(file) > File.GetLastWriteTimeUtc(picked)))
+					picked = file;
+			}
+		}
+		Debug.Log("[EtceteraAndroid] promptForPictureFromAlbum " + name + ": " + (picked ?? "cancelled, no picture in the album"));
+		if (picked != null)
+			EtceteraAndroidManager.AlbumChooserSucceeded(picked);
 	}
 
 	public static void promptToTakePhoto(string name)
 	{
-		Debug.Log("[EtceteraAndroid] promptToTakePhoto " + name + ": nothing taken");
+		Debug.Log("[EtceteraAndroid] promptToTakePhoto " + name + ": cancelled, no camera here");
 	}
 
 	public static void scaleImageAtPath(string path, float scale)
@@ -56,11 +71,13 @@ public static class EtceteraAndroid
 	}
 }
 
-#pragma warning disable 0067 // never raised: no picture is picked here.
+#pragma warning disable 0067 // photoChooserSucceededEvent is never raised: there is no camera here.
 public static class EtceteraAndroidManager
 {
 	public static event Action<string> albumChooserSucceededEvent;
 	public static event Action<string> photoChooserSucceededEvent;
+
+	internal static void AlbumChooserSucceeded(string path) { if (albumChooserSucceededEvent != null) albumChooserSucceededEvent(path); }
 }
 #pragma warning restore 0067
 
