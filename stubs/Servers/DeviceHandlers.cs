@@ -69,7 +69,7 @@ namespace Servers
                     int wrong;
                     s.Account.Counts.TryGetValue(CountPhoneWrong, out wrong);
                     s.Account.Counts[CountPhoneWrong] = ++wrong;
-                    Send(s, 3, 1, new PacketWriter().U8(6).U16(CountPhoneWrong).U16(wrong), "count " + CountPhoneWrong + " = " + wrong + " (wrong phone codes)");
+                    SendCount(s, CountPhoneWrong, wrong, "wrong phone codes");
                     Changed();
                 }
                 else

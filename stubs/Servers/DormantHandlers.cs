@@ -25,11 +25,7 @@ namespace Servers
                 Send(s, 1, 3, new PacketWriter().U8(0), "create role result 0");
                 s.Account.SetSign(SignRegistered);
                 Changed();
-                Send(s, 1, 1, new PacketWriter().U8(LoginOK), "login result 0");
-                SendClock(s);
-                SendSigns(s);
-                SendCompetence(s);
-                SendProfile(s, 0);
+                SendLoggedIn(s, 0);
             });
             // marquee <text>: S:2-2 [str]; marqueeid <id>: S:2-8 [id u16], a row of the client's GKBulletin table.
             OnCommand("marquee", args =>

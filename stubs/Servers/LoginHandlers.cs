@@ -135,9 +135,13 @@ namespace Servers
             account.Platform = platform;
             account.Imei = imei;
             Changed();
+            SendLoggedIn(s, way);
+        }
 
-            // S:1-1 must come before S:1-4 for the client to run LoginCallback; signs come before the profile
-            // because LoginCallback checks signs 3 and 4.
+        // S:1-1 must come before S:1-4 for the client to run LoginCallback; signs come before the profile
+        // because LoginCallback checks signs 3 and 4.
+        void SendLoggedIn(Session s, byte way)
+        {
             Send(s, 1, 1, new PacketWriter().U8(LoginOK), "login result 0");
             SendClock(s);
             SendSigns(s);
@@ -245,6 +249,7 @@ namespace Servers
         // S:3-1 kind 1 [diamond u32], kind 2 [gold u64], kind 5 [lv u16][exp u32]
         void SendDiamond(Session s) { Send(s, 3, 1, new PacketWriter().U8(1).U32(s.Account.Diamond), "diamond " + s.Account.Diamond); }
         void SendGold(Session s) { Send(s, 3, 1, new PacketWriter().U8(2).U64(s.Account.Gold), "gold " + s.Account.Gold); }
+        void SendCount(Session s, int id, int value, string why) { Send(s, 3, 1, new PacketWriter().U8(6).U16(id).U16(value), string.Format("count {0} = {1} ({2})", id, value, why)); }
         void SendLevel(Session s) { Send(s, 3, 1, new PacketWriter().U8(5).U16(s.Account.Lv).U32(s.Account.Exp), string.Format("level {0} exp {1}", s.Account.Lv, s.Account.Exp)); }
     }
 }

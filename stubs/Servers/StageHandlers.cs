@@ -128,7 +128,7 @@ namespace Servers
             if (used < rule.Plays)
             {
                 a.Counts[rule.Mark] = ++used;
-                Send(s, 3, 1, new PacketWriter().U8(6).U16(rule.Mark).U16(used), string.Format("count {0} = {1} (stage {2}: {3} of {4} attempts used)", rule.Mark, used, id, used, rule.Plays));
+                SendCount(s, rule.Mark, used, string.Format("stage {0}: {1} of {2} attempts used", id, used, rule.Plays));
             }
             else if (a.StageAds.Remove(id))
                 Print(s, string.Format("stage {0}: the attempt given by an ad", id));

@@ -55,12 +55,7 @@ namespace UnityEngine
             {
                 Vector3 o = InverseTransformPoint(Vector3.zero), x = InverseTransformPoint(Vector3.right) - o;
                 Vector3 y = InverseTransformPoint(Vector3.up) - o, z = InverseTransformPoint(Vector3.forward) - o;
-                Matrix4x4 m = new Matrix4x4();
-                m.m00 = x.x; m.m10 = x.y; m.m20 = x.z;
-                m.m01 = y.x; m.m11 = y.y; m.m21 = y.z;
-                m.m02 = z.x; m.m12 = z.y; m.m22 = z.z;
-                m.m03 = o.x; m.m13 = o.y; m.m23 = o.z; m.m33 = 1;
-                return m;
+                return Matrix4x4.Columns(x, y, z, o);
             }
         }
 
