@@ -1,11 +1,12 @@
 // Stand-in for Unity's AssetBundle, AssetBundleManifest and their async requests.
 // Any file is a bundle. Its assets are blank placeholders named as asked (one object per name and
-// type, until Unload), since the repository has no bundle content; a bundle may be empty or plain text.
+// type, until Unload), since the repository has no bundle content; a bundle may be empty or plain text:
+// the names of its assets, one a line, and the prefab content that a placeholder cannot guess (PrefabContent).
 // The manifest: asking a bundle for the asset "AssetBundleManifest" reads the bundle file as plain
 // text, one bundle a line, either "name" or "name: dep1 dep2" (its direct dependencies, separated by
 // spaces); blank lines and lines starting with '#' are skipped. As in Unity, a bundle file can be loaded
 // only once until it is unloaded, and loading a missing file gives null. Each bundle loaded is reported on
-// the console ("[AssetBundle] ui/loginui"); the clones of a prefab loaded from one report being shown or hidden.
+// the console ("[AssetBundle] ui/loginui"); the clones of a bundle's main prefab (named as the bundle) report being shown or hidden.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -63,8 +64,12 @@ namespace UnityEngine
             if (!assets.TryGetValue(key, out asset) || !asset)
             {
                 asset = Placeholders.Asset(type, name);
-                if (asset is GameObject prefab) prefab.screen = name;
                 assets[key] = asset;
+                if (asset is GameObject prefab)
+                {
+                    if (name.ToLowerInvariant() == this.name) prefab.screen = name;
+                    PrefabContent.Build(prefab, Encoding.UTF8.GetString(data).Split('\n'), n => LoadAsset<GameObject>(n));
+                }
             }
             return asset;
         }

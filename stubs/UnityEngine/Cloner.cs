@@ -46,6 +46,7 @@ namespace UnityEngine
             dst.hideFlags = src.hideFlags;
             dst.placeholder = src.placeholder;
             dst.screen = src.screen;
+            dst.declared = src.declared;
             map[src] = dst;
             map[src.transform] = dst.transform;
             for (int i = 1; i < src.components.Count; i++)

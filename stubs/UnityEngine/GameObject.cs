@@ -14,6 +14,8 @@ namespace UnityEngine
         [NonSerialized] internal bool asset;
         // The name of a prefab loaded from an asset bundle (a screen), kept by its clones.
         [NonSerialized] internal string screen;
+        // An object the bundle file describes (see PrefabContent): fields named like it are bound to it.
+        [NonSerialized] internal bool declared;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, null) { }

@@ -4,7 +4,7 @@
 // or base class, the project's class named like the object), Transform.Find makes the child asked, and
 // such a made component gets its serialized reference fields filled with blank placeholders (arrays and
 // lists with 10 items, an array the code sized keeps its size; a reference back to a component being
-// filled reuses it, so cycles end).
+// filled reuses it, so cycles end). The prefab content a bundle file gives (see PrefabContent) binds fields by name.
 #pragma warning disable SYSLIB0050 // IsSerializable/IsNotSerialized: Unity's own serialization rules
 using System;
 using System.Collections;
@@ -93,13 +93,22 @@ namespace UnityEngine
             return t == null ? null : go.GetComponent(t);
         }
 
+        // The component class of that name (engine or project).
+        internal static Type TypeNamed(string name)
+        {
+            Type t = Named(name, typeof(Component));
+            if (t == null) throw new FormatException("No component class " + name);
+            return t;
+        }
+
         // Fills the serialized reference fields that are null (or empty collections) with placeholders.
         internal static void Fill(object target, GameObject owner, int depth)
         {
             if (depth > MaxDepth) return;
             foreach (FieldInfo f in Cloner.Fields(target.GetType()))
             {
-                if (!Cloner.Serialized(f, false)) continue;
+                // A toggle's group is empty unless the prefab content gives one, as in Unity.
+                if (!Cloner.Serialized(f, false) || f.DeclaringType == typeof(UI.Toggle) && f.FieldType == typeof(UI.ToggleGroup)) continue;
                 Type ft = f.FieldType;
                 object v = f.GetValue(target);
                 Type et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
@@ -114,8 +123,12 @@ namespace UnityEngine
                             if (items[i] == null) items[i] = Make(et, f.Name + i, owner, depth);
                         continue;
                     }
-                    IList list = ft.IsArray ? Array.CreateInstance(et, Items) : (IList)Activator.CreateInstance(ft);
-                    for (int i = 0; i < Items; i++)
+                    // As many items as the prefab content names (field0, field1, ...), else 10.
+                    int count = 0;
+                    while (PrefabContent.Declared(owner, f.Name + count) != null) count++;
+                    if (count == 0) count = Items;
+                    IList list = ft.IsArray ? Array.CreateInstance(et, count) : (IList)Activator.CreateInstance(ft);
+                    for (int i = 0; i < count; i++)
                     {
                         object item = Make(et, f.Name + i, owner, depth);
                         if (ft.IsArray) list[i] = item; else list.Add(item);
@@ -142,6 +155,9 @@ namespace UnityEngine
             }
             if (depth >= MaxDepth) return null;
             if (!typeof(GameObject).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type)) return Asset(type, name);
+            GameObject declared = PrefabContent.Declared(owner, name);
+            if (declared != null)
+                return type == typeof(GameObject) ? declared : type.IsInstanceOfType(declared.transform) ? declared.transform : declared.GetComponent(type);
             if (type.Assembly != typeof(Object).Assembly)
                 for (Transform t = owner == null ? null : owner.transform; t != null; t = t.parentField)
                     foreach (Component c in t.go.components)

@@ -6,15 +6,6 @@ using Xunit;
 // J23 exam button branches, J25 local test, J27 transcript; J24 lobby and J26 server exam; then the exam modes'
 // judging and ending.
 public class ExamTests {
-	// The exam screen's prefab has one QuestionPoint per character of a four-character idiom (QuestionMain keeps
-	// MaxAnsNum = 4 answer slots); a placeholder prefab has 10, so it is given its four before it is first shown.
-	static void ExamScreenOfFourPoints() {
-		AssetBundleReader reader = new AssetBundleReader("ui/examinationui", UIStation.Class<MainUI>());
-		Harness.Until(() => reader.isDone, 5);
-		QuestionMain main = reader.assetBundle.LoadAsset<GameObject>("ExaminationUI").GetComponent<QuestionMain>();
-		Array.Resize(ref main.Qpoint, 4);
-	}
-
 	static QuestionMain Exam { get { return UIStation.Class<ExaminationUI>()._main; } }
 
 	// Waits until question no is on the screen and open to taps, then taps the right (or the wrong) character.
@@ -47,7 +38,6 @@ public class ExamTests {
 		using (Harness h = new Harness())
 		using (Steps.Tee log = Steps.Capture()) {
 			Assert.True(h.LogInAs("exam01", 3));
-			ExamScreenOfFourPoints();
 			TableData.GetData<R_Setting>(1).Val = 2;      // two questions of 2 seconds keep the run short
 			TableData.GetData<R_Setting>(2).Val = 2;
 
@@ -93,7 +83,7 @@ public class ExamTests {
 			Harness.Click(Steps.Menu.exam);
 			Assert.True(Harness.Until(() => MessageDialog.UI.activeObject && MessageDialog.UI.activeObject.activeSelf, 5));
 			Assert.Equal(TableData.GetData<R_Message>(26).Msg1, Dialog<Message_02>().ic_Context.text);
-			Dialog<Message_02>().Click_2();
+			Harness.Click(Taps.Button(2));
 			Assert.True(Harness.Until(() => Harness.Shown<AbRequestUI>() && UIStation.Class<AbRequestUI>()._askAD.Desc.text == R_String.Get(109), 10));
 			Harness.Click(UIStation.Class<AbRequestUI>()._askAD.NO);
 			log.Clear();
@@ -127,7 +117,6 @@ public class ExamTests {
 		using (Harness h = new Harness())
 		using (Steps.Tee log = Steps.Capture()) {
 			Assert.True(h.LogInAs("taker01", 3, 12));
-			ExamScreenOfFourPoints();
 			h.Game.Command("exam open onelife 12 2");
 			Assert.True(Harness.Until(() => Steps.Menu.HasExam.activeSelf, 5));
 
@@ -142,7 +131,7 @@ public class ExamTests {
 			Harness.Click(lobby.CheckPwd);
 			Assert.True(Harness.Until(() => MessageDialog.UI.activeObject && MessageDialog.UI.activeObject.activeSelf, 5));
 			Assert.Equal(TableData.GetData<R_Message>(33).Msg1, Dialog<Message_01>().ic_Context.text);
-			Dialog<Message_01>().Click_1();
+			Harness.Click(Taps.Button(1));
 			Assert.False(log.Has("C:10-1"));
 			lobby.InputPwd.text = "12";
 			Harness.Click(lobby.CheckPwd);
@@ -186,7 +175,6 @@ public class ExamTests {
 		using (Harness h = new Harness())
 		using (Steps.Tee log = Steps.Capture()) {
 			Assert.True(h.LogInAs("rules01", 3, 12));
-			ExamScreenOfFourPoints();
 			Assert.True(SignUp(h, "toend 0 2 1", 1));
 			h.Game.Command("exam start");
 			Assert.True(Answer(2, false));

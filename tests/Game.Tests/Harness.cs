@@ -103,11 +103,11 @@ public static class Taps {
 	// shows again the dialog just pressed or drops the next one.
 	public static bool Answer(string text, int button = 1) {
 		if (!Harness.Until(() => Shown() == text, 10)) return false;
-		IMessageDialog d = MessageDialog.UI.activeObject.GetComponent<IMessageDialog>();
-		if (d is Message_01 m) m.Click_1();
-		else if (button == 1) ((Message_02)d).Click_1();
-		else ((Message_02)d).Click_2();
+		Harness.Click(Button(button));
 		Harness.Until(() => false, 0.35f);
 		return true;
 	}
+
+	// Button 1 or 2 of the dialog on screen.
+	public static Button Button(int button) { return MessageDialog.UI.activeObject.transform.Find("Button_" + button).GetComponent<Button>(); }
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Servers;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // J13-J14, J21, J41: the login screen's rules, a new account to the main menu and its first-login tour,
@@ -14,11 +15,18 @@ public class LoginTests {
 		using (Harness h = new Harness()) {
 			Assert.True(h.StartToLogin());
 			LoginFM form = Harness.LoginForm;
+			// The terms refused (the button labelled 不同意): no login, no new account, until they are accepted.
+			Assert.Equal("不同意", form.ic_TermsUI.ic_Button_1.text);
+			Harness.Click(form.ic_TermsUI.ic_Button_1.transform.parent.GetComponent<Button>());
+			Assert.False(form.ic_TermsUI.gameObject.activeSelf || form.ic_Terms_Toggle.isOn);
 			Harness.LogIn("player01", "secret1");
 			Assert.True(Taps.Answer(Taps.Text(8)));
 			Harness.CreateAccount("player01", "secret1");
 			Assert.True(Taps.Answer(Taps.Text(8)));
+			Harness.Click(form.ic_Terms_Button);
+			Assert.True(form.ic_TermsUI.gameObject.activeSelf);
 			Harness.AcceptTerms();
+			Assert.True(form.ic_Terms_Toggle.isOn);
 			Assert.Equal(1, PlayerPrefs.GetInt("Terms_Accepted", 0));
 
 			Harness.CreateAccount("play1", "secret1");

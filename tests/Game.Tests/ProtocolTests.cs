@@ -81,8 +81,7 @@ public class ProtocolTests {
 			// J18: back on the main menu asks to quit; "cancel" keeps playing.
 			Input.PressKey(KeyCode.Escape);
 			Assert.True(Harness.Until(() => Taps.Shown() == Taps.Text(1), 5));
-			Message_02 quit = (Message_02)MessageDialog.UI.activeObject.GetComponent<IMessageDialog>();
-			quit.Click_2();
+			Harness.Click(Taps.Button(2));
 
 			// J15: the server goes away: the reconnect prompt, then the login screen.
 			h.Game.Stop();
@@ -91,7 +90,7 @@ public class ProtocolTests {
 
 			Input.PressKey(KeyCode.Escape);
 			Assert.True(Harness.Until(() => Taps.Shown() == Taps.Text(1), 5));
-			quit.Click_1();
+			Harness.Click(Taps.Button(1));
 			DateTime asked = DateTime.Now;
 			Assert.False(Harness.Until(() => false, 10));
 			Assert.InRange((DateTime.Now - asked).TotalSeconds, 1.5, 5);

@@ -17,6 +17,9 @@ public class RegistrationTests {
 		return form;
 	}
 
+	// Types the name into the field whose text pName is.
+	static void Name(UI_Registered form, string name) { form.pName.transform.parent.GetComponent<InputField>().text = name; }
+
 	[Fact]
 	public void GalleryPictureBecomesTheHeadAndTheFormIsSent() { Isolated.Run(() => {
 		// PicturePick reads the fixed folders /sdcard/DCIM and /sdcard/Pictures (with their subfolders).
@@ -32,7 +35,7 @@ public class RegistrationTests {
 				Assert.True(h.LogInAs("reg01", 3, 11));
 				UI_Registered form = OpenForm();
 				Taps.Tap(form.Sex_F);
-				form.pName.text = "王小明";
+				Name(form, "王小明");
 				form.birthYY.value = 20;
 				form.birthMM.value = 2;
 				form.birthDD.value = 28;
@@ -45,7 +48,6 @@ public class RegistrationTests {
 				Harness.Click(form.SelectHead);
 				Assert.True(Harness.Until(Harness.Shown<PicturePickUI>, 10));
 				PicturePickView view = UnityEngine.Object.FindObjectOfType<PicturePickView>();
-				view.ic_ScrollRect.cellPrefab.GetComponent<PicturePickViewItem>();   // the list's cell, as in the missing prefab
 				PicturePick pick = CommonObject<PicturePick>.Object;
 				Assert.True(Harness.Until(() => pick.IsDoneGetAll && view.ic_ScrollRect.content.GetComponentsInChildren<PicturePickViewItem>().Length > 0, 10));
 				int i = pick.Items.FindIndex(p => p.FilePath == saved);
@@ -84,11 +86,12 @@ public class RegistrationTests {
 		using (Harness h = new Harness()) {
 			Assert.True(h.LogInAs("reg01", 3, 4, 11));
 			UI_Registered form = OpenForm();
-			form.pName.text = "";
+			Name(form, "陳");
+			Name(form, "");   // typed, then cleared: the field's prompt is gone
 			// Each send names the first field still empty (CStr.EditMsg), which is then filled.
 			(int, Action)[] steps = {
 				(0, () => Taps.Tap(form.Sex_M)),
-				(1, () => form.pName.text = "陳大文"),
+				(1, () => Name(form, "陳大文")),
 				(2, () => form.birthYY.value = form.birthYY.options.FindIndex(o => o.text == "2000")),
 				(2, () => form.birthMM.value = 2),
 				(2, () => form.birthDD.value = 29),
@@ -104,7 +107,7 @@ public class RegistrationTests {
 			Assert.Equal("reg01", h.Game.State.Accounts["reg01"].Nick);
 
 			// A full form goes out; the server refuses a name over 8 characters (S:1-3 code 6) and the form stays.
-			form.pName.text = "一二三四五六七八九";
+			Name(form, "一二三四五六七八九");
 			Harness.Click(form.Send);
 			Assert.True(Taps.Answer(CStr.CreateRoleResults[6]));
 			Assert.True(Harness.Shown<RegisteredUI>());

@@ -9,29 +9,19 @@ using Xunit;
 public class StageTests {
 	static T View<T>(UIController ui) { return ui.GetComponentsInChildren<T>(true)[0]; }
 
-	// The list cell the screen's prefab carries (the prefab content is missing here): a placeholder named as in
-	// the prefab with the cell's component; a stage row also holds one on each of its books.
-	static GameObject Cell<T>(string name) where T : Component {
-		GameObject cell = Resources.Load<GameObject>(name);
-		T c = cell.GetComponent<T>();
-		if (c is LevelMainStage row) foreach (GameObject book in row.BookArray) book.GetComponent<LevelMainStage>();
-		return cell;
-	}
-
 	static LevelMainStage Book(LevelMainView list, int stage) {
 		LevelMainStage row = list._VerticalScrollRect.content.GetChild((stage - 1) / 10).GetComponent<LevelMainStage>();
 		return row.BookArray[(stage - 1) % 10].GetComponent<LevelMainStage>();
 	}
 
-	// Taps "exercise" on the main menu; once the list is shown it gets its row cell, and the server's level push
-	// (`level` command, S:3-1 kind 5) redraws it.
+	// Taps "exercise" on the main menu; once the list is shown, the server's level push (`level` command, S:3-1
+	// kind 5) redraws it.
 	static LevelMainView StageList(Harness h, string level) {
 		Harness.Click(UIStation.Class<MainUI>().bigmap.exercise);
 		if (!Harness.Until(Harness.Shown<LevelMainUI>, 10)) return null;
 		LevelMainView list = View<LevelMainView>(UIStation.Class<LevelMainUI>());
-		list._VerticalScrollRect.cellPrefab = Cell<LevelMainStage>("A04_level (1)");
 		h.Game.Command("level " + level);
-		return Harness.Until(() => list._VerticalScrollRect.content.GetChild(0).name == "A04_level (1)(Clone)", 5) ? list : null;
+		return Harness.Until(() => list.LV.text == "Lv." + level.Split(' ')[0], 5) ? list : null;
 	}
 
 	// Waits for topic `index` on the player's screen and gives the server's copy of it (where the right words are).
@@ -105,7 +95,6 @@ public class StageTests {
 				new[] { clear.StageNum.text, clear.RightAns.text, clear.CorrectRate.text, clear.PlayTime.text, clear.Record_Ans.text });
 			Assert.True(clear.ScoreUp.activeSelf && clear.NewScoreRecord.activeSelf);
 			Assert.True(clear.TimeDown.activeSelf && !clear.TimeUp.activeSelf && !clear.NewTimeRecord.activeSelf);
-			clear.ReViewPanel.GetComponent<UI_Overview>().OverViewScroll.cellPrefab = Cell<SingleOverview>("A05_overview");
 			Assert.True(Harness.Until(() => OverViewData.Instance.overviewLength == 10, 5));
 			Harness.Click(clear.ReViewButton);
 			SingleOverview[] rows = clear.ReViewPanel.GetComponentsInChildren<SingleOverview>().Where(r => r.name.EndsWith("(Clone)")).ToArray();
