@@ -1,6 +1,7 @@
-// Stand-in for Unity's UnityEngine.Input: no touch screen and no mouse; keys come from the game's
-// console. A stdin line naming a key ("escape", "esc", "back", "q", ...) makes GetKeyDown/GetKey
-// true for exactly the next frame of the player loop. Tests may call Input.PressKey.
+// Stand-in for Unity's UnityEngine.Input: no touch screen and no mouse; keys and touches come from the
+// game's console. A stdin line naming a key ("escape", "esc", "back", "q", ...) makes GetKeyDown/GetKey
+// true for exactly the next frame of the player loop. Tests may call Input.PressKey. Any other line goes
+// to Touches: "tap <name>", "type <name> <text>", "pick <name> <n>" or "look" (what the shown screens show).
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -48,6 +49,8 @@ namespace UnityEngine
                     PressKey(KeyCode.Escape);
                 else if (name.Length > 0 && Enum.TryParse(name, true, out key) && Enum.IsDefined(key))
                     PressKey(key);
+                else if (name.Length > 0)
+                    Touches.Command(line);
             }
         }
 
