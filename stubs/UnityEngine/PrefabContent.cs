@@ -100,13 +100,14 @@ namespace UnityEngine
             return type.IsInstanceOfType(go.transform) ? go.transform : go.GetComponent(type);
         }
 
-        // The object of the prefab that the file describes under this name: below the owner first, then anywhere in it.
+        // The object of the prefab that the file describes under this name: below the owner first, then anywhere in
+        // the prefab (up to its root, or the screen that holds the owner).
         internal static GameObject Declared(GameObject owner, string name)
         {
             if (owner == null) return null;
             GameObject found = Search(owner.transform, name);
             Transform top = owner.transform;
-            while (found == null && top.parentField != null) top = top.parentField;
+            while (found == null && top.parentField != null && top.go.screen == null) top = top.parentField;
             return found ?? Search(top, name);
         }
 
