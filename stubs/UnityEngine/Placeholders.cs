@@ -156,8 +156,7 @@ namespace UnityEngine
             if (depth >= MaxDepth) return null;
             if (!typeof(GameObject).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type)) return Asset(type, name);
             GameObject declared = PrefabContent.Declared(owner, name);
-            if (declared != null)
-                return type == typeof(GameObject) ? declared : type.IsInstanceOfType(declared.transform) ? declared.transform : declared.GetComponent(type);
+            if (declared != null) return PrefabContent.Reference(declared, type);
             if (type.Assembly != typeof(Object).Assembly)
                 for (Transform t = owner == null ? null : owner.transform; t != null; t = t.parentField)
                     foreach (Component c in t.go.components)

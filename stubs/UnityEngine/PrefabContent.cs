@@ -94,7 +94,8 @@ namespace UnityEngine
             f.SetValue(c, v);
         }
 
-        static object Reference(GameObject go, Type type)
+        // The object itself, or its component of the type.
+        internal static object Reference(GameObject go, Type type)
         {
             if (type == typeof(GameObject) || type == typeof(Object)) return go;
             return type.IsInstanceOfType(go.transform) ? go.transform : go.GetComponent(type);
