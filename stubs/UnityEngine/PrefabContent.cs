@@ -22,24 +22,23 @@ namespace UnityEngine
         // another asset of the bundle.
         internal static void Build(GameObject root, string[] lines, Func<string, GameObject> asset)
         {
-            List<string[]> mine = new List<string[]>();
+            // First every object, so that the components made next find the objects named like their fields.
+            List<KeyValuePair<GameObject, string>> parts = new List<KeyValuePair<GameObject, string>>();
             foreach (string raw in lines)
             {
                 string line = raw.Trim();
                 if (line.StartsWith("#") || !(line.StartsWith(root.name + "/") || line.StartsWith(root.name + ":"))) continue;
                 int colon = line.IndexOf(": ");
-                string path = colon < 0 ? line : line.Substring(0, colon);
-                mine.Add(new[] { path, colon < 0 ? null : line.Substring(colon + 2).Trim() });
-                Find(root, path, asset, true);
+                GameObject go = Find(root, colon < 0 ? line : line.Substring(0, colon), asset, true);
+                if (colon >= 0) parts.Add(new KeyValuePair<GameObject, string>(go, line.Substring(colon + 2).Trim()));
             }
-            foreach (string[] l in mine)
+            foreach (KeyValuePair<GameObject, string> p in parts)
             {
-                if (l[1] == null) continue;
-                GameObject go = Find(root, l[0], asset, false);
-                int eq = l[1].IndexOf(" = ");
-                string type = eq < 0 ? l[1] : l[1].Substring(0, l[1].LastIndexOf('.', eq));
-                Component c = go.GetComponent(Placeholders.TypeNamed(type));
-                if (eq >= 0) Set(c, l[1].Substring(type.Length + 1, eq - type.Length - 1), l[1].Substring(eq + 3), root, asset);
+                string what = p.Value;
+                int eq = what.IndexOf(" = ");
+                string type = eq < 0 ? what : what.Substring(0, what.LastIndexOf('.', eq));
+                Component c = p.Key.GetComponent(Placeholders.TypeNamed(type));
+                if (eq >= 0) Set(c, what.Substring(type.Length + 1, eq - type.Length - 1), what.Substring(eq + 3), root, asset);
             }
         }
 

@@ -117,8 +117,8 @@ namespace UnityEngine
             for (Transform t = go.transform; t != null; t = t.parentField)
             {
                 string name = t.go.screen ?? t.go.name;
-                if (t.parentField != null && t.parentField.children.FindAll(c => c.name == t.name).Count > 1)
-                    name += "[" + t.parentField.children.FindAll(c => c.name == t.name).IndexOf(t) + "]";
+                List<Transform> twins = t.parentField == null ? null : t.parentField.children.FindAll(c => c.name == t.name);
+                if (twins != null && twins.Count > 1) name += "[" + twins.IndexOf(t) + "]";
                 path = name + (path == null ? "" : "/" + path);
                 if (t.go.screen != null) top = path;
             }
