@@ -6,7 +6,8 @@
 // put left or right at random. After login it sends what the stage list reads but never asks for: S:10-10 (the
 // cleared stages), S:10-15 (answer totals) and S:11-1 (leaderboard); the level is in S:1-4.
 // C:10-11 enter → S:3-1 kind 6 (attempts used), S:10-11 topic; C:10-12 answers → S:10-12 (the right sides), then
-// the next topic or the end: S:10-14, S:10-10 (on a pass), S:10-15, S:3-1 kind 5 (level), S:11-1; C:10-13 ad watched.
+// the next topic or the end: S:10-14, S:10-10 (on a pass), S:10-15, S:3-1 kind 5 (level), S:3-1 kind 6 (the stage
+// totals 103, 105, 106 that change), S:11-1; C:10-13 ad watched.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +18,7 @@ namespace Servers
     {
         public class StageRule
         {
-            public int Id, Words, Lives, Topics, Pass, ThreeStars, Plays, Mark;
+            public int Id, Words, Lives, Topics, Pass, TwoStars, ThreeStars, Plays, Mark;
         }
 
         public const int StageCount = 20;
@@ -28,7 +29,7 @@ namespace Servers
         {
             if (id < 1 || id > StageCount)
                 return null;
-            return new StageRule { Id = id, Words = 4 - (id - 1) % 3, Lives = id == 3 ? Unlimited : 2, Topics = 10, Pass = 6, ThreeStars = 10, Plays = 5, Mark = 200 + id };
+            return new StageRule { Id = id, Words = 4 - (id - 1) % 3, Lives = id == 3 ? Unlimited : 2, Topics = 10, Pass = 6, TwoStars = 8, ThreeStars = 10, Plays = 5, Mark = 200 + id };
         }
 
         // Words; after ':' each switched slot (1-based) and the wrong character put beside the right one.
@@ -96,6 +97,32 @@ namespace Servers
         static int ThreeStars(Account a)
         {
             return a.StageBest.Count(p => p.Value >= Stage(p.Key).ThreeStars);
+        }
+
+        // The sign counts the stage list reads (src/LevelMainUI.cs, src/LevelMain.cs), kept from the best scores.
+        const int CountCleared = 103, CountStars = 105, CountThreeStars = 106;
+
+        static int Stars(int id, int best)
+        {
+            StageRule rule = Stage(id);
+            return best >= rule.ThreeStars ? 3 : best >= rule.TwoStars ? 2 : best >= rule.Pass ? 1 : 0;
+        }
+
+        // S:3-1 kind 6 for each of them that changes; S:3-3 sends them all at login.
+        void UpdateStageCounts(Session s)
+        {
+            Account a = s.Account;
+            int[] ids = { CountCleared, CountStars, CountThreeStars };
+            int[] values = { Cleared(a).Count, a.StageBest.Sum(p => Stars(p.Key, p.Value)), ThreeStars(a) };
+            for (int i = 0; i < ids.Length; i++)
+            {
+                int old;
+                a.Counts.TryGetValue(ids[i], out old);
+                if (old == values[i])
+                    continue;
+                a.Counts[ids[i]] = values[i];
+                SendCount(s, ids[i], values[i], "stage totals");
+            }
         }
 
         void SendStageList(Session s)
@@ -241,6 +268,7 @@ namespace Servers
                 a.Lv++;
             }
             SendLevel(s);
+            UpdateStageCounts(s);
             SendLeaderboard(s);
             Changed();
         }

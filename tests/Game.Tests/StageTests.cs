@@ -114,6 +114,7 @@ public class StageTests {
 			Assert.Equal(new[] { "第2關", "6", "剩餘次數 4" }, new[] { clear.StageNum.text, clear.RightAns.text, clear.PlayTime.text });
 			Harness.Click(clear.BackButtton);
 			Assert.True(Harness.Until(() => !Harness.Shown<ClearanceUI>() && !Harness.Shown<ParticeUI>() && Harness.Shown<LevelMainUI>(), 5));
+			Assert.Equal("2/60", list.TotalStar.text);    // one star each for stages 1 and 2 (counter 105)
 			Assert.True(Book(list, 3).BookButton.enabled && Book(list, 3).BookPen.activeSelf);
 			Harness.Click(Book(list, 3).BookButton);
 			Assert.True(Harness.Until(Harness.Shown<AboutLevelUI>, 10));
