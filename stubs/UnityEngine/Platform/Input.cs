@@ -1,7 +1,8 @@
 // Stand-in for Unity's UnityEngine.Input: no touch screen and no mouse; keys and touches come from the
 // game's console. A stdin line naming a key ("escape", "esc", "back", "q", ...) makes GetKeyDown/GetKey
 // true for exactly the next frame of the player loop. Tests may call Input.PressKey. Any other line goes
-// to Touches: "tap <name>", "type <name> <text>", "pick <name> <n>" or "look" (what the shown screens show).
+// to Touches: "tap <name>", "type <name> <text>", "pick <name> <n>", "look" (what the shown screens show),
+// "pause" or "resume" (the app sent to the background and back).
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -3,8 +3,9 @@
 // sets an active InputField's text, "pick <name> <n>" sets an active Dropdown's value, "look" prints the
 // active Texts, InputFields, Buttons, Toggles and Dropdowns of the shown screens (the topmost scene objects
 // cloned from a prefab of an asset bundle; the message dialogs live in MessageUI). A name is an object's
-// name or the tail of its path from the screen's root ("Qpoint0/BtnL", "[1]/BookArray2/BookButton" for a
-// list's second row); it must match one object only.
+// name or the tail of its path from the screen's root ("Qpoint0/ObjL/BtnL", "[1]/BookArray2/BookButton" for a
+// list's second row); it must match one object only. "pause" and "resume" send the game to the background and
+// back (OnApplicationPause), as a phone's home key and return do.
 // Commands run on the main thread at the start of the next frame. Only the components an object holds
 // are read: nothing is made on placeholders.
 using System;
@@ -50,6 +51,11 @@ namespace UnityEngine
             if (words.Length == 0) return;
             string command = words[0].ToLowerInvariant();
             if (command == "look" && words.Length == 1) Look();
+            else if ((command == "pause" || command == "resume") && words.Length == 1)
+            {
+                PlayerLoop.Pause(command == "pause");
+                Console.Out.WriteLine(command + ": targetFrameRate " + Application.targetFrameRate);
+            }
             else if (command == "tap" && words.Length >= 2)
             {
                 // The rest of the line: a list cell's name may hold spaces ("A04_level (1)(Clone)[1]/BookArray2/BookButton").
@@ -75,7 +81,7 @@ namespace UnityEngine
                 Console.Out.WriteLine("pick: " + Path(dropdown.go) + " " + dropdown.value + " " + Option(dropdown));
             }
             else
-                Console.Out.WriteLine("Commands: escape, tap <name>, type <name> <text>, pick <name> <n>, look");
+                Console.Out.WriteLine("Commands: escape, pause, resume, tap <name>, type <name> <text>, pick <name> <n>, look");
         }
 
         // The topmost active scene objects cloned from a prefab of an asset bundle.
