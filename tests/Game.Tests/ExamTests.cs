@@ -106,7 +106,7 @@ public class ExamTests {
 			Harness.Click(Steps.View<AnnouncemenView>(UIStation.Class<AnnouncemenUI>()).GoBack);
 			h.Game.Command("competence 0");
 			h.Game.Command("sign 12");
-			Assert.True(Harness.Until(() => GManager.Instance.Competence == 0 && !Harness.Shown<AnnouncemenUI>(), 5));
+			Assert.True(Harness.Until(() => GManager.Instance.Competence == 0 && PlayerControl.CurrentControl.PlayerData.StaticSign.HasSign(12) && !Harness.Shown<AnnouncemenUI>(), 5));
 			Harness.Click(Steps.Menu.exam);
 			Assert.True(Harness.Until(Harness.Shown<AnnouncemenUI>, 10));
 		}
