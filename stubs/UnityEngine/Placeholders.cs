@@ -101,6 +101,15 @@ namespace UnityEngine
             return t;
         }
 
+        // The nearest component of the type on the object or above it, or null.
+        internal static Component Above(GameObject go, Type type)
+        {
+            for (Transform t = go == null ? null : go.transform; t != null; t = t.parentField)
+                foreach (Component c in t.go.components)
+                    if (type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+
         // Fills the serialized reference fields that are null (or empty collections) with placeholders.
         internal static void Fill(object target, GameObject owner, int depth)
         {
@@ -158,9 +167,10 @@ namespace UnityEngine
             GameObject declared = PrefabContent.Declared(owner, name);
             if (declared != null) return PrefabContent.Reference(declared, type);
             if (type.Assembly != typeof(Object).Assembly)
-                for (Transform t = owner == null ? null : owner.transform; t != null; t = t.parentField)
-                    foreach (Component c in t.go.components)
-                        if (type.IsInstanceOfType(c)) return c;
+            {
+                Component above = Above(owner, type);
+                if (above != null) return above;
+            }
             GameObject go = owner != null ? Child(owner, name) : Root(name, true);
             if (type == typeof(GameObject)) return go;
             return type.IsInstanceOfType(go.transform) ? go.transform : ComponentFor(go, type, depth + 1);

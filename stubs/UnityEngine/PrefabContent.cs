@@ -72,10 +72,7 @@ namespace UnityEngine
             {
                 int dot = value.LastIndexOf('.');
                 Type target = Placeholders.TypeNamed(value.Substring(0, dot));
-                Component owner = null;
-                for (Transform p = c.transform; owner == null && p != null; p = p.parentField)
-                    foreach (Component x in p.go.components)
-                        if (target.IsInstanceOfType(x)) { owner = x; break; }
+                Component owner = Placeholders.Above(c.go, target);
                 if (owner == null) throw new FormatException("No " + target.Name + " on or above " + c.name);
                 ((Events.UnityEventBase)f.GetValue(c)).AddPersistent(owner, value.Substring(dot + 1));
                 return;
