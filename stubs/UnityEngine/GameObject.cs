@@ -164,6 +164,7 @@ namespace UnityEngine
             Transform p = transform.parent;
             if ((object)p != null) p.children.Remove(transform);
             DestroyTree();
+            if ((object)p != null) p.go.SendMessage("OnTransformChildrenChanged", SendMessageOptions.DontRequireReceiver);
         }
 
         void DestroyTree()

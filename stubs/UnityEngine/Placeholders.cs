@@ -4,7 +4,8 @@
 // or base class, the project's class named like the object), Transform.Find makes the child asked, and
 // such a made component gets its serialized reference fields filled with blank placeholders (arrays and
 // lists with 10 items, an array the code sized keeps its size; a reference back to a component being
-// filled reuses it, so cycles end). The prefab content a bundle file gives (see PrefabContent) binds fields by name.
+// filled reuses it, so cycles end; a camera is a scene object of its own, beside its owner). The prefab
+// content a bundle file gives (see PrefabContent) binds fields by name.
 #pragma warning disable SYSLIB0050 // IsSerializable/IsNotSerialized: Unity's own serialization rules
 using System;
 using System.Collections;
@@ -171,7 +172,7 @@ namespace UnityEngine
                 Component above = Above(owner, type);
                 if (above != null) return above;
             }
-            GameObject go = owner != null ? Child(owner, name) : Root(name, true);
+            GameObject go = owner == null ? Root(name, true) : type == typeof(Camera) ? Root(name, false) : Child(owner, name);
             if (type == typeof(GameObject)) return go;
             return type.IsInstanceOfType(go.transform) ? go.transform : ComponentFor(go, type, depth + 1);
         }

@@ -136,6 +136,13 @@ public class StageTests {
 			Assert.True(Harness.Until(Harness.Shown<AboutLevelUI>, 10));
 			Assert.Equal("第3關", View<AboutLevelView>(UIStation.Class<AboutLevelUI>()).StageNum.text);
 			Assert.False(Harness.Shown<LoseUI>() || Harness.Shown<ParticeUI>());
+
+			// J18: the back key hides the stage info, then the stage list, with no dialog.
+			Input.PressKey(KeyCode.Escape);
+			Assert.True(Harness.Until(() => !Harness.Shown<AboutLevelUI>() && Harness.Shown<LevelMainUI>(), 5));
+			Input.PressKey(KeyCode.Escape);
+			Assert.True(Harness.Until(() => !Harness.Shown<LevelMainUI>(), 5));
+			Assert.Null(Taps.Shown());
 		}
 	}); }
 
