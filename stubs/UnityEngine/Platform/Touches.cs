@@ -131,6 +131,9 @@ namespace UnityEngine
             return top ?? path;
         }
 
+        // An enabled behaviour of an active object, not destroyed.
+        static bool Live(Component c) { return c is Behaviour b && b.isActiveAndEnabled && !c.destroyed; }
+
         // The one enabled component of these types on an active object so named, or null (said why).
         static Component Find(string command, string name, params Type[] types)
         {
@@ -142,7 +145,7 @@ namespace UnityEngine
                 // The whole path, or a tail of it that starts a name or a sibling's place ("[1]/BookArray2/BookButton").
                 if (!path.EndsWith(name) || path.Length > name.Length && path[path.Length - name.Length - 1] != '/' && name[0] != '[') continue;
                 foreach (Component c in go.components)
-                    if (c is Behaviour b && b.isActiveAndEnabled && !c.destroyed && Array.Exists(types, t => t.IsInstanceOfType(c)))
+                    if (Live(c) && Array.Exists(types, t => t.IsInstanceOfType(c)))
                     {
                         found.Add(c);
                         paths.Add(path);
@@ -166,7 +169,7 @@ namespace UnityEngine
                 foreach (GameObject go in all)
                     foreach (Component c in go.components)
                     {
-                        if (!(c is Behaviour b) || !b.isActiveAndEnabled || c.destroyed) continue;
+                        if (!Live(c)) continue;
                         if (c is Text text && !string.IsNullOrEmpty(text.text)) Show("text", go, Quote(text.text));
                         else if (c is InputField input) Show("input", go, Quote(input.text));
                         else if (c is Button) Show("button", go, "");
