@@ -32,9 +32,7 @@ public class TableField<T> : ITableLoadStrategy
     {
         if (_list != null)
         {
-            _list.Clear();
             _list = null;
-            _dict.Clear();
             _dict = null;
         }
     }
