@@ -191,11 +191,18 @@ public class GameTableLoader
 
 		/// <summary>
 		/// This may run off the main thread; decompression finishes before isDone is set, so the
-		/// polling coroutine only sees final bytes.
+		/// polling coroutine only sees final bytes. A failed read sets error and still sets isDone.
 		/// </summary>
 		void ReadCallback(IAsyncResult ar)
 		{
-			int readLen = this._stream.EndRead(ar);
+			try
+			{
+				int readLen = this._stream.EndRead(ar);
+			}
+			catch (Exception e)
+			{
+				this.error = e.Message;
+			}
 
 			this._ar = null;
 			this._stream.Dispose();
