@@ -228,12 +228,13 @@ public class ResourceDownloader : MonoBehaviour
 		if (localPackage.dict.TryGetValue(filePath, out info))
 		{
 			string saveFilePath = Path.Combine(Application.persistentDataPath, info.FilePath);
+			bool saved = true;
 
 			// Files whose list path resolves outside persistentDataPath are not written, but they
 			// are still removed from the pending list.
 			if (IsPathInFolder(Application.persistentDataPath, saveFilePath))
 			{
-				FileWrite(saveFilePath, bytes);
+				saved = FileWrite(saveFilePath, bytes);
 			}
 			else
 			{
@@ -241,12 +242,15 @@ public class ResourceDownloader : MonoBehaviour
 			}
 
 			// Removing the entry and saving at once means a restart will not download files
-			// already saved again.
-			localPackage.bundles.Remove(info);
-			localPackage.dict.Remove(filePath);
+			// already saved again; a file that failed to save stays listed for the next start.
+			if (saved)
+			{
+				localPackage.bundles.Remove(info);
+				localPackage.dict.Remove(filePath);
 
-			//安全存檔
-			WriteDownloadList();
+				//安全存檔
+				WriteDownloadList();
+			}
 		}
 
 		// Maximum is stored as a float in the model, so the division is not integer division.
@@ -275,7 +279,7 @@ public class ResourceDownloader : MonoBehaviour
 	/// </summary>
 	/// <param name="filePath"></param>
 	/// <param name="bytes"></param>
-	private void FileWrite(string filePath, byte[] bytes)
+	private bool FileWrite(string filePath, byte[] bytes)
 	{
 		string directoryPath = Path.GetDirectoryName(filePath);
 
@@ -287,10 +291,12 @@ public class ResourceDownloader : MonoBehaviour
 				File.Delete(filePath);
 			}
             CommonFunction.FileWriteUncompressAllBytes(filePath, bytes);
+			return true;
 		}
 		catch (Exception e)
 		{
 			Debug.LogError(string.Format("檔案儲存失敗：{0}\n錯誤：{1}", filePath, e.Message));
+			return false;
 		}
 	}
 
@@ -610,6 +616,7 @@ public class ResourceDownloader : MonoBehaviour
                     yield return 0;
                 }
             }
+            loader.Dispose();
         }
 
         GameLaunchTask.Instance.SaveUpdateList();

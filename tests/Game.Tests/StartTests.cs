@@ -80,6 +80,36 @@ public class StartTests {
 		}
 	}
 
+	// A downloaded file that cannot be saved (here a folder stands in its way) stays on the list, and the next start
+	// fetches it again.
+	[Fact]
+	public void FileThatFailsToSaveIsFetchedAgainOnTheNextStart() {
+		Serve("100.0.2");
+		File.WriteAllText(Path.Combine(Files, "android-100/0/UpdateList.xml"), "fileFormatVersion: 1\n10000002\ndat/strings?10000002\ndat/notice.txt?10000002");
+		File.WriteAllText(Path.Combine(Files, "android-100/0/dat/notice.txt"), "notice");
+		Directory.CreateDirectory(Path.Combine(Data, "dat/notice.txt"));
+		try {
+			Isolated.Run(() => {
+				using (Harness h = Start(new ConcurrentQueue<string>())) {
+					Assert.True(Harness.Until(Harness.Shown<LoginUI>, 60));
+					Assert.Contains("dat/notice.txt?10000002", File.ReadAllText(Path.Combine(Data, "UpdateList.xml")));
+				}
+			});
+			Directory.Delete(Path.Combine(Data, "dat/notice.txt"));
+			Isolated.Run(() => {
+				ConcurrentQueue<string> served = new ConcurrentQueue<string>();
+				using (Harness h = Start(served)) {
+					Assert.True(Harness.Until(Harness.Shown<LoginUI>, 60));
+					Assert.Equal("notice", File.ReadAllText(Path.Combine(Data, "dat/notice.txt")));
+					Assert.DoesNotContain(served, s => s.Contains("dat/strings"));
+					Assert.DoesNotContain("notice", File.ReadAllText(Path.Combine(Data, "UpdateList.xml")));
+				}
+			});
+		} finally {
+			Directory.Delete(Dir, true);
+		}
+	}
+
 	// The server names a newer major version: FtpLoadingUI asks to update from the store and the start ends there.
 	[Fact]
 	public void NewerMajorVersionStopsAtTheStorePrompt() {
