@@ -153,9 +153,11 @@ public class AudioClipManager : MonoBehaviour
 				_requests.RemoveAt(i);
 				--i;
 				
-				// Unload(false) frees the bundle but keeps the clip already loaded from it.
+				// Unload(false) frees the bundle but keeps the clip already loaded from it; the reader
+				// then drops this manager's refs and unloads dependencies nobody else uses.
 				if (www.assetBundle) 
 					www.assetBundle.Unload(false);
+				www.UnloadAssetBundles();
 			}
 		}
 	}
@@ -199,6 +201,7 @@ public class AudioClipManager : MonoBehaviour
 		}
 		
 		_requests.Clear();
+		_loaders.Clear();
 	}
 	
 	public void PlayMusic(eSoundItem sound)

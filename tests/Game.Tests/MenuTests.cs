@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using Servers;
 using UnityEngine;
@@ -54,6 +56,10 @@ public class MenuTests {
 				Harness.Click(menu.fanse);
 				Assert.True(log.Has("Application.OpenURL: " + R_String.Get(7)));
 				Assert.True(Harness.Until(() => sound.lastOneShot != null, 5));
+				// Once its clip is taken, the sound's bundle keeps no ref from the sound manager.
+				Dictionary<string, AssetBundleManager.BundleInfo> bundles = (Dictionary<string, AssetBundleManager.BundleInfo>)typeof(AssetBundleManager)
+					.GetField("_bundleTable", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AssetBundleManager.Instance);
+				Assert.DoesNotContain(AudioClipManager.Instance, bundles["sound/" + sound.lastOneShot.name.ToLower()].Refs);
 
 				Harness.Click(menu.setting);
 				Assert.True(Harness.Until(Harness.Shown<SetPreferenceUI>, 10));
