@@ -23,8 +23,7 @@ public class PrefabManager : MonoBehaviour
         public string AssetName;
         public GameObject Prefab;
         /// <summary>
-        /// May hold the same slot twice, because Load appends after a pending request without a
-        /// Contains check.
+        /// Holds each slot once; a slot that asks again while the prefab loads stays queued once.
         /// </summary>
         public List<PrefabSlot> Refs;
         public AssetBundleReader Loader;
@@ -80,8 +79,8 @@ public class PrefabManager : MonoBehaviour
             return;
         }
 
-        // An entry with a null Prefab is still loading; the slot is queued on it and another
-        // coroutine is started.
+        // An entry with a null Prefab is still loading, and the slot is queued on it; one whose
+        // load failed starts a new read.
         if (_dict.TryGetValue(assetName, out data))
         {
             if (data.Prefab)
@@ -91,6 +90,13 @@ public class PrefabManager : MonoBehaviour
                 if (!data.Refs.Contains(slot)) data.Refs.Add(slot);
 
                 if (slot.OnCompleted != null) slot.OnCompleted.Invoke(slot);
+
+                return;
+            }
+
+            if (_Requests.Contains(data))
+            {
+                if (!data.Refs.Contains(slot)) data.Refs.Add(slot);
 
                 return;
             }
@@ -107,7 +113,7 @@ public class PrefabManager : MonoBehaviour
             _dict.Add(assetName, data);
         }
 
-        data.Refs.Add(slot);
+        if (!data.Refs.Contains(slot)) data.Refs.Add(slot);
 
         StartCoroutine(RequestToRead(data));
     }
