@@ -48,7 +48,8 @@ public class ImageManager : MonoBehaviour
     List<ImageData> _singleRequestImages = new List<ImageData>();
     
     /// <summary>
-    /// Called once, when every picture queued by PreparatoryPics has been handled.
+    /// Every caller's callback, each called once, when every picture queued by PreparatoryPics has
+    /// been handled.
     /// </summary>
     Action _OnSingleRequestsDone;
 
@@ -489,8 +490,8 @@ public class ImageManager : MonoBehaviour
                 }
 
                 // 要求讀取
-                StartCoroutine(RequestToRead(imageData));
                 _singleRequestImages.Add(imageData);
+                StartCoroutine(RequestToRead(imageData));
             }
         }
 
@@ -504,7 +505,7 @@ public class ImageManager : MonoBehaviour
         }
 
         // 留著等做完
-        _OnSingleRequestsDone = callback;
+        _OnSingleRequestsDone += callback;
     }
 
     /// <summary>
@@ -694,17 +695,9 @@ public class ImageManager : MonoBehaviour
 
         // 清除原本的reference
         ImageData imageData;
-        if (aImage.texture)
-        {
-            string spriteName = aImage.texture.name;
-            if (!string.IsNullOrEmpty(spriteName))
-            {
-                // Downloaded textures are named "FBID:" plus the id, while this cache is keyed by
-                // the bare id.
-                if (_dictFBImage.TryGetValue(spriteName, out imageData))
-                    imageData.RawImageRefs.Remove(aImage);
-            }
-        }
+        // Every photo drops the widget, also one still downloading while the placeholder shows.
+        foreach (ImageData oldData in _dictFBImage.Values)
+            oldData.RawImageRefs.Remove(aImage);
 
         // 直接清空圖片
         if (string.IsNullOrEmpty(facebook_user_id))
@@ -853,15 +846,9 @@ public class ImageManager : MonoBehaviour
         // 清除原本的reference
         ImageData imageData;
         string imageName;
-        if (aImage.texture)
-        {
-            imageName = aImage.texture.name;
-            if (!string.IsNullOrEmpty(imageName))
-            {
-                if (_dictCardImage.TryGetValue(imageName, out imageData))
-                    imageData.RawImageRefs.Remove(aImage);
-            }
-        }
+        // Every photo drops the widget, also one still downloading while the placeholder shows.
+        foreach (ImageData oldData in _dictCardImage.Values)
+            oldData.RawImageRefs.Remove(aImage);
 
         // 直接清空圖片
         if (cardID == 0 || !hasImage)
