@@ -101,7 +101,9 @@ public class ApplicationUpload {
 		byte[] buffer = new byte[body.Length];
 		body.Read(buffer, 0, buffer.Length);
 		body.Close();
-		request.GetRequestStream().Write(buffer, 0, buffer.Length);
+		using (Stream requestStream = request.GetRequestStream()) {
+			requestStream.Write(buffer, 0, buffer.Length);
+		}
 		WebResponse response = null;
 		string result = string.Empty;
 		// Errors from connecting or writing the body happen above this try and are thrown to the
@@ -111,6 +113,8 @@ public class ApplicationUpload {
 			Stream responseStream = response.GetResponseStream();
 			StreamReader reader = new StreamReader(responseStream, true);
 			result = reader.ReadToEnd();
+			reader.Close();
+			response.Close();
 		} catch (Exception e) {
 			// The failure comes back as a string rather than an exception, so callers must check
 			// the text.
@@ -169,7 +173,9 @@ public class ApplicationUpload {
 		byte[] buffer = new byte[body.Length];
 		body.Read(buffer, 0, buffer.Length);
 		body.Close();
-		request.GetRequestStream().Write(buffer, 0, buffer.Length);
+		using (Stream requestStream = request.GetRequestStream()) {
+			requestStream.Write(buffer, 0, buffer.Length);
+		}
 		WebResponse response = null;
 		string result = string.Empty;
 		try {
@@ -177,6 +183,8 @@ public class ApplicationUpload {
 			Stream responseStream = response.GetResponseStream();
 			StreamReader reader = new StreamReader(responseStream, true);
 			result = reader.ReadToEnd();
+			reader.Close();
+			response.Close();
 		} catch (Exception e) {
 			result = "上傳失敗：" + e.Message;
 			if (response != null) {
@@ -215,7 +223,9 @@ public class ApplicationUpload {
 		byte[] buffer = new byte[body.Length];
 		body.Read(buffer, 0, buffer.Length);
 		body.Close();
-		request.GetRequestStream().Write(buffer, 0, buffer.Length);
+		using (Stream requestStream = request.GetRequestStream()) {
+			requestStream.Write(buffer, 0, buffer.Length);
+		}
 		WebResponse response = null;
 		string result = string.Empty;
 		try {
@@ -223,6 +233,8 @@ public class ApplicationUpload {
 			Stream responseStream = response.GetResponseStream();
 			StreamReader reader = new StreamReader(responseStream, true);
 			result = reader.ReadToEnd();
+			reader.Close();
+			response.Close();
 		} catch (Exception e) {
 			// Unlike the file uploads, this returns the bare exception message with no prefix.
 			result = e.Message;

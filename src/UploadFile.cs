@@ -91,6 +91,8 @@ public class UploadFile : UnityEngine.MonoBehaviour {
             Stream rstream = response.GetResponseStream();
             StreamReader reader = new StreamReader(rstream, true);
             result = reader.ReadToEnd();
+            reader.Close();
+            response.Close();
         } catch (Exception ex) {
             // A failure comes back as the same string type as a server reply. Callers can only
             // tell them apart by this prefix.
@@ -182,6 +184,8 @@ public class UploadFile : UnityEngine.MonoBehaviour {
             Stream rstream = response.GetResponseStream();
             StreamReader reader = new StreamReader(rstream, true);
             result = reader.ReadToEnd();
+            reader.Close();
+            response.Close();
         } catch (Exception ex) {
             result = "上傳失敗：" + ex.Message;
             if (response != null) {
@@ -243,6 +247,8 @@ public class UploadFile : UnityEngine.MonoBehaviour {
             Stream rstream = response.GetResponseStream();
             StreamReader reader = new StreamReader(rstream, true);
             result = reader.ReadToEnd();
+            reader.Close();
+            response.Close();
         } catch (Exception ex) {
             // Unlike the file uploads, the error message is returned without a prefix, so it
             // cannot be told apart from a reply by its text.
