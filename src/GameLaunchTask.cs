@@ -159,6 +159,7 @@ public sealed class GameLaunchTask : MonoBehaviour {
                 } else {
                     //解析出所有需要解壓縮的檔案與相關資料
                     ZipBundleData = CompressBundle.GetZipBundleData(loader.bytes);
+                    loader.Dispose();
                     // Only the parts listed under the key "File-0" are unpacked here.
                     yield return StartCoroutine(UncompressUpdateBundle("File-0"));
                 }
@@ -348,6 +349,7 @@ public sealed class GameLaunchTask : MonoBehaviour {
                     yield return 0;
                 }
             }
+            loader.Dispose();
         }
     }
 
