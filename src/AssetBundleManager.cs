@@ -80,7 +80,8 @@ public sealed class AssetBundleManager {
 	}
 
 	private void LoadManifestFile(out AssetBundle assetBundle, out AssetBundleManifest manifest) {
-		// Resolves to the persistent data path plus the name "android", the manifest bundle file.
+		// Resolves to the persistent data path plus the name "assets" (the build folder's name),
+		// the manifest bundle file.
 		string path = Application.persistentDataPath + "/" + Path.GetFileNameWithoutExtension(Path.GetDirectoryName("Bundle/android/assets/"));
 		assetBundle = AssetBundle.LoadFromFile(path);
 		manifest = assetBundle.LoadAsset<AssetBundleManifest>(typeof(AssetBundleManifest).Name);
