@@ -230,6 +230,11 @@ public class PlayerPacket
                 Info.SetValue(obj, DecodeUInt64()); return true;
             }
 
+            if (Info.FieldType == typeof(long))
+            {
+                Info.SetValue(obj, DecodeInt64()); return true;
+            }
+
             if (Info.FieldType == typeof(string))
             {
                 var iStringLength = 0;
@@ -454,9 +459,21 @@ public class PlayerPacket
                 return true;
             }
 
+            if (Info.FieldType.Name.Equals("SByte"))
+            {
+                EncodeInt8((sbyte)Info.GetValue(obj));
+                return true;
+            }
+
             if (Info.FieldType.Name.Equals("UInt16"))
             {
                 EncodeUInt16((ushort)Info.GetValue(obj));
+                return true;
+            }
+
+            if (Info.FieldType.Name.Equals("Int16"))
+            {
+                EncodeInt16((short)Info.GetValue(obj));
                 return true;
             }
 
@@ -466,15 +483,47 @@ public class PlayerPacket
                 return true;
             }
 
+            if (Info.FieldType.Name.Equals("Int32"))
+            {
+                EncodeInt32((int)Info.GetValue(obj));
+                return true;
+            }
+
+            if (Info.FieldType.Name.Equals("Single"))
+            {
+                EncodeFloat((float)Info.GetValue(obj));
+                return true;
+            }
+
+            if (Info.FieldType.Name.Equals("Double"))
+            {
+                EncodeDouble((double)Info.GetValue(obj));
+                return true;
+            }
+
             if (Info.FieldType.Name.Equals("UInt64"))
             {
                 EncodeUInt64((ulong)Info.GetValue(obj));
                 return true;
             }
 
+            if (Info.FieldType.Name.Equals("Int64"))
+            {
+                EncodeInt64((long)Info.GetValue(obj));
+                return true;
+            }
+
             if (Info.FieldType.Name.Equals("String"))
             {
-                return false;
+                // Fixed size, as DecodeField reads it: SizeConst chars of UTF-16, padded with zeros.
+                var ObjAttributes = Info.GetCustomAttributes(false);
+                var iStringLength = (ObjAttributes.Length > 0) ? ((MarshalAsAttribute)ObjAttributes[0]).SizeConst * 2 : 0;
+                var bytes = new byte[iStringLength];
+                var value = (string)Info.GetValue(obj) ?? string.Empty;
+                Encoding.Unicode.GetBytes(value, 0, Math.Min(value.Length, iStringLength / 2), bytes, 0);
+                EncodeBuffer(bytes, iStringLength);
+                _encodeStream.Write(bytes, 0, iStringLength);
+                return true;
             }
 
             if (Info.FieldType.Name.Equals("Byte[]"))
@@ -694,7 +743,7 @@ public class PlayerPacket
             var protocolStream = new MemoryStream();
             protocolStream.Write(_receiveBuffer, 0, packetLength);
             protocolStream.Seek(0, 0);
-            _protocolQueue.Enqueue(protocolStream);
+            lock (_protocolQueue) _protocolQueue.Enqueue(protocolStream);
         }
     }
 
