@@ -171,7 +171,9 @@ public class PlayerPacket
     public bool DecodeType<T>(ref T data)
     {
         object DataOBJ = data;
-        return DecodeObject(ref DataOBJ);
+        bool result = DecodeObject(ref DataOBJ);
+        data = (T)DataOBJ;
+        return result;
     }
 
     private bool DecodeField(ref object obj, FieldInfo Info)
