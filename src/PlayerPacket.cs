@@ -62,13 +62,17 @@ public class PlayerPacket
         }
     }
 
-    public void Clear() =>  _protocolQueue.Clear(); //清除Protocal Queue
+    public void Clear() { lock (_protocolQueue) _protocolQueue.Clear(); } //清除Protocal Queue
 
     //取出一筆資料
     public MemoryStream PopMessage()
     {
-        if (_protocolQueue.Count < 1) { return null; }
-        return _protocolQueue.Dequeue();
+        // The socket's receive callback fills the queue on another thread.
+        lock (_protocolQueue)
+        {
+            if (_protocolQueue.Count < 1) { return null; }
+            return _protocolQueue.Dequeue();
+        }
     }
 
     // 封包解密區
