@@ -377,6 +377,8 @@ public class Login
 				Debug.LogError("登入失敗：連線異常");
 				MessageDialog.Show("連線異常", null, null, null);
 
+				isConnecting = false;
+				LogoutAndReturnToLoginUI();
 				yield break;
 			}
 

@@ -82,6 +82,16 @@ public class LoginTests {
 				Assert.True(Taps.Answer(CStr.LoginResult[GameServer.LoginWrongPassword]));
 				Assert.True(Harness.Shown<LoginUI>());
 
+				// The link drops after S:1-1 and before S:1-4: 連線異常, and the login button works again.
+				GameServer.Handler login = (GameServer.Handler)Delegate.CreateDelegate(typeof(GameServer.Handler), h.Game, "Login");
+				GameServer.Session dropped = null;
+				h.Game.On(1, 1, (s, r) => { h.Game.Send(s, 1, 1, new PacketWriter().U8(GameServer.LoginOK)); dropped = s; });
+				Harness.LogIn("player01", "secret1");
+				Assert.True(Harness.Until(() => dropped != null && Login.Instance.IsResponsed, 10));
+				dropped.Client.Close();
+				Assert.True(Taps.Answer("連線異常"));
+				h.Game.On(1, 1, login);
+
 				Harness.LogIn("player01", "secret1");
 				Assert.True(Harness.Until(Harness.Shown<MainUI>, 20));
 				Assert.False(UIStation.Exist<DescriptionUI>());
