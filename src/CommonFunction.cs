@@ -1014,7 +1014,7 @@ public static class CommonFunction
             return 255;
         }
 
-        if (dd > 31)
+        if (dd > DateTime.DaysInMonth(yy, mm))
         {
             return 255;
         }
@@ -1150,11 +1150,11 @@ public static class CommonFunction
         int bitIdx = index % 8;
         if (value == true)
         {
-            int ORNum = GlobalConst.Maskbits[bitIdx] << byteIdx;
+            int ORNum = GlobalConst.Maskbits[bitIdx] << (byteIdx * 8);
             return (parm | ORNum);
         }
 
-        int ANDNum = (GlobalConst.UnMaskbits[bitIdx] << byteIdx) & 0x7FFFFFFF;
+        int ANDNum = ~(GlobalConst.Maskbits[bitIdx] << (byteIdx * 8));
         return (parm & ANDNum);
     }
 
