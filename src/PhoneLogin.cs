@@ -28,8 +28,8 @@ public class PhoneLogin
     #region 簡訊驗證
     public const ushort SIGN_COUNT_ID_PHONE_INPUT_VERIFIED = 0x0132;
     /// <summary>
-    /// Allowed wrong code entries. Response_Verify subtracts the server's count from this, so a
-    /// count of 1 shows 2 left.
+    /// Allowed wrong code entries. Response_Verify shows it beside the server's count of wrong
+    /// entries, so a count of 1 shows 1 of 3.
     /// </summary>
     public const ushort SIGN_COUNT_VALUE_PHONE_INPUT_VERIFIED = 3;
     #endregion
@@ -333,9 +333,8 @@ public class PhoneLogin
             if (Result == 1)
             {
                 int commonTimes = PlayerControl.CurrentControl.PlayerData.StaticSignCount.GetCount(SIGN_COUNT_ID_PHONE_INPUT_VERIFIED);
-                // Remaining tries are 3 minus the server's count of wrong entries.
-                commonTimes = SIGN_COUNT_VALUE_PHONE_INPUT_VERIFIED - commonTimes;
-                MessageDialog.ShowContent(MESSAGE_25, new object[] { commonTimes });
+                // The server's count of wrong entries, and the 3 allowed.
+                MessageDialog.ShowContent(MESSAGE_25, new object[] { commonTimes, SIGN_COUNT_VALUE_PHONE_INPUT_VERIFIED });
             }
             else if (Result == 2)
             {

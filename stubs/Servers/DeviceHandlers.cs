@@ -1,6 +1,6 @@
 // Stand-in game server: what the device jobs nothing starts yet read back. Phone binding by SMS (J39, src/PhoneLogin.cs):
 // C:1-11 asks for a code for a number, which the server "texts" by printing it; C:1-12 checks the code. Wrong codes are
-// counted in sign count 0x0132 (the client shows 3 minus it); at 3 no more codes are given. Bound numbers are kept in
+// counted in sign count 0x0132 (the client shows the count); at 3 no more codes are given. Bound numbers are kept in
 // memory only. The console command `ad <youtube link>` pushes one video ad (S:1-17 type 1) that ADAsk's movie mode plays (J47).
 using System;
 using System.Collections.Generic;
