@@ -90,7 +90,10 @@ public class GameSocket {
         _socketSendAsyncEventArgs.SetBuffer(_sendBuffer, 0, _sendBuffer.Length);
         _socketSendAsyncEventArgs.Completed += new EventHandler<SocketAsyncEventArgs>(SendCallback);
 
-        _socket.ConnectAsync(_socketConnectAsyncEventArgs);
+        // A synchronous finish raises no Completed event, so ConnectCallback runs inline.
+        if (!_socket.ConnectAsync(_socketConnectAsyncEventArgs)) {
+            ConnectCallback(this, _socketConnectAsyncEventArgs);
+        }
     }
 
     void ConnectCallback(object sender, SocketAsyncEventArgs e) {
