@@ -285,7 +285,7 @@ public class PlayerData
     }
     /// <summary>
 	///	Star of specify Birthday
-    ///  星座 1.牡羊 2.金牛 3.雙子, 4.巨蟹, 5.獅子, 6.處女, 7.天秤, 8.天蠍, 9.射手, 10.魔羯, 11.水瓶, 12.雙魚
+    ///  星座 1.水瓶 2.雙魚 3.牡羊, 4.金牛, 5.雙子, 6.巨蟹, 7.獅子, 8.處女, 9.天秤, 10.天蠍, 11.射手, 12.魔羯 (CStr.StarName)
 	/// </summary>
 	public static byte GetStar(byte month, byte day)
 	{
@@ -298,31 +298,31 @@ public class PlayerData
             int value = month * 100 + day;
 
             if (value >= 0121 && value < 0220)
-                return 1; //1.牡羊
+                return 1; //1.水瓶
             if (value >= 0220 && value < 0321)
-                return 2; //2.金牛 
+                return 2; //2.雙魚 
             if (value >= 0321 && value < 0420)
-                return 3; //3.雙子 
+                return 3; //3.牡羊 
             if (value >= 0420 && value < 0521)
-                return 4; //4.巨蟹 
+                return 4; //4.金牛 
             if (value >= 0521 && value < 0622)
-                return 5; //5.獅子 
+                return 5; //5.雙子 
             if (value >= 0622 && value < 0723)
-                return 6; //6.處女 
+                return 6; //6.巨蟹 
             if (value >= 0723 && value < 0823)
-                return 7; //7.天秤 
+                return 7; //7.獅子 
             if (value >= 0823 && value < 0923)
-                return 8; //8.天蠍 
+                return 8; //8.處女 
             if ((value >= 0923 && value < 1024))
-                return 9; //9.射手 
+                return 9; //9.天秤 
             if ((value >= 1024 && value < 1122))
-                return 10; //10.魔羯
+                return 10; //10.天蠍
             if ((value >= 1122 && value < 1221))
-                return 11; //11.水瓶 
+                return 11; //11.射手 
             // The last sign wraps around the year end, covering Dec 21 to Dec 31 and Jan 1 to Jan
             // 20.
             if ((value >= 1221 && value <= 1231) || (value >= 0101 && value < 0121))
-                return 12;//12.雙魚 			
+                return 12;//12.魔羯 			
         }
 		return 0;
 	}
