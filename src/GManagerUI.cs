@@ -220,7 +220,7 @@ public class GManagerUI : UIController
         // Values outside 1..255 are rejected below, since the group is sent as a byte; text that
         // is not a short integer throws.
         QA_Group = System.Convert.ToInt16(_view.s4_Input.text);
-        if (QA_Group > 255 || QA_Group == 0)
+        if (QA_Group > 255 || QA_Group <= 0)
         {
             MessageDialog.Show(56, null, null, null);
             return;

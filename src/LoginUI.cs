@@ -367,6 +367,7 @@ public class LoginUI : UIController
 			form.ic_MaskScreen.SetActive(false);
 			form.ic_Terms_Toggle.isOn = false;
 			_terms_activated = false;
+			PlayerPrefs_Set_Terms_Accepted();
 		}
 	}
 

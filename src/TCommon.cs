@@ -117,11 +117,11 @@ public static class TCommon
 	}
 
 	/// <summary>
-	/// Only a "192.168." substring is checked; other private ranges return false.
+	/// Only a "192.168." prefix is checked; other private ranges return false.
 	/// </summary>
 	public static bool IsPrivateIP(string strIP)
 	{
-		if(strIP.Contains("192.168."))
+		if(strIP.StartsWith("192.168."))
 		{
 			return true;
 		}
