@@ -58,14 +58,17 @@ public class MessageDialog
     static List<MessageDialog> _allIdleDialog = new List<MessageDialog>();
     static List<MessageDialog> _allShowFloatTextDialog = new List<MessageDialog>();
 	static MessageDialog _reconnectDialog;
+	static bool _processing;
+	static bool _processingFloatText;
 
     static IEnumerator ProcessDialog(MessageDialog dialog)
     {
         _allShowDialog.Add(dialog);
 
-        // Only the first enqueued dialog starts the drain loop. Later calls just append and
-        // return, and the running loop reaches them in order.
-        if (_allShowDialog.Count > 1) yield break;
+        // Only a dialog enqueued while no drain loop runs starts one. Later calls just append and
+        // return, and the running loop reaches them in order, even those added during its last wait.
+        if (_processing) yield break;
+        _processing = true;
 
         while (_allShowDialog.Count > 0)
         {
@@ -85,8 +88,8 @@ public class MessageDialog
             }
 
             // Hide may have cleared the queue while this dialog was up, so pop and recycle only
-            // when a head still exists.
-            if (_allShowDialog.Count > 0)
+            // when this dialog is still the head.
+            if (_allShowDialog.Count > 0 && _allShowDialog[0] == dialog)
             {
                 _allShowDialog.RemoveAt(0);
                 _allIdleDialog.Add(dialog);
@@ -101,6 +104,7 @@ public class MessageDialog
         }
 
         UI.ic_MaskBack.enabled = false;
+        _processing = false;
     }
 
 
@@ -108,7 +112,8 @@ public class MessageDialog
     {
         _allShowFloatTextDialog.Add(dialog);
 
-        if (_allShowFloatTextDialog.Count > 1) yield break;
+        if (_processingFloatText) yield break;
+        _processingFloatText = true;
 
         while (_allShowFloatTextDialog.Count > 0)
         {
@@ -144,6 +149,7 @@ public class MessageDialog
             yield return new WaitForSeconds(0.3f);
         }
 
+        _processingFloatText = false;
     }
 
 	/// <summary>
@@ -192,7 +198,7 @@ public class MessageDialog
 
 	/// <summary>
 	/// Hides the visible dialog and drops everything queued. The running loop then ends after its
-	/// 0.3 s wait.
+	/// 0.3 s wait, unless a dialog shown meanwhile is queued for it.
 	/// </summary>
 	public static void Hide()
 	{

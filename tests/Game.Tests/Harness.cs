@@ -99,8 +99,7 @@ public static class Taps {
 	}
 
 	// Waits for the dialog showing text and presses its button 1 or 2, then gives the queue its 0.3 s pause, as a
-	// reader would: a dialog shown within that pause starts a second drain loop (MessageDialog.ProcessDialog), which
-	// shows again the dialog just pressed or drops the next one.
+	// reader would.
 	public static bool Answer(string text, int button = 1) {
 		if (!Harness.Until(() => Shown() == text, 10)) return false;
 		Harness.Click(Button(button));

@@ -71,6 +71,17 @@ public class ProtocolTests {
 			Assert.Equal(0, control.ServerTime.Millisecond);
 			Assert.InRange((control.ServerTime - clock).TotalSeconds, 1, 10);
 
+			// Two dialogs sent in the 0.3 s pause after one is pressed both come up, one after the other.
+			h.Game.Command("msg 33");
+			Assert.True(Harness.Until(() => Taps.Shown() == Taps.Text(33), 10));
+			Harness.Click(Taps.Button(1));
+			Harness.Until(() => false, 0.1f);
+			h.Game.Command("msg 35");
+			h.Game.Command("msg 29");
+			Harness.Until(() => false, 0.4f);
+			Assert.True(Taps.Answer(Taps.Text(35)));
+			Assert.True(Taps.Answer(Taps.Text(29)));
+
 			// S:2-1 "full" after S:2-3 gave a second address: the game logs in there again by itself (no tour: sign 3).
 			h.Game.Command("ip 127.0.0.1");
 			h.Game.Command("kick full");
