@@ -26,6 +26,8 @@ public class Message_03 : MonoBehaviour, IMessageDialog
     {
         RectTransform frame_rt = this.ic_Frame.GetComponent<RectTransform>();
         SetAlpha(1.0f);
+        // The fade below works on the renderer's alpha, which the colour does not reset.
+        this.ic_Context.CrossFadeAlpha(1.0f, 0f, true);
         Vector2 frame_pos = Vector2.zero;
         frame_rt.anchoredPosition = frame_pos;
         

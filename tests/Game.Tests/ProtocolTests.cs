@@ -71,7 +71,8 @@ public class ProtocolTests {
 			Assert.Equal(0, control.ServerTime.Millisecond);
 			Assert.InRange((control.ServerTime - clock).TotalSeconds, 1, 10);
 
-			// Two dialogs sent in the 0.3 s pause after one is pressed both come up, one after the other.
+			// Two dialogs sent in the 0.3 s pause after one is pressed both come up, one after the other; a toast shown
+			// again after its fade comes back unfaded.
 			h.Game.Command("msg 33");
 			Assert.True(Harness.Until(() => Taps.Shown() == Taps.Text(33), 10));
 			Harness.Click(Taps.Button(1));
@@ -81,6 +82,13 @@ public class ProtocolTests {
 			Harness.Until(() => false, 0.4f);
 			Assert.True(Taps.Answer(Taps.Text(35)));
 			Assert.True(Taps.Answer(Taps.Text(29)));
+			for (int i = 0; i < 2; i++) {
+				h.Game.Command("msg 9");
+				Assert.True(Harness.Until(() => Taps.Shown() == Taps.Text(9), 5));
+				Assert.Equal(1f, MessageDialog.UI.activeObject.GetComponent<Message_03>().ic_Context.canvasRendererAlpha);
+				Assert.True(Harness.Until(() => Taps.Shown() == null, 5));
+				Harness.Until(() => false, 0.35f);
+			}
 
 			// S:2-1 "full" after S:2-3 gave a second address: the game logs in there again by itself (no tour: sign 3).
 			h.Game.Command("ip 127.0.0.1");
