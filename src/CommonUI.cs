@@ -34,8 +34,8 @@ public class CommonUI : UIController
 
     private void Update()
     {
-        // Without a current control or network there is nothing to reconnect to, so the player is
-        // sent back to server selection.
+        // Without a current control or network there is nothing to reconnect to, so the prompt,
+        // one at a time, sends the player back to server selection when a control exists.
         if (PlayerControl.CurrentControl != null && PlayerControl.CurrentControl.Network != null)
         {
             Heartbeat state = PlayerControl.CurrentControl.HeartbeatState;
@@ -70,13 +70,13 @@ public class CommonUI : UIController
         }
         else
         {
-            MessageDialog.Show(2, () => { PlayerControl.CurrentControl.GotoServerSelect(); });
+            this.ShowReconnectObject(true);
         }
     }
 
     public void ShowReconnectObject(bool value)
     {
-        MessageDialog.ShowReconnect(value, () => { PlayerControl.CurrentControl.GotoServerSelect();});
+        MessageDialog.ShowReconnect(value, () => { if (PlayerControl.CurrentControl != null) PlayerControl.CurrentControl.GotoServerSelect();});
     }
 
     public RawImage HeadIcon
