@@ -48,10 +48,13 @@ public class PicturePickViewItem : MonoBehaviour {
         int si = idx * FIELD_NUM;
         // Rounds up so a partial last row still gets a cell, e.g. 9 items give 2 + 1 = 3 cells.
         int cell_count = _items.Count / FIELD_NUM + (_items.Count % FIELD_NUM == 0 ? 0 : 1);
-        // A cell past the loaded items asks for more of the list and leaves its pictures as they
-        // were.
+        // A cell past the loaded items asks for more of the list and hides its pictures until the
+        // items come.
         if (idx >= cell_count) {
             _picturePick.Send_GetList();
+            for (int i = 0; i < _pictures.Length; i++) {
+                _pictures[i].gameObject.SetActive(false);
+            }
             return;
         }
 

@@ -29,6 +29,7 @@ public class RegistrationTests {
 		Directory.CreateDirectory("/sdcard/Pictures");
 		File.WriteAllBytes(camera + "/a.jpg", new Texture2D(16, 16).EncodeToPNG());
 		File.WriteAllText(camera + "/note.txt", "not a picture");
+		for (int n = 0; n < 40; n++) File.WriteAllBytes(camera + "/b" + n + ".png", new Texture2D(8, 8).EncodeToPNG());
 		File.WriteAllBytes(saved, new Texture2D(48, 32).EncodeToPNG());
 		try {
 			using (Harness h = new Harness()) {
@@ -49,6 +50,10 @@ public class RegistrationTests {
 				Assert.True(Harness.Until(Harness.Shown<PicturePickUI>, 10));
 				PicturePickView view = UnityEngine.Object.FindObjectOfType<PicturePickView>();
 				PicturePick pick = CommonObject<PicturePick>.Object;
+				// While the next page of pictures loads, the row past the loaded ones shows none.
+				PicturePickViewItem[] cells = null;
+				Assert.True(Harness.Until(() => (cells = view.ic_ScrollRect.content.GetComponentsInChildren<PicturePickViewItem>()).Length * 4 >= pick.Items.Count + 4, 10));
+				Assert.Empty(cells[cells.Length - 1].GetComponentsInChildren<RawImage>());
 				Assert.True(Harness.Until(() => pick.IsDoneGetAll && view.ic_ScrollRect.content.GetComponentsInChildren<PicturePickViewItem>().Length > 0, 10));
 				int i = pick.Items.FindIndex(p => p.FilePath == saved);
 				Assert.True(i >= 0 && pick.Items.Exists(p => p.FilePath == camera + "/a.jpg"));
