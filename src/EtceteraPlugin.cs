@@ -186,11 +186,13 @@ public class EtceteraPlugin : MonoBehaviour
                 if (!tickList.Contains(ticks))
                 {
                     isNewRecord = true;
-                    ScheduleLocalNotification((int)tick, "一字答答", component.Message, component.ID);
+                    ScheduleLocalNotification((int)tick, "一字答答", component.Message, pushKey * 10 + timeCount);
                 }
                 //　新增紀錄
                 newRecord = new PushRecord();
-                newRecord.PushID = pushKey;
+                // The request code, one for each time of the row (a week 8 row has three), so that no
+                // time replaces another and each is cancelled by its own code.
+                newRecord.PushID = pushKey * 10 + timeCount;
                 newRecord.Tick = ticks;
                 // Every valid time is recorded, scheduled now or not, so the saved record lists
                 // all current reminders.
