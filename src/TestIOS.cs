@@ -43,7 +43,7 @@ public class TestIOS : MonoBehaviour {
 	private static string LIVE_ACTIVE_TIMEOUT = "Active TimeOut: ";
 	private static string LIVE_RETRY = "Please retry";
 	/// <summary>
-	/// Keyed by the 32-bit form of each render texture's native pointer, the same number the plugin
+	/// Keyed by the low 32 bits of each render texture's native pointer, the same number the plugin
 	/// returns in onFrameApply.
 	/// </summary>
 	Dictionary<int, Texinfo>  dict = new Dictionary<int, Texinfo>();
@@ -89,7 +89,7 @@ public class TestIOS : MonoBehaviour {
 			used = new Texinfo();
 			// When texPig is assigned, the pooled textures are bypassed and this single texture is
 			// reported instead.
-			used.id =  (texPig).GetNativeTexturePtr().ToInt32();
+			used.id =  (int)(texPig).GetNativeTexturePtr().ToInt64();
 			used.tex = texPig;
 			Debug.Log(used.id);
 		}
@@ -104,10 +104,10 @@ public class TestIOS : MonoBehaviour {
 			camera2D[i] = cam;
 			Texinfo t = new Texinfo();
 			System.IntPtr p = (camera2D[i]).GetNativeTexturePtr();
-			t.id = p.ToInt32();
+			t.id = (int)p.ToInt64();
 			t.tex = cam2D[i];
 			t.rtex = camera2D[i];
-			dict.Add(p.ToInt32(), t);
+			dict.Add((int)p.ToInt64(), t);
 		}
 		for ( int index=0; index<WebCamTexture.devices.Length; index++)
 		{
