@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class DestroyThis : MonoBehaviour {
 	/// <summary>
-	/// Destroy(this) removes only this component after one second, not its GameObject.
+	/// Destroys this component's GameObject after one second.
 	/// </summary>
 	public void DestoryThisObj()
 	{
-		Destroy(this, 1f);
+		Destroy(gameObject, 1f);
 	}
 }
