@@ -76,16 +76,15 @@ public class Test1 : MonoBehaviour {
 			InitAndroidStreamerObject();
 		}
 		GUI.Label(new Rect(180, 140, 40, 20), "SizeW", style);
-		// int.Parse throws on any non-numeric text, so clearing a field mid-edit raises an
-		// exception on that GUI pass.
-		sizeW = int.Parse(GUI.TextField(new Rect(300, 140, 100, 30), sizeW.ToString()));
+		// Text that is not a number, such as a field cleared mid-edit, reads as 0.
+		int.TryParse(GUI.TextField(new Rect(300, 140, 100, 30), sizeW.ToString()), out sizeW);
 		GUI.Label(new Rect(180, 200, 40, 20), "SizeH", style);
-		sizeH = int.Parse(GUI.TextField(new Rect(300, 200, 100, 30), sizeH.ToString()));
+		int.TryParse(GUI.TextField(new Rect(300, 200, 100, 30), sizeH.ToString()), out sizeH);
 		
 		GUI.Label(new Rect(180, 260, 40, 20), "LayoutW", style);
-		layoutW = int.Parse(GUI.TextField(new Rect(300, 260, 100, 30), layoutW.ToString()));
+		int.TryParse(GUI.TextField(new Rect(300, 260, 100, 30), layoutW.ToString()), out layoutW);
 		GUI.Label(new Rect(180, 320, 40, 20), "LayoutH", style);
-		layoutH = int.Parse(GUI.TextField(new Rect(300, 320, 100, 30), layoutH.ToString()));
+		int.TryParse(GUI.TextField(new Rect(300, 320, 100, 30), layoutH.ToString()), out layoutH);
 		
 		GUI.TextArea(new Rect(700, 320, 400, 240), sinfo);
 		if (GUI.Button(new Rect(20,140,160,100), "start live")) {
