@@ -21,10 +21,9 @@ public class Test2 : MonoBehaviour {
 				print ( "目前可用的攝影機有：" + device.name );
 			}
 			print( "----------------------------------------------------------------" );
-			// Index 1 needs at least two cameras; with only one this throws
-			// IndexOutOfRangeException.
-			print ( "目前使用的攝影機是：" + devices [ 1 ].name );
-			c = new WebCamTexture (devices [ 1 ].name );
+			// Index 1 when there are at least two cameras; with only one, that one.
+			print ( "目前使用的攝影機是：" + devices [ Mathf.Min ( 1, devices.Length - 1 ) ].name );
+			c = new WebCamTexture (devices [ Mathf.Min ( 1, devices.Length - 1 ) ].name );
 			g.GetComponent<UnityEngine.UI.RawImage>().texture = c;
 			g.GetComponent<UnityEngine.UI.RawImage>().material.mainTexture  = c ;
 
