@@ -99,6 +99,8 @@ public class ComVideoPlayer : MonoBehaviour
 			if (string.IsNullOrEmpty(ic_MediaPlayer.m_strFileName) && _adData != null)
 			{
 				_adlist.Remove(_adData);
+				// Dropped from the player's list too, so the count check does not load it back.
+				PlayerControl.CurrentControl.PlayerData.MovieList.Remove(_adData);
 				_adData = null;
 			}
 			StartCoroutine(PlayAdvertise_WaitSeconds());
