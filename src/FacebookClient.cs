@@ -485,6 +485,11 @@ public class FacebookClient
 		while(!isDone){//回到主執行緒
 			yield return null;
 		}
+		// An error or an empty result picks no one.
+		if (!string.IsNullOrEmpty(doneResult.Error) || string.IsNullOrEmpty(doneResult.RawResult))
+		{
+			yield break;
+		}
 		// "to" holds the picked IDs as one comma-separated string, split for the second request.
 		FB_AppRequest selectFriends = JsonMapper.ToObject<FB_AppRequest>(doneResult.RawResult);//解析得到的選取好友資訊
 		if (selectFriends.to == null || selectFriends.to.Length <= 0)
