@@ -82,6 +82,8 @@ public class UI_Marquee : MonoBehaviour
         {
             if (this._marqueeControl.S_MarqueeList.Count == 0)
             {
+                // The run of urgent notices has ended, so a later one starts a new run of three.
+                _marqueeControl.s_index = 0;
                 // Regular notices cycle in order; this reads MarqueeList at index, so the list
                 // must hold at least one item.
                 marqueeData = _marqueeControl.MarqueeList[_marqueeControl.index];
