@@ -76,7 +76,7 @@ public class LevelMain
             {
                 // 得到成績
                 double rate = Math.Round(((float)StageScoreList[i].AnsNum / (float)TableData.GetData<R_Stage>(StageScoreList[i].ID).TotalQuestion), 2) * 100;   // 得分率                
-                StageScoreList[i].AnsRate = (int)rate;
+                StageScoreList[i].AnsRate = (int)Math.Round(rate);
 
                 // 得到星等
                 StageScoreList[i].star = GetStartCount(StageScoreList[i].AnsNum, StageScoreList[i].ID);
@@ -107,7 +107,7 @@ public class LevelMain
 
                     // 得到成績
                     double rate = Math.Round(((float)StageScoreList[i].AnsNum / (float)TableData.GetData<R_Stage>(StageScoreList[i].ID).TotalQuestion), 2) * 100;   // 得分率                
-                    StageScoreList[i].AnsRate = (int)rate;
+                    StageScoreList[i].AnsRate = (int)Math.Round(rate);
 
                     // 得到星等
                     StageScoreList[i].star = GetStartCount(StageScoreList[i].AnsNum, StageScoreList[i].ID);

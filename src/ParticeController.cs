@@ -303,6 +303,8 @@ public class ParticeController : MonoBehaviour
         R_Stage r_stage = LevelMain.Instance.GetR_Stage(stage);
         topic.stageTime = r_stage.PlayTime;   // 秒數 for Debug
         topic.gameKind = r_stage.GameKind;    // for Topic 邏輯判別
+        // The grid left by the stage before may have fewer rows than this stage's words.
+        CleanTopicData();
         topic.taskKind = r_stage.TaskKind;    // for Topic 排序
         topic.userLifePoint = r_stage.LifeTime;  // 生命
         // This overwrites the PlayTime set above; Time_Sec is the value that takes effect.

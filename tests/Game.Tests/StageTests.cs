@@ -147,14 +147,20 @@ public class StageTests {
 	}); }
 
 	// J35-J36: a stage out of attempts offers an ad; the ad watched gives one more attempt (C:10-13), which the start
-	// uses; the lost stage offers the ad again and shares through Facebook.
+	// uses; the lost stage offers the ad again and shares through Facebook. Then stage 1, of four characters after
+	// three, with a best of 7 in 12 questions (58%).
 	[Fact]
 	public void OutOfAttemptsAnAdGivesOneMoreAndShare() { Isolated.Run(() => {
 		using (Harness h = new Harness()) {
 			Account a = h.Game.State.Create("stage02", "secret1", 0);
-			a.StageBest[1] = 6;
+			a.StageBest[1] = 7;
 			a.Counts[202] = 7;
-			Assert.True(h.LogInAs(a.Name, 3));
+			a.SetSign(3);
+			Assert.True(h.StartToLogin());
+			TableData.GetData<R_Stage>(1).TotalQuestion = 12;
+			Harness.AcceptTerms();
+			Harness.LogIn(a.Name, a.Password);
+			Assert.True(Harness.Until(Harness.Shown<MainUI>, 30));
 			LevelMainView list = StageList(h, "1 0");
 			Harness.Click(Book(list, 2).BookButton);
 			Assert.True(Harness.Until(Harness.Shown<AboutLevelUI>, 10));
@@ -184,6 +190,17 @@ public class StageTests {
 			Harness.Click(lose.VideoButton);
 			Assert.True(Harness.Until(() => Harness.Shown<AboutLevelUI>() && View<AboutLevelView>(UIStation.Class<AboutLevelUI>()).LastNum.text == "剩餘挑戰次數：1", 10));
 			Assert.Contains("[Facebook] ShareLink", printed.ToString());
+
+			Input.PressKey(KeyCode.Escape);
+			Assert.True(Harness.Until(() => !Harness.Shown<AboutLevelUI>() && Harness.Shown<LevelMainUI>(), 5));
+			Harness.Until(() => false, 0.3f);    // a player's tap comes after the info screen has unloaded
+			Harness.Click(Book(list, 1).BookButton);
+			Assert.True(Harness.Until(Harness.Shown<AboutLevelUI>, 10));
+			about = View<AboutLevelView>(UIStation.Class<AboutLevelUI>());
+			Assert.Equal("58%", about.CorrectRate.text);
+			Harness.Click(about.StartPlayingButtton);
+			for (int i = 1; i <= 3; i++) Tap(Topic(h, "stage02", i), true);
+			Assert.True(Harness.Until(Harness.Shown<LoseUI>, 10));
 		}
 	}); }
 }
