@@ -163,8 +163,8 @@ public class ParticeController : MonoBehaviour
             data.tdp.ans[count] = (byte)item.Value;
             count++;
         }
-        // Elapsed time since InitTopicPassTime, cast to 16 bits; times over 65535 ms do not fit.
-        UInt16 second = (UInt16)(DateTime.Now - data.calTime).TotalMilliseconds;
+        // Elapsed time since InitTopicPassTime in 16 bits; times over 65535 ms are sent as 65535.
+        UInt16 second = (UInt16)Math.Min((DateTime.Now - data.calTime).TotalMilliseconds, UInt16.MaxValue);
         data.tdp.topicMilSec = second;
     }
 
