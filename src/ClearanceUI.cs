@@ -66,7 +66,7 @@ public class ClearanceUI : UIController
             _GamePassData.ID = 0;
         }
         if (_GamePassData.CorrectAns > TableData.GetData<R_Stage> (MyStage).TotalQuestion) {
-            _GamePassData.CorrectAns = TableData.GetData<R_Stage> (MyStage).TotalQuestion * 2;
+            _GamePassData.CorrectAns = TableData.GetData<R_Stage> (MyStage).TotalQuestion;
         }
         // On the last stage there is no next stage, so EndStage takes the place of NextStage.
         if (LevelMain.Instance.GetMaxStage == MyStage) {
@@ -204,6 +204,7 @@ public class ClearanceUI : UIController
             } else if(_GamePassData.CorrectAns == MyScore.AnsNum) {
                 _View.ScoreUp.SetActive (false);
                 _View.ScoreDown.SetActive (false);
+                _View.Record.SetActive (true);
                 _View.Record_Ans.text = string.Format (R_String.Get (String_1592), _GamePassData.CorrectAns);
                 _View.NewScoreRecord.SetActive (false);
                 TimeSpan _RecordTime = TimeSpan.Zero;
@@ -235,6 +236,7 @@ public class ClearanceUI : UIController
             } else {
                 _View.ScoreUp.SetActive (false);
                 _View.ScoreDown.SetActive (true);
+                _View.Record.SetActive (true);
                 _View.Record_Ans.text = string.Format (R_String.Get (String_1592), MyScore.AnsNum);
                 _View.NewScoreRecord.SetActive (false);
                 _View.NewTimeRecord.SetActive (false);

@@ -179,6 +179,7 @@ public class LoseUI : UIController
             {
                 this._View.ScoreUp.SetActive(false);
                 this._View.ScoreDown.SetActive(true);
+                this._View.Record.SetActive(true);
                 this._View.Record_Ans.text = string.Format(R_String.Get(1592), this.MyScore.AnsNum);
                 if (this._GamePassData.TimeSpan < this.MyScore.BestTime)
                 {
@@ -198,6 +199,8 @@ public class LoseUI : UIController
             }
             else
             {
+                this._View.ScoreUp.SetActive(false);
+                this._View.ScoreDown.SetActive(false);
                 this._View.TimeUp.SetActive(false);
                 this._View.TimeDown.SetActive(false);
                 this._View.ReTimeAvg.SetActive(false);
