@@ -273,9 +273,9 @@ public class LevelMain
 
     public int GetStageCount
     {
-        // Each scroll row holds 10 stages, so a 95-stage table gives 9 rows and the last 5 stages
-        // get no row.
-        get { return TableData.GetList<R_Stage>().Count / 10; }
+        // Each scroll row holds 10 stages, so a 95-stage table gives 10 rows, the last one with 5
+        // stages.
+        get { return (TableData.GetList<R_Stage>().Count + 9) / 10; }
     }
 
     public int GetMaxStage

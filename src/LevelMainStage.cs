@@ -46,10 +46,11 @@ public class LevelMainStage : MonoBehaviour
         }
         else
         {
+            // Recycled cells are called again, so the listener of an earlier call is removed first.
+            BookButton.onClick.RemoveListener(BtnClick);
             if ((MyStage - 1) / 10 % 2 == 0)
             {
                 BookButton.enabled = true;
-                // A listener is added on every call, and recycled cells are called again.
                 BookButton.onClick.AddListener(BtnClick);
                 BookImage.LoadSprite(Book_Green);
             }

@@ -178,10 +178,8 @@ public class LevelMainUI : UIController, IGameListener
         {
             _View.LVBar.fillAmount = 1;
         }
-
-        // This check runs after the level-cap branch, so at a level above 99 with non-zero
-        // experience the fill of 1 is overwritten by the ratio.
-        if (NowExp == 0)
+        // Above level 99 the bar stays full; otherwise it shows the experience ratio.
+        else if (NowExp == 0)
             _View.LVBar.fillAmount = 0;
         else
             _View.LVBar.fillAmount = (float)NowExp / (float)NextExp;
