@@ -599,11 +599,11 @@ public class ParticeUI : UIController
         switch(dir)
         {
             case (int)WordPosition.Left:
-                StartCoroutine(ShowSrcEffect(word.GetComponents<uTweenPosition>()[0], WORD_SCR_Time));
+                StartCoroutine(ShowSrcEffect(word.GetComponents<uTweenPosition>()[1], WORD_SCR_Time));
                 break;
 
             case (int)WordPosition.Right:
-                StartCoroutine(ShowSrcEffect(word.GetComponents<uTweenPosition>()[1], WORD_SCR_Time));
+                StartCoroutine(ShowSrcEffect(word.GetComponents<uTweenPosition>()[0], WORD_SCR_Time));
                 break;
         }
 
