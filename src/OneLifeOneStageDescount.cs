@@ -84,14 +84,14 @@ public class OneLifeOneStageDescount : IStageMode
 
     void IStageMode.Next()
     {
-        // The full time is restored per question only while _secReset is set, which Enter always
-        // does.
-        if (_secReset) { _sec = _data.Sec; }
         _nextStage = false;
         _correct = false;
         ExamManager.Instance.NextStage();
         // Read again after NextStage so that Judge compares against the new question's Loc.
         _data = ExamManager.Instance.NowData;
+        // The new question's full time is restored only while _secReset is set, which Enter
+        // always does.
+        if (_secReset) { _sec = _data.Sec; }
     }
 
     void IStageMode.End()

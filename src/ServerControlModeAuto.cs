@@ -84,12 +84,12 @@ public class ServerControlModeAuto : IStageMode
     /// </summary>
     void IStageMode.Next()
     {
-        if (_secReset)
-            _sec = _data.Sec;
-
         _correct = false;
         _hasAnswered = false;
         _data = ExamManager.Instance.NowData;
+
+        if (_secReset)
+            _sec = _data.Sec;
     }
 
     void IStageMode.End()
