@@ -70,8 +70,9 @@ public class LeaderBoardUI : MonoBehaviour
     /// </summary>
     void GenTopThreeRankList()
     {
-        // Stops at three or at the list length; with fewer ranks the remaining slots keep what
-        // they showed last.
+        // Stops at three or at the list length; with fewer ranks the remaining slots keep the
+        // defaults put by the reset.
+        ResetTopThreeRankInfo();
         for (int i = 0; i < singleStageData.Count && i < 3; i++)
         {
             var record = singleStageData[i];

@@ -174,9 +174,8 @@ public class FackServer
     void Protocol_SignUp_12()
     {
         int stageIndex = index + 1;
-        // Reads topicPosiction[index] after index has already moved past the last topic, so it
-        // overruns once all topics are used.
-        int switchWordLength = ParticeController.Instance.ChangeTypeNumberToIntArray(topicPosiction[index]).Length;
+        // GetTopic has already moved index past the answered topic, so that topic is index - 1.
+        int switchWordLength = ParticeController.Instance.ChangeTypeNumberToIntArray(topicPosiction[index - 1]).Length;
         if (UIStation.Exist<ParticeUI>())
         {
             UIStation.Class<ParticeUI>().ServerSend_FinishTopic(ans);

@@ -219,9 +219,9 @@ public class R_WordGameParser
 
     public string GetTopicByIndex(int index)
     {
-        // Any index at or past the counted stages falls back to the topic of stage 1. Negative
-        // indices are passed through unchanged.
-        if (index < stageNumbers)
+        // Any index past the counted stages falls back to the topic of stage 1. Negative indices
+        // are passed through unchanged.
+        if (index <= stageNumbers)
         {
             return TableData.GetData<R_WordGame>(index).Topic;
         }
