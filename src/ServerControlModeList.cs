@@ -88,17 +88,17 @@ public class ServerControlModeList : IStageMode
     }
 
     /// <summary>
-    /// Restores the clock, then moves ExamManager to the next round and picks up its data.
+    /// Moves ExamManager to the next round, picks up its data, then restores the clock to its seconds.
     /// </summary>
     void IStageMode.Next()
     {
-        if (_secReset)
-            _sec = _data.Sec;
-
         _nextStage = false;
         _correct = false;
         ExamManager.Instance.NextStage();
         _data = ExamManager.Instance.NowData;
+
+        if (_secReset)
+            _sec = _data.Sec;
     }
 
     void IStageMode.End()

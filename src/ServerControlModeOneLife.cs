@@ -91,17 +91,17 @@ public class ServerControlModeOneLife : IStageMode
     }
 
     /// <summary>
-    /// Restores the clock, advances ExamManager, then loads that round's data.
+    /// Advances ExamManager, loads that round's data, then restores the clock to its seconds.
     /// </summary>
     void IStageMode.Next()
     {
-        if (_secReset)
-            _sec = _data.Sec;
-
         _nextStage = false;
         _correct = false;
         ExamManager.Instance.NextStage();
         _data = ExamManager.Instance.NowData;
+
+        if (_secReset)
+            _sec = _data.Sec;
     }
 
     void IStageMode.End()
