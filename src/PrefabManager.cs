@@ -93,13 +93,6 @@ public class PrefabManager : MonoBehaviour
 
                 return;
             }
-
-            if (_Requests.Contains(data))
-            {
-                if (!data.Refs.Contains(slot)) data.Refs.Add(slot);
-
-                return;
-            }
         }
         else
         {
@@ -115,7 +108,7 @@ public class PrefabManager : MonoBehaviour
 
         if (!data.Refs.Contains(slot)) data.Refs.Add(slot);
 
-        StartCoroutine(RequestToRead(data));
+        if (!_Requests.Contains(data)) StartCoroutine(RequestToRead(data));
     }
 
     private IEnumerator RequestToRead(RequestData data)
