@@ -114,8 +114,8 @@ public class AudioClipManager : MonoBehaviour
 	IEnumerator RequestToRead(string assetName)
 	{
 		string assetPath = "sound/" + assetName.ToLower();
-		AssetBundleReader www = new AssetBundleReader(assetPath, this);
-		_loaders.Add(www);
+		AssetBundleReader reader = new AssetBundleReader(assetPath, this);
+		_loaders.Add(reader);
 		
 		if (_loaders.Count > 1)
 			yield break;
@@ -126,14 +126,14 @@ public class AudioClipManager : MonoBehaviour
 			
 			for (int i = 0; i < _loaders.Count; ++i)
 			{
-				www = _loaders[i];
+				reader = _loaders[i];
 				
-				if (!www.isDone) continue;
+				if (!reader.isDone) continue;
 				
 				// The clip name comes from the request list, since assetName holds only this
 				// coroutine's own request.
 				assetName = _requests[i].FileName;
-				if (www.assetBundle == null)
+				if (reader.assetBundle == null)
 				{
 					// On failure the request is still removed, and a caller waiting on this clip
 					// keeps polling.
@@ -144,7 +144,7 @@ public class AudioClipManager : MonoBehaviour
 					AudioClip clip = null;
 					if (!_allClips.TryGetValue(assetName, out clip))
 					{
-						clip = www.assetBundle.LoadAsset<AudioClip>(assetName);
+						clip = reader.assetBundle.LoadAsset<AudioClip>(assetName);
 						if(clip)  _allClips.Add(assetName, clip);
 					}
 				}
@@ -155,9 +155,9 @@ public class AudioClipManager : MonoBehaviour
 				
 				// Unload(false) frees the bundle but keeps the clip already loaded from it; the reader
 				// then drops this manager's refs and unloads dependencies nobody else uses.
-				if (www.assetBundle) 
-					www.assetBundle.Unload(false);
-				www.UnloadAssetBundles();
+				if (reader.assetBundle) 
+					reader.assetBundle.Unload(false);
+				reader.UnloadAssetBundles();
 			}
 		}
 	}

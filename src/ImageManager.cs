@@ -515,7 +515,7 @@ public class ImageManager : MonoBehaviour
     IEnumerator RequestToRead(ImageData imageData)
     {
         Texture2D texture = null;
-        AssetBundleReader www;
+        AssetBundleReader reader;
 
         // In editor-asset mode nothing is enqueued, so the loop is skipped and only the completion
         // check runs.
@@ -524,10 +524,10 @@ public class ImageManager : MonoBehaviour
             string path = "image/" + imageData.BundleName.ToLower();
 
             // 要求資源
-            www = new AssetBundleReader(path, this);
-            imageData.Loader = www;
+            reader = new AssetBundleReader(path, this);
+            imageData.Loader = reader;
             _volumeRequestImages.Add(imageData);
-            _loaders.Add(www); // 加入loader隊列
+            _loaders.Add(reader); // 加入loader隊列
 
             // 自己不是第一個，等第一個處理
             if (_loaders.Count > 1)
@@ -543,8 +543,8 @@ public class ImageManager : MonoBehaviour
             // 每個可能都在讀取中，但會依序被取消
             for (int i = 0; i < _loaders.Count; i++)
             {
-                www = _loaders[i];
-                if (!www.isDone)
+                reader = _loaders[i];
+                if (!reader.isDone)
                     continue;
 
                 // The parallel index gives this loader's own entry, not the one this coroutine was
@@ -553,7 +553,7 @@ public class ImageManager : MonoBehaviour
 
                 // 建立 Texture
                 Sprite sprite = null;
-                AssetBundle bundle = www.assetBundle;
+                AssetBundle bundle = reader.assetBundle;
                 texture = null;
                 if (bundle != null)
                 {

@@ -113,16 +113,16 @@ public class PrefabManager : MonoBehaviour
 
     private IEnumerator RequestToRead(RequestData data)
     {
-        AssetBundleReader www;
+        AssetBundleReader reader;
 
         if (GlobalDefine.LOAD_EDITOR_ASSET == false)
         {
             string path = data.BundleName.ToLower();
-            www = new AssetBundleReader(path, this);
-            data.Loader = www;
+            reader = new AssetBundleReader(path, this);
+            data.Loader = reader;
 
             _Requests.Add(data);
-            _loaders.Add(www);
+            _loaders.Add(reader);
 
             // Only the first coroutine runs the polling loop; later ones just enqueue their reader
             // and exit.
@@ -141,9 +141,9 @@ public class PrefabManager : MonoBehaviour
             // 載入Prefab
             for (int i = 0; i < _loaders.Count; i++)
             {
-                www = _loaders[i];
+                reader = _loaders[i];
 
-                if (!www.isDone)
+                if (!reader.isDone)
                 {
                     continue;
                 }
@@ -151,7 +151,7 @@ public class PrefabManager : MonoBehaviour
                 data = _Requests[i];
 
                 GameObject go = null;
-                AssetBundle assetBundle = www.assetBundle;
+                AssetBundle assetBundle = reader.assetBundle;
 
                 if (assetBundle != null)
                 {
