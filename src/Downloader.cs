@@ -49,7 +49,7 @@ public class Downloader
 
         List<UnityWebRequest> loaders = new List<UnityWebRequest>(MaxQueue);
 
-        int accNum = 0;
+        int finishedCount = 0;
         float executeUnloadTime = 0.0f;
 
         DateTime time = DateTime.Now;
@@ -66,11 +66,11 @@ public class Downloader
                 int loadIndex = loaders.Count;
                 string filePath = _queue[loadIndex].filePath;
 
-                string url1 = Client.FileIP + EncodeUrl(_queue[loadIndex], timeSign);
+                string url = Client.FileIP + EncodeUrl(_queue[loadIndex], timeSign);
 
-                UnityWebRequest loader1 = new UnityWebRequest(url1, "GET", new DownloadHandlerBuffer(), null);
-                loader1.Send();
-                loaders.Add(loader1);
+                UnityWebRequest loader = new UnityWebRequest(url, "GET", new DownloadHandlerBuffer(), null);
+                loader.Send();
+                loaders.Add(loader);
             }
 
             //監控下載狀態
@@ -102,9 +102,9 @@ public class Downloader
                         ++_queue[i].requestCount;
                         _queue[i].requestCount = (byte)(_queue[i].requestCount % 100);
 
-                        string url2 = Client.FileIP + EncodeUrl(_queue[i], timeSign);
+                        string retryUrl = Client.FileIP + EncodeUrl(_queue[i], timeSign);
 
-                        loader = new UnityWebRequest(url2, "GET", new DownloadHandlerBuffer(), null);
+                        loader = new UnityWebRequest(retryUrl, "GET", new DownloadHandlerBuffer(), null);
                         loader.Send();
 
                         loaders[i] = loader;
@@ -129,14 +129,14 @@ public class Downloader
                         loader.Dispose();
                     }//if (error != null)
 
-                    ++accNum;
+                    ++finishedCount;
                     executeUnloadTime += Time.deltaTime;
                     // Unloads unused assets and forces a GC after at least 8 finished requests and
                     // one accumulated second, which limits how much memory downloaded bytes can
                     // hold.
-                    if (accNum >= MaxQueue && executeUnloadTime >= 1.0f)
+                    if (finishedCount >= MaxQueue && executeUnloadTime >= 1.0f)
                     {
-                        accNum = 0;
+                        finishedCount = 0;
                         executeUnloadTime = 0.0f;
 
                         yield return GameLaunchTask.Instance.StartCoroutine(UnloadUnusedAssetsAndCollect());
@@ -147,7 +147,7 @@ public class Downloader
             yield return new WaitForSeconds(0.2f);
         }//while (_queue.Count > 0)
 
-        if (accNum != 0)
+        if (finishedCount != 0)
         {
             yield return GameLaunchTask.Instance.StartCoroutine(UnloadUnusedAssetsAndCollect());
         }
