@@ -47,28 +47,28 @@ public class ResourceDownloader : MonoBehaviour
 	/// <summary>
 	/// 下載回呼 ( 只在下載過程發生 )
 	/// </summary>
-	/// <param name="loader"></param>
-	private void DownloadCallback(DownloadElement loader)
+	/// <param name="element"></param>
+	private void DownloadCallback(DownloadElement element)
 	{
 		//------------------------------------------
 		//變數區域
 		//------------------------------------------
-		string filePath		= loader.filePath;
-		byte[] bytes		= loader.bytes;
+		string filePath		= element.filePath;
+		byte[] bytes		= element.bytes;
         string fileName     = Path.GetFileNameWithoutExtension(filePath);
 
 		//------------------------------------------
 		//流程
 		//------------------------------------------
 		//下載失敗
-		if (loader.error != null)
+		if (element.error != null)
 		{
 			if (Application.internetReachability == NetworkReachability.NotReachable)
 				_loadingModel.Text = string.Format("<color=#FA1010>網路無法通信</color>");
 			else
 			{
                 _loadingModel.Text = string.Format("<color=#FA1010>下載失敗</color>\n{0}", fileName);
-                WriteDebugLog(fileName, string.Format("[下載失敗][{0}] {1}", fileName, loader.error));
+                WriteDebugLog(fileName, string.Format("[下載失敗][{0}] {1}", fileName, element.error));
 			}
 			_loadingModel.OnUpdate();
 
@@ -224,8 +224,8 @@ public class ResourceDownloader : MonoBehaviour
 	{
 		DownloadBundleInfo info = null;
 
-		BundleListFormat localPackage = GameLaunchTask.Instance.CurrentUpdatePackage;
-		if (localPackage.dict.TryGetValue(filePath, out info))
+		BundleListFormat currentPackage = GameLaunchTask.Instance.CurrentUpdatePackage;
+		if (currentPackage.dict.TryGetValue(filePath, out info))
 		{
 			string saveFilePath = Path.Combine(Application.persistentDataPath, info.FilePath);
 			bool saved = true;
@@ -245,8 +245,8 @@ public class ResourceDownloader : MonoBehaviour
 			// already saved again; a file that failed to save stays listed for the next start.
 			if (saved)
 			{
-				localPackage.bundles.Remove(info);
-				localPackage.dict.Remove(filePath);
+				currentPackage.bundles.Remove(info);
+				currentPackage.dict.Remove(filePath);
 
 				//安全存檔
 				WriteDownloadList();
@@ -305,11 +305,11 @@ public class ResourceDownloader : MonoBehaviour
 	/// </summary>
 	private void HintUpdateApp()
 	{
-		R_Message rField = null;
+		R_Message message = null;
 
         string findCsharpType = typeof(TableField<R_Message>).ToString();
-		var stategy = Array.Find(GameRegistry.TableSet, (it) => it.GetType().ToString() == findCsharpType);
-		TableField<R_Message> field = stategy as TableField<R_Message>;
+		var strategy = Array.Find(GameRegistry.TableSet, (it) => it.GetType().ToString() == findCsharpType);
+		TableField<R_Message> field = strategy as TableField<R_Message>;
 		if (field != null)
 		{
 			string readPath = AssetReader.GetReadPath("dat/" + field.FileName.ToLower());
@@ -320,14 +320,14 @@ public class ResourceDownloader : MonoBehaviour
 			if (CompressProcess.DecodeLzma(ref bytes))
 			{
 				((ITableLoadStrategy)field).Load(bytes);
-				field.TryGetValue(172, out rField);
+				field.TryGetValue(172, out message);
 			}
 		}
 
 		_IsForceUpdateApp = true;
 
 		_loadingModel.IsAsk	= true;
-		_loadingModel.MessageData = rField;
+		_loadingModel.MessageData = message;
 
 		//強制更新，要求去 AppStore 下載，要讓使用者點後才送出動作
 		_loadingModel.AskAction = CommonFunction.OpenGameStoreUrl;
@@ -342,8 +342,8 @@ public class ResourceDownloader : MonoBehaviour
 	/// <param name="bytes">檔案內容</param>
 	private void RETURN_TAG_UPDATE_LIST(string filePath, byte[] bytes)
 	{
-		BundleListFormat localPackage	= GameLaunchTask.Instance.CurrentUpdatePackage;
-        BundleListFormat localPackage2  = GameLaunchTask.Instance.LocalUpdatePackage;
+		BundleListFormat currentPackage	= GameLaunchTask.Instance.CurrentUpdatePackage;
+        BundleListFormat localPackage  = GameLaunchTask.Instance.LocalUpdatePackage;
         BundleListFormat updatePackage = ReadUpdateList(bytes);
 		// A null result means the list failed its format check or parsing, which is treated like a
 		// major version change.
@@ -357,26 +357,26 @@ public class ResourceDownloader : MonoBehaviour
         if(GameLaunchTask.Instance.IsUncompressUpdateBundle)
         {
             DownloadBundleInfo local;
-            List<DownloadBundleInfo> removeUpdateList = localPackage.bundles;
+            List<DownloadBundleInfo> removeUpdateList = currentPackage.bundles;
             // Entries that no longer appear in the bundled list, are not newer than it, and
             // already exist on disk are dropped, as unpacking the archive has already provided
             // them.
             for (int i = removeUpdateList.Count - 1; i >= 0; --i)
             {
                 var item = removeUpdateList[i];
-                if (!localPackage2.dict.TryGetValue(item.FilePath, out local) 
-                    && item.UpdateNumber <= localPackage2.UpdateNumber
+                if (!localPackage.dict.TryGetValue(item.FilePath, out local) 
+                    && item.UpdateNumber <= localPackage.UpdateNumber
                     && File.Exists(Application.persistentDataPath + "/" + item.FilePath))
                 {
                     removeUpdateList.RemoveAt(i);
-                    localPackage.dict.Remove(item.FilePath);
+                    currentPackage.dict.Remove(item.FilePath);
                 }
             }
         }
 
 		try
 		{
-			MergeUpdateList(localPackage, updatePackage);
+			MergeUpdateList(currentPackage, updatePackage);
 		}
 		catch (Exception ex)
 		{
@@ -388,7 +388,7 @@ public class ResourceDownloader : MonoBehaviour
 		_downloader.AddRequest("GameIP.xml");
 
         bool isSecondDownload = IsDownloadWithSecondPack;
-		foreach (var item in localPackage.bundles)
+		foreach (var item in currentPackage.bundles)
 		{
             _downloader.AddRequest(item.FilePath, item.UpdateNumber);
 		}
@@ -654,7 +654,7 @@ public class ResourceDownloader : MonoBehaviour
 			return bundleInfoList;
 		}
 
-		List<string> lst = new List<string>();
+		List<string> lines = new List<string>();
 
 		using (MemoryStream memory = new MemoryStream(bytes))
 		{
@@ -662,12 +662,12 @@ public class ResourceDownloader : MonoBehaviour
 			{
 				while (!sr.EndOfStream)
 				{
-					lst.Add(sr.ReadLine());
+					lines.Add(sr.ReadLine());
 				}
 			}
 		}
 
-		if (lst.Count > 0)
+		if (lines.Count > 0)
 		{
             try
             {
@@ -676,17 +676,17 @@ public class ResourceDownloader : MonoBehaviour
 			    // Line 1 must match the format header exactly, and line 2 holds the update number.
 			    // Each following line is "path?number", and any line that fails to parse rejects
 			    // the whole list.
-			    if (!version.Equals(lst[0]))
+			    if (!version.Equals(lines[0]))
 			    {
 				    return null;
 			    }
 
-                bundleInfoList.UpdateNumber = System.Convert.ToInt32(lst[1]);
-                bundleInfoList.bundles.Capacity = lst.Count - 2;
+                bundleInfoList.UpdateNumber = System.Convert.ToInt32(lines[1]);
+                bundleInfoList.bundles.Capacity = lines.Count - 2;
 
-			    for (int i = 2; i < lst.Count; i++)
+			    for (int i = 2; i < lines.Count; i++)
 			    {
-                    var split = lst[i].Split('?');
+                    var split = lines[i].Split('?');
 
                     DownloadBundleInfo info = new DownloadBundleInfo();
                     info.FilePath = split[0];
@@ -761,8 +761,7 @@ public class ResourceDownloader : MonoBehaviour
     {
         get
         {
-            int flag = PlayerPrefs.GetInt(PLAYER_PREF_DOWNLOAD_SECOND_PACK, 0);
-            return (flag != 0);
+            return PlayerPrefs.GetInt(PLAYER_PREF_DOWNLOAD_SECOND_PACK, 0) != 0;
         }
     }
 
