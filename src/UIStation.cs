@@ -92,12 +92,12 @@ public class UIStation : MonoBehaviour
                     _loadTimes[index] = DateTime.Now;
                 }
 
-                UIController uiContrller;
+                UIController uiController;
 
-                GetPrefabUI(findType, out uiContrller);
+                GetPrefabUI(findType, out uiController);
                 string assetPath = "ui/" + findType.Name.ToLower();
 
-                AssetBundleReader loader = new AssetBundleReader(assetPath, uiContrller);
+                AssetBundleReader loader = new AssetBundleReader(assetPath, uiController);
                 _allLoader[findType] = loader;
                 _loaders.Add(loader);
 
@@ -207,7 +207,7 @@ public class UIStation : MonoBehaviour
             GameObject go = new GameObject(type.Name, new Type[] { typeof(RectTransform) });
             go.SetActive(false);
 
-            ui = (UIController)go.AddComponent<TUI>();
+            ui = go.AddComponent<TUI>();
             ui.TypeIndex = index;
             ui.OrderIndex = sortOrder;
 
@@ -349,9 +349,9 @@ public class UIStation : MonoBehaviour
                 return;
             }
 
-            DateTime dt1 = DateTime.Now;
-            DateTime dt2 = _loadTimes[index];
-            TimeSpan ts = dt1 - dt2;
+            DateTime now = DateTime.Now;
+            DateTime requestTime = _loadTimes[index];
+            TimeSpan loadTime = now - requestTime;
 
             ui.LoadPrefab(assetPrefab);
         }
