@@ -54,7 +54,7 @@ public class AssetLoadTool : MonoBehaviour
 
 		// Each click adds another instance under the shared root; Unload(false) frees the bundle
 		// but keeps the instantiated objects.
-		GameObject obj = (GameObject)Instantiate(loader.assetBundle.LoadAsset<GameObject>(loader.assetBundle.mainAsset.name));
+		GameObject obj = Instantiate(loader.assetBundle.LoadAsset<GameObject>(loader.assetBundle.mainAsset.name));
 		obj.transform.parent = target.transform;
 		loader.assetBundle.Unload(false);
 	}

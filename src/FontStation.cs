@@ -90,7 +90,7 @@ public class FontStation : MonoBehaviour
 					continue;
 
 				FontREF fontRef = this._requestFonts[i];
-				fontRef.assetBundle = (AssetBundle)loader.assetBundle;
+				fontRef.assetBundle = loader.assetBundle;
 				this._loaders.RemoveAt(i);
 				this._requestFonts.RemoveAt(i);
 				i--;

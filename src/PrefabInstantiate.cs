@@ -67,7 +67,7 @@ public class PrefabInstantiate : MonoBehaviour
 
         if (_clone == null)
         {
-            _clone = Instantiate(prefab) as GameObject;
+            _clone = Instantiate(prefab);
 
             if (_clone)
             {
