@@ -80,10 +80,10 @@ public class TableDataReader
         // A count above about a billion overflows the doubled length to a negative number, and
         // ReadBytes then throws.
         len = len * 2;
-        byte[] @sbyte = br.ReadBytes(len);
+        byte[] bytes = br.ReadBytes(len);
         // ReadBytes returns fewer bytes at end of stream, so a cut-off string decodes short
         // instead of failing here.
-        return Encoding.Unicode.GetString(@sbyte, 0, @sbyte.Length);
+        return Encoding.Unicode.GetString(bytes, 0, bytes.Length);
     }
 
     /// <summary>

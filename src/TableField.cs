@@ -33,7 +33,7 @@ public class TableField<T> : ITableLoadStrategy
         if (_list != null)
         {
             _list = null;
-            _dict = null;
+            _sortedRecords = null;
         }
     }
 
@@ -69,7 +69,7 @@ public class TableField<T> : ITableLoadStrategy
     public bool TryGetValue(int indexKey, out T value)
     {
         int keyIdx = this.SearchIndex(indexKey);
-        value = keyIdx < 0 ? default(T) : this._dict[keyIdx].value;
+        value = keyIdx < 0 ? default(T) : this._sortedRecords[keyIdx].value;
         return keyIdx >= 0;
     }
 
@@ -79,18 +79,18 @@ public class TableField<T> : ITableLoadStrategy
     }
 
     /// <summary>
-    /// Binary search for the slot that keeps _dict sorted by ascending key; -1 means the key is
-    /// already present. With keys 3, 7, 9, key 8 gives 2.
+    /// Binary search for the slot that keeps _sortedRecords sorted by ascending key; -1 means the
+    /// key is already present. With keys 3, 7, 9, key 8 gives 2.
     /// </summary>
     int SearchInsertIndex(int indexKey)
     {
         int left = 0;
-        int right = this._dict.Count - 1;
+        int right = this._sortedRecords.Count - 1;
         while (left <= right)
         {
             int middle = (left + right) / 2;
-            if (this._dict[middle].key < indexKey) left = middle + 1;
-            else if (this._dict[middle].key > indexKey) right = middle - 1;
+            if (this._sortedRecords[middle].key < indexKey) left = middle + 1;
+            else if (this._sortedRecords[middle].key > indexKey) right = middle - 1;
             else return -1;
         }
         return left;
@@ -99,12 +99,12 @@ public class TableField<T> : ITableLoadStrategy
     int SearchIndex(int indexKey)
     {
         int left = 0;
-        int right = this._dict.Count - 1;
+        int right = this._sortedRecords.Count - 1;
         while (left <= right)
         {
             int middle = (left + right) / 2;
-            if (this._dict[middle].key == indexKey) return middle;
-            else if (this._dict[middle].key < indexKey) left = middle + 1;
+            if (this._sortedRecords[middle].key == indexKey) return middle;
+            else if (this._sortedRecords[middle].key < indexKey) left = middle + 1;
             else right = middle - 1;
         }
         return -1;
@@ -113,44 +113,44 @@ public class TableField<T> : ITableLoadStrategy
     public void Clear()
     {
         this._list.Clear();
-        this._dict.Clear();
+        this._sortedRecords.Clear();
     }
 
     /// <summary>
     /// The first public field of T is the key and must be ushort, byte or int; any other type fails
-    /// the load. _list keeps file order while _dict holds the rows sorted by key.
+    /// the load. _list keeps file order while _sortedRecords holds the rows sorted by key.
     /// </summary>
     bool ITableLoadStrategy.Load(byte[] bytes)
     {
-        T[] objs = TableDataReader.Load<T>(bytes);
-        this._list = new List<T>(objs.Length);
-        this._list.AddRange(objs);
+        T[] rows = TableDataReader.Load<T>(bytes);
+        this._list = new List<T>(rows.Length);
+        this._list.AddRange(rows);
 
-        this._dict = new List<Record>(objs.Length);
+        this._sortedRecords = new List<Record>(rows.Length);
         FieldInfo[] fields = typeof(T).GetFields();
-        FieldInfo keyFi = fields[0];
-        Type keyFiType = keyFi.FieldType;
-        for (int i = 0; i < objs.Length; i++)
+        FieldInfo keyField = fields[0];
+        Type keyType = keyField.FieldType;
+        for (int i = 0; i < rows.Length; i++)
         {
-            object row = objs[i];
+            object row = rows[i];
             int rowKey;
-            if (keyFiType == typeof(UInt16)){ rowKey = (UInt16)keyFi.GetValue(row); }
-            else if (keyFiType == typeof(Byte)){ rowKey = (Byte)keyFi.GetValue(row); }
-            else if (keyFiType == typeof(Int32)){ rowKey = (Int32)keyFi.GetValue(row); }
+            if (keyType == typeof(UInt16)){ rowKey = (UInt16)keyField.GetValue(row); }
+            else if (keyType == typeof(Byte)){ rowKey = (Byte)keyField.GetValue(row); }
+            else if (keyType == typeof(Int32)){ rowKey = (Int32)keyField.GetValue(row); }
             else return false;
 
             int insertIdx = this.SearchInsertIndex(rowKey);
             if (insertIdx >= 0)
             {
-                Record kv = new Record();
-                kv.key = rowKey;
-                kv.value = objs[i];
-                this._dict.Insert(insertIdx, kv);
+                Record record = new Record();
+                record.key = rowKey;
+                record.value = rows[i];
+                this._sortedRecords.Insert(insertIdx, record);
             }
             else
             {
-                // A duplicate key stops the load; _list already holds every row, and _dict holds
-                // only the rows before this one.
+                // A duplicate key stops the load; _list already holds every row, and _sortedRecords
+                // holds only the rows before this one.
                 CommonFunction.DebugError(string.Format("資料表的索引鍵重複：型別={0}  索引鍵={1}", this.GetType().ToString(), rowKey));
                 return false;
             }
@@ -187,5 +187,5 @@ public class TableField<T> : ITableLoadStrategy
     static TableField<T> _instance;
 	string _fileName;
 	List<T> _list = new List<T>(0);
-	List<Record> _dict = new List<Record>(0);
+	List<Record> _sortedRecords = new List<Record>(0);
 }
