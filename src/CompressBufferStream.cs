@@ -29,18 +29,18 @@ public class CompressBufferStream
 			
 			if(length == intBytes.Length)
 			{
-				int fileLength = BitConverter.ToInt32(intBytes, 0);
+				int nameLength = BitConverter.ToInt32(intBytes, 0);
 
-				if(intBytes.Length < fileLength)
+				if(intBytes.Length < nameLength)
 				{
-					intBytes = new byte[fileLength];
+					intBytes = new byte[nameLength];
 				}
 
-				length = _stream.Read(intBytes, 0, fileLength);
+				length = _stream.Read(intBytes, 0, nameLength);
 				
-				if(length == fileLength)
+				if(length == nameLength)
 				{
-					filePath = Encoding.UTF8.GetString(intBytes, 0, fileLength);
+					filePath = Encoding.UTF8.GetString(intBytes, 0, nameLength);
 					
 					byte[] entryDataLengthBytes = new byte[4];
 					length = _stream.Read(entryDataLengthBytes, 0, entryDataLengthBytes.Length);

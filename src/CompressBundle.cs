@@ -154,7 +154,7 @@ public class CompressBundle
 	{
 		char[] specifiedLineChars = new char[]{ '=' };
 		char[] separatedChars = new char[]{ ',' };
-		Dictionary<string, List<int>> index_fileCount = new Dictionary<string, List<int>>();
+		Dictionary<string, List<int>> zipBundleData = new Dictionary<string, List<int>>();
 		
 		using(MemoryStream ms = new MemoryStream(bytes))
 		{
@@ -173,11 +173,11 @@ public class CompressBundle
 						intFileCount.Add(count);
 					}
 					
-					index_fileCount.Add(items[0], intFileCount);
+					zipBundleData.Add(items[0], intFileCount);
 				}
 			}
 		}
 
-		return index_fileCount;
+		return zipBundleData;
 	}
 }
