@@ -67,7 +67,7 @@ public class PhotoGet : MonoBehaviour
         EtceteraAndroid.scaleImageAtPath(imgPath, 1);
 
         int height = Photo.texture.height;
-        int widd = Photo.texture.width;
+        int width = Photo.texture.width;
 
         var tex = EtceteraAndroid.textureFromFileAtPath(imgPath);
 
@@ -90,13 +90,13 @@ public class PhotoGet : MonoBehaviour
             yield break;
         }
 
-        WWW vTex = new WWW("file://" + imgPath);
+        WWW loader = new WWW("file://" + imgPath);
 
-        yield return vTex;
+        yield return loader;
 
         PicPath = imgPath;
 
-        Photo.texture = vTex.texture;
+        Photo.texture = loader.texture;
     }
 
     /// <summary>
@@ -113,10 +113,10 @@ public class PhotoGet : MonoBehaviour
         int DataLen = screenShot.EncodeToPNG().Length;
         int ConvertRate = 10240 / (DataLen / 1000);
 
-        AndroidJavaClass VideoBitmap = new AndroidJavaClass("quatatro.unity.AndroidBitmap");
+        AndroidJavaClass androidBitmap = new AndroidJavaClass("quatatro.unity.AndroidBitmap");
         // Bytes are built from the file at PicPath, so the on-screen rotation from TurnLeft is not
         // part of them.
-        mBytes = VideoBitmap.CallStatic<byte[]>("createSampleBitmapJPG", new object[] { PicPath, 1024, 1024, 75 }); //創建一個 byte陣列
+        mBytes = androidBitmap.CallStatic<byte[]>("createSampleBitmapJPG", new object[] { PicPath, 1024, 1024, 75 }); //創建一個 byte陣列
         CountLoad = true;
 
         while ((mBytes == null || mBytes.Length == 0) && CountLoad)
@@ -162,14 +162,14 @@ public class PhotoGet : MonoBehaviour
         // 上傳完成回調
         // 更新資料
         PlayerData playerData = PlayerControl.CurrentControl.PlayerData;
-        System.Action callbackTemp = delegate
+        System.Action onUploaded = delegate
         {
             CommonObject<ImageManager>.Object.ChangeCardImage(playerData.CardID, playerData.FacebookUserID, picture);
             MessageDialog.Show(RegisteredUI.MESSAGE_35);
             UIStation.Class<RegisteredUI>().ReadHead();
             UIStation.Class<CameraUI>().Hide();
         };
-		ApplicationUpload.UploadPlayerPicture(picture, bytes, callbackTemp);
+		ApplicationUpload.UploadPlayerPicture(picture, bytes, onUploaded);
     }
     void TurnLeft()
     {

@@ -15,7 +15,7 @@ public class PhotoSys
         get { return string.Format("TWD_{0:yy-MM-dd HH-mm-ss}.png", System.DateTime.Now); }
     }
 
-    private static string File_Path
+    private static string Log_Path
     {
         // Text log of saved file names, one per line, kept across sessions.
         get { return Application.persistentDataPath + "/takePhotoLog.txt"; }
@@ -56,23 +56,23 @@ public class PhotoSys
         yield return new WaitForEndOfFrame();
 
 
-        Texture2D t = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
-        t.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, true);
-        byte[] bytes = t.EncodeToPNG();
-        t.Compress(true);
-        t.Apply();
+        Texture2D screenshot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+        screenshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, true);
+        byte[] bytes = screenshot.EncodeToPNG();
+        screenshot.Compress(true);
+        screenshot.Apply();
 
-        FileInfo ft = new FileInfo(File_Path);
+        FileInfo logFile = new FileInfo(Log_Path);
         StreamWriter sw;
 
         // Creates the log on first use and appends to it afterwards.
-        if (!ft.Exists)
+        if (!logFile.Exists)
         {
-            sw = ft.CreateText();
+            sw = logFile.CreateText();
         }
         else
         {
-            sw = ft.AppendText();
+            sw = logFile.AppendText();
         }
 
         sw.WriteLine(File_Name);

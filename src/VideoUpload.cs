@@ -15,8 +15,8 @@ public class VideoUpload : MonoBehaviour {
 	private string savename = "myvideo.mp4";
 	private string sinfo = string.Empty;
 	void Start () {
-		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"); 
-		activity = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"); 
+		activity = unityPlayer.GetStatic<AndroidJavaObject> ("currentActivity");
 		uploader = new AndroidJavaObject ("com.wanbantest.glviewlibrary.VideoRecordUploader", activity);
 		// Recorded video is 426x240.
 		uploader.Call ("SetVideoSize", 426, 240);
