@@ -76,12 +76,12 @@ public class FtpLoadingUI : UIController
     {
         if (_controller.MessageData != null)
         {
-            R_Message mData = _controller.MessageData;
-            Message_01 _msg = _ic.GoMessage.GetComponent<Message_01>();
+            R_Message messageData = _controller.MessageData;
+            Message_01 messageBox = _ic.GoMessage.GetComponent<Message_01>();
 
-            _msg.ic_Title.text = mData.Title;
-            _msg.ic_Context.text = mData.Msg1;
-            _msg.ic_Button_1.text = mData.Msg2;
+            messageBox.ic_Title.text = messageData.Title;
+            messageBox.ic_Context.text = messageData.Msg1;
+            messageBox.ic_Button_1.text = messageData.Msg2;
         }
 
         // The message panel and the loading panel are mutually exclusive, both following IsAsk.

@@ -57,8 +57,8 @@ public static class ImageManageExtension
 
         // The uploaded photo is used for the local player or when there is no social id. Otherwise
         // the social profile photo is used.
-        bool useLocationImage = (cardID == PlayerCardID || string.IsNullOrEmpty(facebookUserID));
-        if (useLocationImage)
+        bool useUploadedImage = (cardID == PlayerCardID || string.IsNullOrEmpty(facebookUserID));
+        if (useUploadedImage)
             _manager.GetPlayerPicture(image, cardID, facebookUserID, true);
         else
             _manager.GetFBPic(image, facebookUserID);

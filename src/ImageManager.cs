@@ -929,10 +929,10 @@ public class ImageManager : MonoBehaviour
             }
 
             // 下載圖片
-            string spriteName = imageData.ImageName;
+            string imageName = imageData.ImageName;
             int imageWidth = imageData.ImageWidth;
             int imageHeight = imageData.ImageHeight;
-            string pictureUrl = Client.PictureIP + string.Format(LOAD_PICTURE_URL, spriteName);
+            string pictureUrl = Client.PictureIP + string.Format(LOAD_PICTURE_URL, imageName);
             for (int i = 0; i < 3; i++)
             {
                 // 載入圖片
@@ -942,7 +942,7 @@ public class ImageManager : MonoBehaviour
                 // 連線失敗
                 if (loader.error != null)
                 {
-                    Debug.LogError(string.Format("玩家圖片抓取失敗：{0}\n{1}", spriteName, loader.error));
+                    Debug.LogError(string.Format("玩家圖片抓取失敗：{0}\n{1}", imageName, loader.error));
                 }
                 // 檔案錯誤
                 else if (loader.downloadHandler.data == null || loader.downloadHandler.data.Length == 0)

@@ -57,11 +57,11 @@ public class PrefabManager : MonoBehaviour
         // unloaded once nobody else uses it.
         if (slot.Prefab)
         {
-            string preName = _dict.Keys.FirstOrDefault(k => _dict[k].Prefab == slot.Prefab);
+            string previousName = _dict.Keys.FirstOrDefault(k => _dict[k].Prefab == slot.Prefab);
 
-            if (!string.IsNullOrEmpty(preName))
+            if (!string.IsNullOrEmpty(previousName))
             {
-                if (_dict.TryGetValue(preName, out data))
+                if (_dict.TryGetValue(previousName, out data))
                 {
                     data.Refs.Remove(slot);
                 }
