@@ -512,14 +512,14 @@ public class ProtocolDecoder : MonoBehaviour
     {
         // The byte is the login result; 0 means success and any other value is stored as the
         // failure code after the connection is dropped.
-        var login = PlayerPacket.DecodeUInt8();
-        if (login != 0)
+        var loginResult = PlayerPacket.DecodeUInt8();
+        if (loginResult != 0)
         {
             _control.Disconnect();
         }
-        Login.Instance.LoginResult = login;
+        Login.Instance.LoginResult = loginResult;
         Login.Instance.IsResponsed = true;
-        if (login == 0)
+        if (loginResult == 0)
         {
             switch (Login.Instance.LoginAccountType)
             {
@@ -528,7 +528,7 @@ public class ProtocolDecoder : MonoBehaviour
                     Login.Instance.SaveAccountPrefs();
                     break;
                 case Login.AccountType.Facebook:
-                    if (login == 0)
+                    if (loginResult == 0)
                     {
                         Login.Instance.SendUserFacebookName();
                     }
@@ -681,7 +681,7 @@ public class ProtocolDecoder : MonoBehaviour
         NoticeSave.Self.GetPrefs();
         UIStation.Class<MainUI>().Show();
 
-        if (GManager.Instance.Competence == 0)
+        if (GManager.Instance.Competence == (int)Competence.Member)
         {//非管理員
             if (PlayerControl.CurrentControl.PlayerData.StaticSign.HasSign(3) == false)
             {//從未開啟
@@ -746,9 +746,9 @@ public class ProtocolDecoder : MonoBehaviour
         var result = PlayerPacket.DecodeUInt8();
         string[] results = { "手機號碼尚未使用,請輸入驗證碼", "此手機號碼已被登錄過", "手機號碼資料錯誤"
             ,"今日綁訂手機號碼錯誤超過3次,明日再進行" };
-        var obj = CommonObject<PhoneLogin>.Object;
-        obj.Result = result;
-        obj.Response_GetTie();
+        var phoneLogin = CommonObject<PhoneLogin>.Object;
+        phoneLogin.Result = result;
+        phoneLogin.Response_GetTie();
     }
 
     // S:1-12-X
@@ -757,9 +757,9 @@ public class ProtocolDecoder : MonoBehaviour
         var result = PlayerPacket.DecodeUInt8();
         string[] results = { "成功", "驗證碼錯誤", "已過時 ,請重新綁定驗證" };
 
-        var obj = CommonObject<PhoneLogin>.Object;
-        obj.Result = result;
-        obj.Response_Verify();
+        var phoneLogin = CommonObject<PhoneLogin>.Object;
+        phoneLogin.Result = result;
+        phoneLogin.Response_Verify();
     }
 
     // S:1-13-X
@@ -777,8 +777,8 @@ public class ProtocolDecoder : MonoBehaviour
         if (type != 3)
         {
             ushort version = PlayerPacket.DecodeUInt16();
-            byte num = PlayerPacket.DecodeUInt8();
-            for (int i = 0; i < num; i++)
+            byte count = PlayerPacket.DecodeUInt8();
+            for (int i = 0; i < count; i++)
             {
                 GS_ADData data = new GS_ADData();
                 data.idx = PlayerPacket.DecodeUInt8();
@@ -810,17 +810,17 @@ public class ProtocolDecoder : MonoBehaviour
             // not added to the lists.
             if (type == 1)
             {
-                PlayerPrefs.SetInt("TWD_AD_NUM", num);
+                PlayerPrefs.SetInt("TWD_AD_NUM", count);
             }
             else
             {
-                PlayerPrefs.SetInt("TWD_MOVIE_NUM", num);
+                PlayerPrefs.SetInt("TWD_MOVIE_NUM", count);
             }
         }
         else
         {
-            string PName = PlayerPacket.DecodeString();
-            PlayerControl.CurrentControl.PlayerData.DirectLink = PName;
+            string directLink = PlayerPacket.DecodeString();
+            PlayerControl.CurrentControl.PlayerData.DirectLink = directLink;
         }
     }
     #endregion
@@ -1233,8 +1233,8 @@ public class ProtocolDecoder : MonoBehaviour
             case 1: //登入時玩家標記資料更新
                 {
                     // The count and sign index are 16-bit here, unlike kind 4.
-                    int num = PlayerPacket.DecodeUInt16();
-                    for (int i = 0; i < num; i++)
+                    int count = PlayerPacket.DecodeUInt16();
+                    for (int i = 0; i < count; i++)
                     {
                         ushort signIndex = PlayerPacket.DecodeUInt16();
                         byte vSignTF = PlayerPacket.DecodeUInt8();
@@ -1244,8 +1244,8 @@ public class ProtocolDecoder : MonoBehaviour
                 break;
             case 2: //登入時玩家累計標記資料更新
                 {
-                    int num = PlayerPacket.DecodeUInt16();
-                    for (int i = 0; i < num; i++)
+                    int count = PlayerPacket.DecodeUInt16();
+                    for (int i = 0; i < count; i++)
                     {
                         ushort signIndex = PlayerPacket.DecodeUInt16();
                         ushort value = PlayerPacket.DecodeUInt16();
@@ -1259,8 +1259,8 @@ public class ProtocolDecoder : MonoBehaviour
                 {
                     // For dolls both the count and the index are single bytes, so at most 255
                     // entries fit.
-                    int num = PlayerPacket.DecodeUInt8();
-                    for (int i = 0; i < num; i++)
+                    int count = PlayerPacket.DecodeUInt8();
+                    for (int i = 0; i < count; i++)
                     {
                         ushort idx = PlayerPacket.DecodeUInt8();
                         byte vOldState = PlayerPacket.DecodeUInt8();
@@ -1660,7 +1660,7 @@ public class ProtocolDecoder : MonoBehaviour
     {
         ushort total = PlayerPacket.DecodeUInt16();
         ushort size = PlayerPacket.DecodeUInt16();
-        List<ExamData> TData = new List<ExamData>();
+        List<ExamData> questList = new List<ExamData>();
         for (int i = 0; i < size; i++)
         {
             ExamData data = new ExamData();
@@ -1672,11 +1672,11 @@ public class ProtocolDecoder : MonoBehaviour
             data.dat.WordIdx = PlayerPacket.DecodeUInt8();
             data.dat.SelWord = PlayerPacket.DecodeString();
             data.Loc = PlayerPacket.DecodeUInt8();
-            TData.Add(data);
+            questList.Add(data);
         }
         //已入课堂—关闭 Announcemen UI  .2014-09-22.
         Announcemen.Instance.CloseUI();
-        ExamManager.Instance.SetQuestList(total, TData);
+        ExamManager.Instance.SetQuestList(total, questList);
     }
 
     /// <summary>
@@ -1704,11 +1704,11 @@ public class ProtocolDecoder : MonoBehaviour
     /// </summary>
     void Protocol_SignUp_6()
     {
-        uint num = PlayerPacket.DecodeUInt32();
+        uint participantNum = PlayerPacket.DecodeUInt32();
         if (UIStation.Exist<AnnouncemenUI>())
         {
             //更新説明頁畫面UI的人数
-            Announcemen.Instance.UpdateNum(num);
+            Announcemen.Instance.UpdateNum(participantNum);
         }
     }
 
@@ -1717,17 +1717,17 @@ public class ProtocolDecoder : MonoBehaviour
     /// </summary>
     void Protocol_SignUp_10()
     {
-        ushort s = PlayerPacket.DecodeUInt16();
+        ushort count = PlayerPacket.DecodeUInt16();
         List<StageScore> list = new List<StageScore>();
-        for (int i = 0; i < s; i++)
+        for (int i = 0; i < count; i++)
         {
             StageScore data = new StageScore();
             data.ID = PlayerPacket.DecodeUInt16();
             data.AnsNum = PlayerPacket.DecodeUInt8();
             list.Add(data);
         }
-        LevelMain.Instance.PlayerData(s, list);
-        foreach (StageScore database in list)
+        LevelMain.Instance.PlayerData(count, list);
+        foreach (StageScore score in list)
         {
         }
 
@@ -2243,39 +2243,39 @@ public class ProtocolDecoder : MonoBehaviour
     void Protocol_GMTool_1()
     {
         GManager control = GManager.Instance;
-        ushort num1 = PlayerPacket.DecodeUInt16();
-        byte num2 = PlayerPacket.DecodeUInt8();
-        byte num3 = PlayerPacket.DecodeUInt8();
-        ushort pageSize = PlayerPacket.DecodeUInt16();
-        // Exactly 10 probability bytes always follow before the question list.
-        byte[] probability = new byte[10];
+        ushort tableNum = PlayerPacket.DecodeUInt16();
+        byte group = PlayerPacket.DecodeUInt8();
+        byte style = PlayerPacket.DecodeUInt8();
+        ushort pwd = PlayerPacket.DecodeUInt16();
+        // Exactly 10 per-question second bytes always follow before the question list.
+        byte[] secs = new byte[10];
         for (int i = 0; i < 10; i++)
         {
-            probability[i] = PlayerPacket.DecodeUInt8();
+            secs[i] = PlayerPacket.DecodeUInt8();
         }
-        List<string> l = new List<string>();
+        List<string> questions = new List<string>();
         ushort TotalQuest = PlayerPacket.DecodeUInt16();
         for (int i = 0; i < TotalQuest; i++)
         {
-            string InitString = PlayerPacket.DecodeString();
-            l.Add(InitString);
+            string question = PlayerPacket.DecodeString();
+            questions.Add(question);
         }
-        control.SetTable(num1, num2, num3, pageSize, probability, l);
+        control.SetTable(tableNum, group, style, pwd, secs, questions);
     }
     void Protocol_GMTool_2()
     {
         GManager control = GManager.Instance;
-        uint num1 = PlayerPacket.DecodeUInt32();
-        ushort num2 = PlayerPacket.DecodeUInt16();
-        byte num3 = PlayerPacket.DecodeUInt8();
-        control.ParticipantNum = num1;
-        control.QuestionNum = num2;
-        control.SetStatus(num3);
+        uint participantNum = PlayerPacket.DecodeUInt32();
+        ushort questionNum = PlayerPacket.DecodeUInt16();
+        byte status = PlayerPacket.DecodeUInt8();
+        control.ParticipantNum = participantNum;
+        control.QuestionNum = questionNum;
+        control.SetStatus(status);
     }
     void Protocol_GMTool_3()
     {
         GManager control = GManager.Instance;
-        ushort StageID = PlayerPacket.DecodeUInt16();
+        ushort tableNum = PlayerPacket.DecodeUInt16();
         control.Result_QuestionNum = PlayerPacket.DecodeUInt16();
         control.Result_ParticipantNum = PlayerPacket.DecodeUInt32(); ;
 
@@ -2296,11 +2296,11 @@ public class ProtocolDecoder : MonoBehaviour
 
                 for (int i = 0; i < 2 * 5; i++)
                 {
-                    GManagerRankItem control1 = new GManagerRankItem();
-                    byte a1 = PlayerPacket.DecodeUInt8();
-                    uint a2 = PlayerPacket.DecodeUInt32();
-                    control1.ID = "答錯 " + a1.ToString() + "題：" + a2.ToString() + "人";
-                    Items.Add(control1);
+                    GManagerRankItem item = new GManagerRankItem();
+                    byte wrongCount = PlayerPacket.DecodeUInt8();
+                    uint playerCount = PlayerPacket.DecodeUInt32();
+                    item.ID = "答錯 " + wrongCount.ToString() + "題：" + playerCount.ToString() + "人";
+                    Items.Add(item);
                 }
             }
         }
@@ -2308,14 +2308,14 @@ public class ProtocolDecoder : MonoBehaviour
         {
             for (int i = 0; i < TotalIndex; i++)
             {
-                GManagerRankItem control1 = new GManagerRankItem();
-                control1.ID = PlayerPacket.DecodeUInt32().ToString();
-                control1.AliasName = PlayerPacket.DecodeString();
-                control1.Num = PlayerPacket.DecodeUInt16().ToString();
+                GManagerRankItem item = new GManagerRankItem();
+                item.ID = PlayerPacket.DecodeUInt32().ToString();
+                item.AliasName = PlayerPacket.DecodeString();
+                item.Num = PlayerPacket.DecodeUInt16().ToString();
                 TimeSpan span = TimeSpan.FromMilliseconds(PlayerPacket.DecodeUInt32());
                 // Shows minutes, seconds and hundredths; for example, 83456 ms becomes 1, 23, 45.
-                control1.Sec = string.Format(R_String.Get(1584), span.Minutes, span.Seconds, span.Milliseconds / 10);
-                Items.Add(control1);
+                item.Sec = string.Format(R_String.Get(1584), span.Minutes, span.Seconds, span.Milliseconds / 10);
+                Items.Add(item);
             }
         }
         control.SetIRankItem(Items);
