@@ -159,24 +159,24 @@ public class PlayerPacket
     public string DecodeString()
     {
         if (_decodeStream.Length < 4) { return (string.Empty); }
-        uint iNameLength = DecodeUInt32();
+        uint iStringLength = DecodeUInt32();
 
-        if ((iNameLength == 0) || (_decodeStream.Length < iNameLength))
+        if ((iStringLength == 0) || (_decodeStream.Length < iStringLength))
         {
             return (string.Empty);
         }
 
-        iNameLength *= 2;
-        byte[] stringBuffer = (iNameLength <= (uint)_decodeBuffer.Length) ? _decodeBuffer : new byte[iNameLength];
-        ExtractBuffer(_decodeStream, stringBuffer, (int)iNameLength);
-        return (Encoding.Unicode.GetString(stringBuffer, 0, (int)iNameLength)).Trim('\0');
+        iStringLength *= 2;
+        byte[] stringBuffer = (iStringLength <= (uint)_decodeBuffer.Length) ? _decodeBuffer : new byte[iStringLength];
+        ExtractBuffer(_decodeStream, stringBuffer, (int)iStringLength);
+        return (Encoding.Unicode.GetString(stringBuffer, 0, (int)iStringLength)).Trim('\0');
     }
 
     public bool DecodeType<T>(ref T data)
     {
-        object DataOBJ = data;
-        bool result = DecodeObject(ref DataOBJ);
-        data = (T)DataOBJ;
+        object boxed = data;
+        bool result = DecodeObject(ref boxed);
+        data = (T)boxed;
         return result;
     }
 
@@ -569,8 +569,8 @@ public class PlayerPacket
 
             if (Info.FieldType.Name.Equals("UInt32[]"))
             {
-                uint[] ushortArray = (uint[])Info.GetValue(obj);
-                foreach (uint Value in ushortArray)
+                uint[] uintArray = (uint[])Info.GetValue(obj);
+                foreach (uint Value in uintArray)
                 {
                     EncodeUInt32(Value);
                 }
@@ -595,22 +595,22 @@ public class PlayerPacket
             if (member == null)
                 continue;
 
-            FieldInfo[] mfi = member.GetType().GetFields();
+            FieldInfo[] fields = member.GetType().GetFields();
 
-            for (int j = 0; j < mfi.Length; j++)
+            for (int j = 0; j < fields.Length; j++)
             {
-                if (!DecodeField(ref member, mfi[j]))
+                if (!DecodeField(ref member, fields[j]))
                 {
-                    if (mfi[j].FieldType.IsArray == true)
+                    if (fields[j].FieldType.IsArray == true)
                     {
-                        var ArrayObj = DecodeArray(member, mfi[j]);
-                        mfi[j].SetValue(member, ArrayObj);
+                        var ArrayObj = DecodeArray(member, fields[j]);
+                        fields[j].SetValue(member, ArrayObj);
                         continue;
                     }
 
-                    var value = mfi[j].GetValue(member);
+                    var value = fields[j].GetValue(member);
                     DecodeObject(ref value);
-                    mfi[j].SetValue(member, value);
+                    fields[j].SetValue(member, value);
                 }
             }
             array.SetValue(member, i);
@@ -622,28 +622,28 @@ public class PlayerPacket
     {
         if (obj == null) { return false; }
 
-        FieldInfo[] mfi = obj.GetType().GetFields();
+        FieldInfo[] fields = obj.GetType().GetFields();
 
-        for (int i = 0; i < mfi.Length; i++)
+        for (int i = 0; i < fields.Length; i++)
         {
             try
             {
-                if (!DecodeField(ref obj, mfi[i]))
+                if (!DecodeField(ref obj, fields[i]))
                 {
-                    if (mfi[i] == null) { continue; }
+                    if (fields[i] == null) { continue; }
 
-                    if (mfi[i].FieldType.IsArray == true)
+                    if (fields[i].FieldType.IsArray == true)
                     {
-                        var array = DecodeArray(obj, mfi[i]);
+                        var array = DecodeArray(obj, fields[i]);
                         if (array != null) { continue; }
-                        mfi[i].SetValue(obj, array);
+                        fields[i].SetValue(obj, array);
                     }
                     else
                     {
-                        var value = mfi[i].GetValue(obj);
+                        var value = fields[i].GetValue(obj);
                         if (value == null) { continue; }
                         DecodeObject(ref value);
-                        mfi[i].SetValue(obj, value);
+                        fields[i].SetValue(obj, value);
                     }
                 }
             }
@@ -660,21 +660,21 @@ public class PlayerPacket
     {
         if (obj == null) { return; }
 
-        FieldInfo[] mfi = obj.GetType().GetFields();
+        FieldInfo[] fields = obj.GetType().GetFields();
 
-        for (int i = 0; i < mfi.Length; i++)
+        for (int i = 0; i < fields.Length; i++)
         {
             try
             {
-                if (!EncodeField(obj, mfi[i]))
+                if (!EncodeField(obj, fields[i]))
                 {
-                    var member = mfi[i].GetValue(obj);
+                    var member = fields[i].GetValue(obj);
                     EncodeType(member);
                 }
             }
             catch
             {
-                Debug.Log($"{mfi[i].Name} GetTypeString error");
+                Debug.Log($"{fields[i].Name} GetTypeString error");
                 break;
             }
         }
