@@ -311,7 +311,7 @@ public static class CommonFunction
 
             if (Info.FieldType == typeof(string))
             {
-                int strLen = reader.ReadInt32() * (int)sizeof(char);
+                int strLen = reader.ReadInt32() * sizeof(char);
                 byte[] bytes = reader.ReadBytes(strLen);
                 string value = Encoding.Unicode.GetString(bytes, 0, bytes.Length);
 
@@ -416,7 +416,7 @@ public static class CommonFunction
 
                 for (int i = 0; i < values.Length; i++)
                 {
-                    int strLen = reader.ReadInt32() * (int)sizeof(char);
+                    int strLen = reader.ReadInt32() * sizeof(char);
                     byte[] bytes = reader.ReadBytes(strLen);
                     string value = Encoding.Unicode.GetString(bytes, 0, bytes.Length);
 
@@ -728,11 +728,11 @@ public static class CommonFunction
 
         if (moveSpeed < 0 || moveSpeed >= PLAYER_SPEED_TO_DISTANCE.Length)
         {
-            dist = ToClientUnit(PLAYER_SPEED_TO_DISTANCE[(int)1]);
+            dist = ToClientUnit(PLAYER_SPEED_TO_DISTANCE[1]);
         }
         else
         {
-            dist = ToClientUnit(PLAYER_SPEED_TO_DISTANCE[(int)moveSpeed]);
+            dist = ToClientUnit(PLAYER_SPEED_TO_DISTANCE[moveSpeed]);
         }
 
         return dist;
@@ -892,8 +892,8 @@ public static class CommonFunction
             {
                 if (smrs[i] != null)
                 {
-                    int DestroyMaterialsInChildrenLength = smrs[i].sharedMaterials.Length;
-                    for (int j = 0; j < DestroyMaterialsInChildrenLength; j++)
+                    int materialCount = smrs[i].sharedMaterials.Length;
+                    for (int j = 0; j < materialCount; j++)
                     {
                         UnityEngine.Object.DestroyImmediate(smrs[i].sharedMaterials[j]);
                         smrs[i].sharedMaterials[j] = null;
@@ -910,8 +910,8 @@ public static class CommonFunction
         Renderer render = go.GetComponent<Renderer>();
         if (render != null)
         {
-            int DestroyMaterialLength = render.sharedMaterials.Length;
-            for (int i = 0; i < DestroyMaterialLength; ++i)
+            int materialCount = render.sharedMaterials.Length;
+            for (int i = 0; i < materialCount; ++i)
             {
                 UnityEngine.Object.DestroyImmediate(render.sharedMaterials[i]);
             }

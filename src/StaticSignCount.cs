@@ -90,7 +90,7 @@ public class R_Lv
         R_Lv data = TableData.GetData<R_Lv>(Lv + 1);
         // The experience needed to leave level Lv is stored on row Lv+1. At the top level there is
         // no next row, so this returns 0.
-        return (uint)(data == null ? 0 : data.Exp);
+        return (data == null ? 0 : data.Exp);
     }
 
     /// <summary>
@@ -102,7 +102,7 @@ public class R_Lv
     {
         // 不會有人用0，第一個是1
         R_Lv data = TableData.GetData<R_Lv>(Lv);
-        return (uint)(data == null ? 0 : data.Gold);
+        return (data == null ? 0 : data.Gold);
     }
 
     /// <summary>
