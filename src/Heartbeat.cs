@@ -16,7 +16,7 @@ public sealed class Heartbeat
 
     // 取得新的連線資訊
     private float _waitOneTime;
-    private bool _isPineDone;
+    private bool _isPingReplied;
 
     public Heartbeat()
     {
@@ -49,7 +49,7 @@ public sealed class Heartbeat
 
     public void CallbackPingCompleted()
     {
-        _isPineDone = true;
+        _isPingReplied = true;
     }
 
     // Heartbeat顯示斷線
@@ -109,12 +109,12 @@ public sealed class Heartbeat
                 {
                     // 開始測量延遲
                     _isStartPing = true;
-                    _isPineDone = false;
+                    _isPingReplied = false;
                     _isPingCompleted = false;
                     PingWaitTime = 0.0f;
                     PlayerControl.CurrentControl.Send_Login_8();
                 }
-                else if (_isPineDone == false)
+                else if (_isPingReplied == false)
                 {
                     // 取得新的連線資訊
                     PingWaitTime = PingWaitTime + Time.deltaTime;
