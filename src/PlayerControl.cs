@@ -148,9 +148,9 @@ public class PlayerControl : MonoBehaviour
             // 1 s and leaves 0.7 s for the next frame. The byte cast limits one step to 255 s.
             if (_lastUpdateTime >= 1)
             {
-                byte a = (byte)_lastUpdateTime;
-                _serverTime = _serverTime.AddSeconds(a);
-                _lastUpdateTime -= a;
+                byte wholeSeconds = (byte)_lastUpdateTime;
+                _serverTime = _serverTime.AddSeconds(wholeSeconds);
+                _lastUpdateTime -= wholeSeconds;
             }
             _lastUpdateTime += Time.deltaTime;
         }
@@ -274,8 +274,8 @@ public class PlayerControl : MonoBehaviour
         PlayerPacket.EncodeString(vAccount);
         PlayerPacket.EncodeString(vPassword);
 
-        int paltform = AppSettings.ClientPlatformID;  // 平台號碼
-        PlayerPacket.EncodeUInt32((uint)(paltform));
+        int platformID = AppSettings.ClientPlatformID;  // 平台號碼
+        PlayerPacket.EncodeUInt32((uint)(platformID));
 
         PlayerPacket.EncodeString(Client.Instance.DeviceIMEI);
 
@@ -370,8 +370,8 @@ public class PlayerControl : MonoBehaviour
         // API-28 ..." gives "9" and then osApi 9. If no space is found after removing the prefix,
         // IndexOf returns -1 and Substring throws.
         osInfo = osInfo.Replace("Android OS ", string.Empty);
-        int i = osInfo.IndexOf(' ');
-        osInfo = osInfo.Substring(0, i);
+        int spaceIndex = osInfo.IndexOf(' ');
+        osInfo = osInfo.Substring(0, spaceIndex);
         // A failed parse leaves osApi at 0, which is then sent as is.
         byte.TryParse(osInfo.Split('.')[0], out osApi);
         PlayerPacket.EncodeString(model);

@@ -61,10 +61,10 @@ public class PlayerData
             }
             else
             {//將記憶體內廣告檢查
-                int num = PlayerPrefs.GetInt("TWD_AD_NUM", 0);
+                int adCount = PlayerPrefs.GetInt("TWD_AD_NUM", 0);
                 // Cached entries are appended to ADList without clearing it first, so setting the
                 // same version twice loads the entries twice.
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < adCount; i++)
                 {
                     string reAD = PlayerPrefs.GetString("TWD_AD_" + i, string.Empty);
                     if (!string.IsNullOrEmpty(reAD))
@@ -92,8 +92,8 @@ public class PlayerData
             }
             else
             {//將記憶體內廣告檢查
-                int num = PlayerPrefs.GetInt("TWD_MOVIE_NUM", 0);
-                for (int i = 0; i < num; i++)
+                int movieCount = PlayerPrefs.GetInt("TWD_MOVIE_NUM", 0);
+                for (int i = 0; i < movieCount; i++)
                 {
                     string reAD = PlayerPrefs.GetString("TWD_MOVIE_" + i, string.Empty);
                     if (!string.IsNullOrEmpty(reAD))
