@@ -332,9 +332,9 @@ public class PhoneLogin
         {
             if (Result == 1)
             {
-                int commonTimes = PlayerControl.CurrentControl.PlayerData.StaticSignCount.GetCount(SIGN_COUNT_ID_PHONE_INPUT_VERIFIED);
+                int wrongCount = PlayerControl.CurrentControl.PlayerData.StaticSignCount.GetCount(SIGN_COUNT_ID_PHONE_INPUT_VERIFIED);
                 // The server's count of wrong entries, and the 3 allowed.
-                MessageDialog.ShowContent(MESSAGE_25, new object[] { commonTimes, SIGN_COUNT_VALUE_PHONE_INPUT_VERIFIED });
+                MessageDialog.ShowContent(MESSAGE_25, new object[] { wrongCount, SIGN_COUNT_VALUE_PHONE_INPUT_VERIFIED });
             }
             else if (Result == 2)
             {
