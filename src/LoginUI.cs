@@ -47,22 +47,22 @@ public class LoginUI : UIController
         _serverList.Clear();
         _serverList.AddRange(GameLaunchTask.Instance.GameServerList);
 
-        List<string> iplist = new List<string>();
+        List<string> serverNames = new List<string>();
 
-        foreach (var iple in _serverList)
+        foreach (var server in _serverList)
         {
-            iplist.Add(iple.Name);
+            serverNames.Add(server.Name);
         }
 
         form.ic_SelectIP.ClearOptions();
 
-		form.ic_SelectIP.AddOptions(iplist);
+		form.ic_SelectIP.AddOptions(serverNames);
         
 		//=== 選擇伺服器清單
-        string getSelectIP = Login.GetPref_GameIP();
-        int selectIP = iplist.IndexOf(getSelectIP);
-        if (selectIP < 0) selectIP = 0;
-        form.ic_SelectIP.value = selectIP;
+        string savedGameIP = Login.GetPref_GameIP();
+        int selectedIndex = serverNames.IndexOf(savedGameIP);
+        if (selectedIndex < 0) selectedIndex = 0;
+        form.ic_SelectIP.value = selectedIndex;
 		//--
 
 		form.page_GameIP.SetActive(false);
@@ -142,10 +142,10 @@ public class LoginUI : UIController
 				return;
 			}
 
-			if (!IsNatural_Number(form.set_Account.text))
+			if (!IsAlphanumeric(form.set_Account.text))
 			{ MessageDialog.Hide(); MessageDialog.Show((ushort)MessageTexture.mask_10, null, null, null); return; }
 
-			if (!IsNatural_Number(form.set_Password.text))
+			if (!IsAlphanumeric(form.set_Password.text))
 			{ MessageDialog.Hide(); MessageDialog.Show((ushort)MessageTexture.mask_10, null, null, null); return; }
 
 			if (!_terms_activated) // error
@@ -199,7 +199,7 @@ public class LoginUI : UIController
 		#endregion
 
 	}
-    public bool IsNatural_Number(string str)
+    public bool IsAlphanumeric(string str)
     {
         System.Text.RegularExpressions.Regex regx = new System.Text.RegularExpressions.Regex("^[A-Za-z0-9]+$");
         return regx.IsMatch(str);
