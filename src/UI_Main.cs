@@ -125,13 +125,13 @@ public class UI_Main : UnityEngine.MonoBehaviour
             }
             else if (!this.ic_LiveVideo.FirstPlay())
             {
-                string directLink2 = PlayerControl.CurrentControl.PlayerData.DirectLink;
-                if (!string.IsNullOrEmpty(directLink2) && !this.ic_LiveVideo.Directing)
+                string directLink = PlayerControl.CurrentControl.PlayerData.DirectLink;
+                if (!string.IsNullOrEmpty(directLink) && !this.ic_LiveVideo.Directing)
                 {
                     this.ic_LiveVideo.Stop();
-                    this.ic_LiveVideo.Play(directLink2);
+                    this.ic_LiveVideo.Play(directLink);
                 }
-                else if (string.IsNullOrEmpty(directLink2) && this.ic_LiveVideo.Directing)
+                else if (string.IsNullOrEmpty(directLink) && this.ic_LiveVideo.Directing)
                 {
                     this.ic_LiveVideo.Stop();
                     this.ic_LiveVideo.Play();
@@ -151,8 +151,8 @@ public class UI_Main : UnityEngine.MonoBehaviour
     {
         this.SoundSwitch = SetPreference.Self.VideoSoundIsOn;
         // Video volume is all or nothing: 1 when on, 0 when off.
-        float num = (!this.SoundSwitch) ? 0f : 1f;
-        this.ic_LiveVideo.ic_MediaPlayer.SetVolume(num);
+        float volume = (!this.SoundSwitch) ? 0f : 1f;
+        this.ic_LiveVideo.ic_MediaPlayer.SetVolume(volume);
         this.ic_ON.gameObject.SetActive(this.SoundSwitch);
         this.ic_OFF.gameObject.SetActive(!this.SoundSwitch);
     }
