@@ -33,7 +33,7 @@ public class AbRequestUI : UIController {
     /// Plays sound 1, the same click sound used when the movie starts.
     /// </summary>
     protected override void OnBackPressed() {
-        AudioClipManager.Instance.PlaySound(1);
+        AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
         base.OnBackPressed();
     }
 }

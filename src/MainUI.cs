@@ -52,7 +52,7 @@ public class MainUI : UIController, IGameListener
     /// </summary>
     void IGameListener.OnMessage(int observer)
     {
-        if (observer == 16)
+        if (observer == (int)ClientObserver.GetDirectLink)
         {
             if (this.bigmap.ic_LiveVideo.Paused)
             {

@@ -187,7 +187,7 @@ public class UI_Main : UnityEngine.MonoBehaviour
             CommonObject<Loading>.Object.Show(LoadingKind.ReadData, true);
             UIStation.Class<TestNoteUI>().Show();
         }
-        AudioClipManager.Instance.PlaySound(1);
+        AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
     }
 
     private void GoAdMob()
@@ -217,7 +217,7 @@ public class UI_Main : UnityEngine.MonoBehaviour
 
     private void GoExercise()
     {
-        AudioClipManager.Instance.PlaySound(1);
+        AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
         UIStation.Class<LevelMainUI>().Show();
         CommonObject<Loading>.Object.Show(LoadingKind.ReadData, true);
     }
@@ -234,13 +234,13 @@ public class UI_Main : UnityEngine.MonoBehaviour
         {
             UIStation.Class<SetPreferenceUI>().Show();
         }
-        AudioClipManager.Instance.PlaySound(1);
+        AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
     }
 
     private void GoShop()
     {
         UIStation.Class<ParticeUI>().Show();
-        AudioClipManager.Instance.PlaySound(1);
+        AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
     }
 
     private void GoFanse()
@@ -250,7 +250,7 @@ public class UI_Main : UnityEngine.MonoBehaviour
         {
             return;
         }
-        AudioClipManager.Instance.PlaySound(1);
+        AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
         Application.OpenURL(R_String.Get(7));
     }
 
