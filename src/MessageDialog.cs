@@ -210,13 +210,12 @@ public class MessageDialog
 
     static void OpenDialog(MessageDialog dialog)
     {
-		MessageDialog msDialog = dialog;
 		// Warning and FloatText each have their own path; every other kind joins the main queue.
-		if(msDialog.UIKind == MessageDialogKind.Warning)
+		if(dialog.UIKind == MessageDialogKind.Warning)
 		{
 			App.Behaviour.StartCoroutine(ProcessReconnectDialog(dialog));
 		}
-        else if(msDialog.UIKind == MessageDialogKind.FloatText)
+        else if(dialog.UIKind == MessageDialogKind.FloatText)
         {
             App.Behaviour.StartCoroutine(ProcessFloatTextDialog(dialog));
         }
@@ -352,14 +351,14 @@ public class MessageDialog
         dialog._title = data.Title;
         dialog._content = data.Msg1;
         dialog._uiKind =MessageDialogKind.Quit;
-        dialog._layer=7;
+        dialog._layer=(int)MessageDialogKind.Quit;
         dialog._commands[0] = sure;
         dialog._commands[1] = null;
         dialog._commands[2] = null;
 
         // Same table row and layer 7 means a quit prompt is already queued. The new one goes back
         // to the pool so prompts don't stack.
-        Predicate<MessageDialog> match = it => it._data == data && it._layer == 7;
+        Predicate<MessageDialog> match = it => it._data == data && it._layer == (int)MessageDialogKind.Quit;
 
         if (_allShowDialog.Find(match) != null)
         {
@@ -394,7 +393,7 @@ public class MessageDialog
 		dialog._title = data.Title;
 		dialog._content = data.Msg1;
 		dialog._uiKind = MessageDialogKind.Warning;
-		dialog._layer = 6;
+		dialog._layer = (int)MessageDialogKind.Warning;
 		dialog._commands[0] = sure;
 		dialog._commands[1] = null;
 		dialog._commands[2] = null;
@@ -405,7 +404,7 @@ public class MessageDialog
     {
         // Builds a one-off row not taken from the table. UIKind 3 picks the kind through the cast
         // in SetParams.
-        Show(new R_Message() { UIKind = 3, Msg1 = message });
+        Show(new R_Message() { UIKind = (byte)MessageDialogKind.FloatText, Msg1 = message });
     }
 
     public static void ShowFloatText(ushort messageID)
