@@ -21,11 +21,11 @@ public class Message_01 : MonoBehaviour, IMessageDialog
     void Command(byte index)
     {
         this.gameObject.SetActive(false);
-        var _commands = _dialog.Commands;
+        var commands = _dialog.Commands;
         // Missing, short or null command arrays simply close the dialog with no action.
-        if (_commands != null && _commands.Length > index && _commands[index] != null)
+        if (commands != null && commands.Length > index && commands[index] != null)
         {
-            _commands[index]();
+            commands[index]();
         }
     }
 
@@ -49,8 +49,8 @@ public class Message_01 : MonoBehaviour, IMessageDialog
         {
             // Button labels come from Msg2 split on the full-width bar; the first part is the
             // button text.
-            string[] str = data.Msg2.Split('｜');
-            ic_Button_1.text = str[0];
+            string[] labels = data.Msg2.Split('｜');
+            ic_Button_1.text = labels[0];
         }
 
     }

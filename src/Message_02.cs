@@ -24,10 +24,10 @@ public class Message_02 : MonoBehaviour, IMessageDialog
     void Command(byte index)
     {
         this.gameObject.SetActive(false);
-        var _commands = _dialog.Commands;
-        if (_commands != null && _commands.Length > index && _commands[index] != null)
+        var commands = _dialog.Commands;
+        if (commands != null && commands.Length > index && commands[index] != null)
         {
-            _commands[index]();
+            commands[index]();
         }
     }
 
@@ -50,9 +50,9 @@ public class Message_02 : MonoBehaviour, IMessageDialog
         else
         {
             // Msg2 must hold at least two parts split by the full-width bar, one per button.
-            string[] str = data.Msg2.Split('｜');
-            ic_Button_1.text = str[0];
-            ic_Button_2.text = str[1];
+            string[] labels = data.Msg2.Split('｜');
+            ic_Button_1.text = labels[0];
+            ic_Button_2.text = labels[1];
         }
     }
 
