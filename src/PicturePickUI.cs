@@ -39,7 +39,7 @@ public class PicturePickUI : UIController
         List<PicturePickItem> items = _picturePick.Items;
 
         // Four items per row, rounded up, so 33 items give 9 rows.
-        int itemOfRow = 4;
+        int itemOfRow = PicturePickViewItem.FIELD_NUM;
         int totalRow = items.Count / itemOfRow + (items.Count % itemOfRow == 0 ? 0 : 1);
         bool isEmpty = totalRow <= 0;
         if (isEmpty)

@@ -22,7 +22,7 @@ public class PicturePickViewItem : MonoBehaviour {
     private int _idx;
     private PicturePick _picturePick;
     private List<PicturePickItem> _items;
-    private int _si = -1;
+    private int _firstIndex = -1;
 
     private RawImage[] _pictures = new RawImage[FIELD_NUM];
 
@@ -45,7 +45,7 @@ public class PicturePickViewItem : MonoBehaviour {
             _pictures[3] = ic_Picture4;
         }
 
-        int si = idx * FIELD_NUM;
+        int firstIndex = idx * FIELD_NUM;
         // Rounds up so a partial last row still gets a cell, e.g. 9 items give 2 + 1 = 3 cells.
         int cell_count = _items.Count / FIELD_NUM + (_items.Count % FIELD_NUM == 0 ? 0 : 1);
         // A cell past the loaded items asks for more of the list and hides its pictures until the
@@ -60,36 +60,36 @@ public class PicturePickViewItem : MonoBehaviour {
 
         // Marks the items this cell showed before as inactive, then frees textures 24 rows above
         // and below the new position that no cell is showing.
-        if (_si >= 0) {
-            int t;
+        if (_firstIndex >= 0) {
+            int farIndex;
             for (int i = 0; i < _pictures.Length; i++) {
-                if (_si + i < _items.Count) {
-                    _items[_si + i].isActive = false;
+                if (_firstIndex + i < _items.Count) {
+                    _items[_firstIndex + i].isActive = false;
                 }
 
-                // FIELD_NUM * 24 is 96 items, so with si = 100 the slots at 4..7 and 196..199 are
-                // checked.
-                t = si + i - FIELD_NUM * 24;
-                if (0 <= t && t < _items.Count && !_items[t].isActive && _items[t].Picture) {
-                    DestroyImmediate(_items[t].Picture);
+                // FIELD_NUM * 24 is 96 items, so with firstIndex = 100 the slots at 4..7 and 196..199
+                // are checked.
+                farIndex = firstIndex + i - FIELD_NUM * 24;
+                if (0 <= farIndex && farIndex < _items.Count && !_items[farIndex].isActive && _items[farIndex].Picture) {
+                    DestroyImmediate(_items[farIndex].Picture);
                 }
 
-                t = si + i + FIELD_NUM * 24;
-                if (0 <= t && t < _items.Count && !_items[t].isActive && _items[t].Picture) {
-                    DestroyImmediate(_items[t].Picture);
+                farIndex = firstIndex + i + FIELD_NUM * 24;
+                if (0 <= farIndex && farIndex < _items.Count && !_items[farIndex].isActive && _items[farIndex].Picture) {
+                    DestroyImmediate(_items[farIndex].Picture);
                 }
             }
         }
 
-        _si = si;
+        _firstIndex = firstIndex;
 
         PicturePickItem item;
         PicturePickItem default_item = null;
         bool isValidatePath;
         for (int i = 0; i < _pictures.Length; i++) {
-            if (si + i < _items.Count) {
-                item = _items[si + i];
-                _items[si + i].isActive = true;
+            if (firstIndex + i < _items.Count) {
+                item = _items[firstIndex + i];
+                _items[firstIndex + i].isActive = true;
             } else {
                 if (default_item == null) {
                     // Slots past the end share one empty item, which fails the path check below
