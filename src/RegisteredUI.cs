@@ -68,7 +68,7 @@ public class RegisteredUI : UIController {
     void CheckandSend() {
         // Without sign 4, a message is shown and nothing is saved.
         if (!PlayerControl.CurrentControl.PlayerData.StaticSign.HasSign(4)) {
-            MessageDialog.Show((ushort)30);
+            MessageDialog.Show(30);
             return;
         }
         if (!_reg.CheckInput()) {

@@ -16,11 +16,11 @@ public class UI_NewMessage : MonoBehaviour
     private string[]HideUI = new string[8]{ "CharacterSearchUI", "SignUpUI", "ShopTicketUI", "ADMissionUI" ,"SystemPreferenceUI", "DescriptionUI","ChatRoomUI","LiveUI" };
     void Update()
     {
-        GameObject TmpObj1 = UGUI.Hierarchies[0].layers[0].transform.GetChild(0).gameObject;
+        GameObject firstScreen = UGUI.Hierarchies[0].layers[0].transform.GetChild(0).gameObject;
         // The topmost screen is taken as the last sibling of the first child of layer 0 in
         // hierarchy 0.
-        string T = TmpObj1.transform.parent.GetChild(TmpObj1.transform.parent.childCount - 1).gameObject.name;
-        if (IsHideUI(T))
+        string topScreenName = firstScreen.transform.parent.GetChild(firstScreen.transform.parent.childCount - 1).gameObject.name;
+        if (IsHideUI(topScreenName))
         {
             BG1.SetActive(false);
             BG2.SetActive(false);
@@ -61,11 +61,11 @@ public class UI_NewMessage : MonoBehaviour
             }
         }
     }
-    public bool IsHideUI(string Name)
+    public bool IsHideUI(string screenName)
     {
         for(int i =0;i< HideUI.Length;i++)
         {
-            if (HideUI[i] == Name)
+            if (HideUI[i] == screenName)
                 return true;
         }
         return false;
