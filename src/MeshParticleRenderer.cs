@@ -141,16 +141,16 @@ public class MeshParticleRenderer : MonoBehaviour
 	/// </summary>
 	private void UpdateMeshParticles()
 	{
-		float num = float.PositiveInfinity;
-		float num2 = float.PositiveInfinity;
-		float num3 = float.PositiveInfinity;
-		float num4 = float.NegativeInfinity;
-		float num5 = float.NegativeInfinity;
-		float num6 = float.NegativeInfinity;
+		float minX = float.PositiveInfinity;
+		float minY = float.PositiveInfinity;
+		float minZ = float.PositiveInfinity;
+		float maxX = float.NegativeInfinity;
+		float maxY = float.NegativeInfinity;
+		float maxZ = float.NegativeInfinity;
 		Vector3 zero = Vector3.zero;
 		Vector3 one = Vector3.one;
-		Vector3 vector = zero;
-		Vector4 zero2 = Vector4.zero;
+		Vector3 sourceTangent = zero;
+		Vector4 tangent = Vector4.zero;
 		threadParts = emit.particles;
 		// Particles past maxParticles are dropped, since the buffers only hold maxParticles
 		// copies.
@@ -162,65 +162,63 @@ public class MeshParticleRenderer : MonoBehaviour
 			Particle particle = threadParts[i];
 			Vector3 position = particle.position;
 			float size = particle.size;
-			Vector3 vector2 = transformMatrix.MultiplyPoint3x4(position);
-			if (vector2.x > num4)
+			Vector3 localPosition = transformMatrix.MultiplyPoint3x4(position);
+			if (localPosition.x > maxX)
 			{
-				num4 = vector2.x;
+				maxX = localPosition.x;
 			}
-			if (vector2.x < num)
+			if (localPosition.x < minX)
 			{
-				num = vector2.x;
+				minX = localPosition.x;
 			}
-			if (vector2.y > num5)
+			if (localPosition.y > maxY)
 			{
-				num5 = vector2.y;
+				maxY = localPosition.y;
 			}
-			if (vector2.y < num2)
+			if (localPosition.y < minY)
 			{
-				num2 = vector2.y;
+				minY = localPosition.y;
 			}
-			if (vector2.z > num6)
+			if (localPosition.z > maxZ)
 			{
-				num6 = vector2.z;
+				maxZ = localPosition.z;
 			}
-			if (vector2.z < num3)
+			if (localPosition.z < minZ)
 			{
-				num3 = vector2.z;
+				minZ = localPosition.z;
 			}
 			particle.rotation += PRotate;
 			Quaternion rotation = Quaternion.AngleAxis(particle.rotation, rotationAxis);
-			Matrix4x4 rhs = Matrix4x4.TRS(vector2, rotation, new Vector3(size, size, size));
-			Matrix4x4 inverse = new Matrix4x4();
+			Matrix4x4 particleMatrix = Matrix4x4.TRS(localPosition, rotation, new Vector3(size, size, size));
+			Matrix4x4 rotationMatrix = new Matrix4x4();
 			if (calcNormalsAndTans)
 			{
 				// Rotation only, with no scale or translation, so normals and tangents keep their
 				// direction.
-				inverse = Matrix4x4.TRS(zero, rotation, one);
+				rotationMatrix = Matrix4x4.TRS(zero, rotation, one);
 			}
 			for (int j = 0; j < meshVerts.Length; j++)
 			{
-				Vector3 vector3 = rhs.MultiplyPoint3x4(meshVerts[j]);
-				verts[j + i * meshVerts.Length] = vector3;
+				verts[j + i * meshVerts.Length] = particleMatrix.MultiplyPoint3x4(meshVerts[j]);
 			}
 			if (calcNormalsAndTans && particle.rotation != 0f)
 			{
 				for (int k = 0; k < meshNorms.Length; k++)
 				{
-					Vector3 vector4 = inverse.MultiplyPoint3x4(meshNorms[k]);
-					norms[k + i * meshNorms.Length] = vector4;
+					norms[k + i * meshNorms.Length] = rotationMatrix.MultiplyPoint3x4(meshNorms[k]);
 				}
 				for (int l = 0; l < meshTans.Length; l++)
 				{
-					vector.x = meshTans[l].x;
-					vector.y = meshTans[l].y;
-					vector.z = meshTans[l].z;
-					Vector3 vector5 = inverse.MultiplyPoint3x4(vector);
-					zero2.x = vector5.x;
-					zero2.y = vector5.y;
-					zero2.z = vector5.z;
+					sourceTangent.x = meshTans[l].x;
+					sourceTangent.y = meshTans[l].y;
+					sourceTangent.z = meshTans[l].z;
+					Vector3 rotatedTangent = rotationMatrix.MultiplyPoint3x4(sourceTangent);
+					tangent.x = rotatedTangent.x;
+					tangent.y = rotatedTangent.y;
+					tangent.z = rotatedTangent.z;
 					// The tangent's w (handedness) is kept from the source mesh, not transformed.
-					zero2.w = meshTans[l].w;
-					tans[l + i * meshTans.Length] = zero2;
+					tangent.w = meshTans[l].w;
+					tans[l + i * meshTans.Length] = tangent;
 				}
 			}
 		}
@@ -240,16 +238,16 @@ public class MeshParticleRenderer : MonoBehaviour
 		}
 		// Worst-case particle size: max start size plus growth over the longest lifetime, for
 		// example 1 + 0.5 * 4 = 3.
-		float num7 = emit.maxSize;
-		if ((bool)particleAnim)
+		float maxSize = emit.maxSize;
+		if (particleAnim)
 		{
-			num7 += particleAnim.sizeGrow * emitMaxEnergy;
+			maxSize += particleAnim.sizeGrow * emitMaxEnergy;
 		}
 		// Bounds are padded by mesh radius times worst size so scaled copies at the extremes stay
 		// inside.
-		float num8 = meshRadius * num7;
-		Vector3 min = new Vector3(num - num8, num2 - num8, num3 - num8);
-		Vector3 max = new Vector3(num4 + num8, num5 + num8, num6 + num8);
+		float padding = meshRadius * maxSize;
+		Vector3 min = new Vector3(minX - padding, minY - padding, minZ - padding);
+		Vector3 max = new Vector3(maxX + padding, maxY + padding, maxZ + padding);
 		Vector3 center = (max + min) * 0.5f;
 		roughBounds = new Bounds(center, max - min);
 		// Only the first positive axis component is used, in the order x, y, z; the accumulated
@@ -298,18 +296,18 @@ public class MeshParticleRenderer : MonoBehaviour
 		Color[] colors = particleMesh.colors;
 		Vector2[] uv = particleMesh.uv;
 		int[] triangles = particleMesh.triangles;
-		bool flag = ((meshNorms.Length > 0) ? true : false);
-		bool flag2 = ((meshTans.Length > 0) ? true : false);
+		bool hasNormals = ((meshNorms.Length > 0) ? true : false);
+		bool hasTangents = ((meshTans.Length > 0) ? true : false);
 		// Caps the combined mesh to fewer than 65000 vertices; for example a 24-vertex mesh allows
 		// 2708 copies.
-		int num = Mathf.FloorToInt(65000f / (float)meshVerts.Length);
+		int maxCopies = Mathf.FloorToInt(65000f / meshVerts.Length);
 		// Most particles alive at once is about lifetime times emission rate, rounded up.
-		maxParticles = Mathf.Min(Mathf.CeilToInt(emit.maxEnergy * emit.maxEmission), num);
-		if (maxParticles == num)
+		maxParticles = Mathf.Min(Mathf.CeilToInt(emit.maxEnergy * emit.maxEmission), maxCopies);
+		if (maxParticles == maxCopies)
 		{
 			// When the vertex cap binds, the emitter's max emission is lowered to fit it, and min
 			// emission is clamped so it is not above max.
-			emit.maxEmission = Mathf.Floor((num - 1) / emit.maxEnergy);
+			emit.maxEmission = Mathf.Floor((maxCopies - 1) / emit.maxEnergy);
 			if (emit.minEmission > emit.maxEmission)
 			{
 				emit.minEmission = emit.maxEmission;
@@ -326,76 +324,76 @@ public class MeshParticleRenderer : MonoBehaviour
 		// uv, color and triangle data are fixed per copy and written once here; only positions,
 		// normals and tangents change per frame.
 		verts = new Vector3[meshVerts.Length * maxParticles];
-		Vector2[] array = new Vector2[particleMesh.uv.Length * maxParticles];
+		Vector2[] combinedUv = new Vector2[particleMesh.uv.Length * maxParticles];
 		cols = new Color[particleMesh.colors.Length * maxParticles];
 		norms = new Vector3[meshNorms.Length * maxParticles];
 		tans = new Vector4[meshTans.Length * maxParticles];
-		int[] array2 = new int[triangles.Length * maxParticles];
-		float num2 = float.PositiveInfinity;
-		float num3 = float.PositiveInfinity;
-		float num4 = float.PositiveInfinity;
-		float num5 = float.NegativeInfinity;
-		float num6 = float.NegativeInfinity;
-		float num7 = float.NegativeInfinity;
+		int[] combinedTriangles = new int[triangles.Length * maxParticles];
+		float minX = float.PositiveInfinity;
+		float minY = float.PositiveInfinity;
+		float minZ = float.PositiveInfinity;
+		float maxX = float.NegativeInfinity;
+		float maxY = float.NegativeInfinity;
+		float maxZ = float.NegativeInfinity;
 		for (int i = 0; i < meshVerts.Length; i++)
 		{
-			if (meshVerts[i].x > num5)
+			if (meshVerts[i].x > maxX)
 			{
-				num5 = meshVerts[i].x;
+				maxX = meshVerts[i].x;
 			}
-			if (meshVerts[i].x < num2)
+			if (meshVerts[i].x < minX)
 			{
-				num2 = meshVerts[i].x;
+				minX = meshVerts[i].x;
 			}
-			if (meshVerts[i].y > num6)
+			if (meshVerts[i].y > maxY)
 			{
-				num6 = meshVerts[i].y;
+				maxY = meshVerts[i].y;
 			}
-			if (meshVerts[i].y < num3)
+			if (meshVerts[i].y < minY)
 			{
-				num3 = meshVerts[i].y;
+				minY = meshVerts[i].y;
 			}
-			if (meshVerts[i].z > num7)
+			if (meshVerts[i].z > maxZ)
 			{
-				num7 = meshVerts[i].z;
+				maxZ = meshVerts[i].z;
 			}
-			if (meshVerts[i].z < num4)
+			if (meshVerts[i].z < minZ)
 			{
-				num4 = meshVerts[i].z;
+				minZ = meshVerts[i].z;
 			}
 		}
 		// Half the diagonal of the source mesh's bounding box, used as its radius.
-		Vector3 lhs = new Vector3(num2, num3, num4) - new Vector3(num5, num6, num7);
-		meshRadius = lhs.magnitude * 0.5f;
+		Vector3 diagonal = new Vector3(minX, minY, minZ) - new Vector3(maxX, maxY, maxZ);
+		meshRadius = diagonal.magnitude * 0.5f;
 		for (int j = 0; j < maxParticles; j++)
 		{
-			int num8 = j * meshVerts.Length;
-			Array.Copy(uv, 0, array, num8, uv.Length);
-			if (flag)
+			int vertexOffset = j * meshVerts.Length;
+			Array.Copy(uv, 0, combinedUv, vertexOffset, uv.Length);
+			if (hasNormals)
 			{
-				Array.Copy(meshNorms, 0, norms, num8, meshNorms.Length);
+				Array.Copy(meshNorms, 0, norms, vertexOffset, meshNorms.Length);
 			}
-			if (flag2)
+			if (hasTangents)
 			{
-				Array.Copy(meshTans, 0, tans, num8, meshTans.Length);
+				Array.Copy(meshTans, 0, tans, vertexOffset, meshTans.Length);
 			}
-			int num9 = j * colors.Length;
-			Array.Copy(colors, 0, cols, num9, colors.Length);
-			int num10 = j * triangles.Length;
+			int colorOffset = j * colors.Length;
+			Array.Copy(colors, 0, cols, colorOffset, colors.Length);
+			int triangleOffset = j * triangles.Length;
 			for (int k = 0; k < triangles.Length; k++)
 			{
 				// Triangle indices are offset so each copy points at its own vertex block.
-				array2[k + num10] = triangles[k] + num8;
+				combinedTriangles[k + triangleOffset] = triangles[k] + vertexOffset;
 			}
 		}
 		threadMesh = filt.sharedMesh;
 		threadMesh.Clear();
 		threadMesh.vertices = verts;
-		threadMesh.uv = array;
+		threadMesh.uv = combinedUv;
 		threadMesh.colors = cols;
 		threadMesh.normals = norms;
 		threadMesh.tangents = tans;
-		threadMesh.triangles = array2;
+		threadMesh.triangles = combinedTriangles;
 	}
 
 	/// <summary>
