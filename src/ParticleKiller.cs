@@ -19,8 +19,8 @@ public class ParticleKiller : MonoBehaviour
 
 	private void DisableMeshs()
 	{
-		MeshRenderer[] componentsInChildren = GetComponentsInChildren<MeshRenderer>(true);
-		foreach (MeshRenderer meshRenderer in componentsInChildren)
+		MeshRenderer[] meshRenderers = GetComponentsInChildren<MeshRenderer>(true);
+		foreach (MeshRenderer meshRenderer in meshRenderers)
 		{
 			// Mesh-particle renderers stay active; the other meshes are hidden right away while
 			// destruction waits.
@@ -33,12 +33,11 @@ public class ParticleKiller : MonoBehaviour
 
 	private void Start()
 	{
-		ParticleSystem[] componentsInChildren = GetComponentsInChildren<ParticleSystem>(true);
-		ParticleEmitter[] componentsInChildren2 = GetComponentsInChildren<ParticleEmitter>(true);
-		_pss = new List<ParticleSystem>(componentsInChildren.Length);
-		_pes = new List<ParticleEmitter>(componentsInChildren2.Length);
-		ParticleSystem[] array = componentsInChildren;
-		foreach (ParticleSystem particleSystem in array)
+		ParticleSystem[] particleSystems = GetComponentsInChildren<ParticleSystem>(true);
+		ParticleEmitter[] particleEmitters = GetComponentsInChildren<ParticleEmitter>(true);
+		_pss = new List<ParticleSystem>(particleSystems.Length);
+		_pes = new List<ParticleEmitter>(particleEmitters.Length);
+		foreach (ParticleSystem particleSystem in particleSystems)
 		{
 			if (particleSystem != null)
 			{
@@ -46,8 +45,7 @@ public class ParticleKiller : MonoBehaviour
 				_hasLoopParticle = particleSystem.loop || _hasLoopParticle;
 			}
 		}
-		ParticleEmitter[] array2 = componentsInChildren2;
-		foreach (ParticleEmitter particleEmitter in array2)
+		foreach (ParticleEmitter particleEmitter in particleEmitters)
 		{
 			if (particleEmitter != null)
 			{
@@ -56,10 +54,10 @@ public class ParticleKiller : MonoBehaviour
 				_hasLoopParticle = particleEmitter.emit || _hasLoopParticle;
 			}
 		}
-		DestroyThisTimed component = base.gameObject.GetComponent<DestroyThisTimed>();
-		if (component != null)
+		DestroyThisTimed destroyTimed = base.gameObject.GetComponent<DestroyThisTimed>();
+		if (destroyTimed != null)
 		{
-			_defaultDestroyTime = component.destroyTime;
+			_defaultDestroyTime = destroyTimed.destroyTime;
 		}
 	}
 
