@@ -8,7 +8,7 @@ public class FramesPerSecond : MonoBehaviour {
     /// </summary>
     public static FramesPerSecond Instance { get; private set; }
     public const float Interval = 0.50f; //取樣間隔時間
-    private float _seconds;
+    private float _fpsSum;
     private int _frames;
     private float _timeCD = 0;
     private float _fps = 0;
@@ -52,14 +52,14 @@ public class FramesPerSecond : MonoBehaviour {
         _timeCD -= Time.deltaTime;
         // Each frame adds its own scaled frame rate. Dividing by the frame count gives the mean,
         // e.g. 30 frames at deltaTime 1/60 with timeScale 1 sum to 1800, and 1800/30 = 60 fps.
-        _seconds += Time.timeScale / Time.deltaTime;
+        _fpsSum += Time.timeScale / Time.deltaTime;
         ++_frames;
         //計算份
         if (_timeCD <= 0) {
-            _fps = _seconds / _frames;
+            _fps = _fpsSum / _frames;
 
             _timeCD = Interval;
-            _seconds = 0;
+            _fpsSum = 0;
             _frames = 0;
             CommonObject<ClientListener>.Object.Send(GameObserver.FPS_VALUE);
             DetecteLowFPS();
