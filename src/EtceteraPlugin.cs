@@ -63,8 +63,8 @@ public class EtceteraPlugin : MonoBehaviour
     /// </summary>
     private void DeleteAllLocalNotifications()
     {
-        string files = PlayerPrefs.GetString("PUSH_NOTIFICATION", string.Empty);
-        string[] records = files.Split('\n');
+        string savedRecords = PlayerPrefs.GetString("PUSH_NOTIFICATION", string.Empty);
+        string[] records = savedRecords.Split('\n');
         List<PushRecord> delRecords = new List<PushRecord>();
         try
         {
@@ -98,33 +98,33 @@ public class EtceteraPlugin : MonoBehaviour
     private void PushNotification()
     {
         CancelAllLocalNotifications();
-        List<R_Push> components = TableData.GetList <R_Push>();
-        if (components == null || components.Count <= 0) return;
+        List<R_Push> pushRows = TableData.GetList <R_Push>();
+        if (pushRows == null || pushRows.Count <= 0) return;
 
-        string files = PlayerPrefs.GetString("PUSH_NOTIFICATION", string.Empty);
+        string savedRecords = PlayerPrefs.GetString("PUSH_NOTIFICATION", string.Empty);
         initRecords.Clear();
         newRecords.Clear();
 
         PushRecord newRecord;
         List<long> tickList;
         int pushKey;
-        long tick;
+        long delaySeconds;
         long ticks;
         bool isNewRecord = false;
 
         List<DateTime> scheduleTimes = new List<DateTime>();
         DateTime currentTime = DateTime.Now, scheduleTime;
-        R_Push component;
+        R_Push pushRow;
         int aheadSeconds;
         R_Time timeData;
-        for (int i = 0; i < components.Count; i++)
+        for (int i = 0; i < pushRows.Count; i++)
         {
-            component = components[i];
+            pushRow = pushRows[i];
             // Rows whose TimeID has no R_Time entry are skipped.
-            if (!TableData.GetData(component.TimeID, out timeData)) continue;
+            if (!TableData.GetData(pushRow.TimeID, out timeData)) continue;
 
             // 取得排程時間列表(25試煉例外判斷)
-            pushKey = component.ID;
+            pushKey = pushRow.ID;
             scheduleTimes.Clear();
             // Starts from today at the row's hour and minute; CalcTime moves it to the right
             // weekday.
@@ -163,7 +163,7 @@ public class EtceteraPlugin : MonoBehaviour
                 tickList = new List<long>();
             }
             // Each reminder fires aheadMinute minutes before the scheduled time.
-            aheadSeconds = component.aheadMinute * 60;
+            aheadSeconds = pushRow.aheadMinute * 60;
             // 排程
             for (int timeCount = 0; timeCount < scheduleTimes.Count; timeCount++)
             {
@@ -172,12 +172,12 @@ public class EtceteraPlugin : MonoBehaviour
                 // DateTime ticks are 100 ns, so dividing by 10,000,000 gives seconds; 2 hours
                 // ahead is 72,000,000,000 ticks, or 7200 s, and with aheadMinute 30 the result is
                 // 5400.
-                tick = (ticks - currentTime.Ticks) / 10000000;
-                tick -= aheadSeconds;
+                delaySeconds = (ticks - currentTime.Ticks) / TimeSpan.TicksPerSecond;
+                delaySeconds -= aheadSeconds;
                 // A reminder whose lead time has already passed is not scheduled.
-                if (tick <= 0) continue;
+                if (delaySeconds <= 0) continue;
                 // 限制條件檢查
-                if (tick >= int.MaxValue)
+                if (delaySeconds >= int.MaxValue)
                 {
                     Debug.LogError(string.Format("推送秒數超過範圍　推播編號={0}", pushKey));
                     continue;
@@ -186,7 +186,7 @@ public class EtceteraPlugin : MonoBehaviour
                 if (!tickList.Contains(ticks))
                 {
                     isNewRecord = true;
-                    ScheduleLocalNotification((int)tick, "一字答答", component.Message, pushKey * 10 + timeCount);
+                    ScheduleLocalNotification((int)delaySeconds, "一字答答", pushRow.Message, pushKey * 10 + timeCount);
                 }
                 //　新增紀錄
                 newRecord = new PushRecord();
@@ -266,7 +266,7 @@ public class EtceteraPlugin : MonoBehaviour
             }
             else if (scheduleTime.Day > timeData.sDay)
             {
-                scheduleTime = scheduleTime.AddDays((int)(timeData.sDay - scheduleTime.Day));
+                scheduleTime = scheduleTime.AddDays(timeData.sDay - scheduleTime.Day);
                 // Step back to sDay this month, then forward one month.
                 scheduleTime = scheduleTime.AddMonths(1);
             }
