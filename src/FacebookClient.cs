@@ -111,10 +111,10 @@ public class FacebookClient
 	private static IEnumerator CallFB_Login(System.Action callback) {
 		if (!IsLoggedIn) {
 
-		string[] array = new string[]{ "public_profile" , "email", "user_friends" };
+		string[] permissions = new string[]{ "public_profile" , "email", "user_friends" };
 
 		bool isDone = false;
-		FB.LogInWithReadPermissions(array, delegate(ILoginResult result) {
+		FB.LogInWithReadPermissions(permissions, delegate(ILoginResult result) {
 			handleResult (result);
 			isDone = true;
 		});
@@ -134,23 +134,23 @@ public class FacebookClient
 	/// Only logs; it has no effect on the caller's flow.
 	/// </summary>
 	private static void handleResult(IResult result) {
-		string empty;
+		string message;
 		if (result == null) {
-			empty = "Null Response\n";
-            CommonFunction.DebugError(empty);
+			message = "Null Response\n";
+            CommonFunction.DebugError(message);
 			return;
 		}
 		if (!string.IsNullOrEmpty(result.Error)) {
-			empty = "Error Response:\n" + result.Error;
-            CommonFunction.DebugError(empty);
+			message = "Error Response:\n" + result.Error;
+            CommonFunction.DebugError(message);
 			return;
 		}
 		if (!string.IsNullOrEmpty(result.RawResult)) {
-			empty = "Success Response:\n" + result.RawResult;
+			message = "Success Response:\n" + result.RawResult;
 		}
 		else {
-			empty = "Empty Response\n";
-            CommonFunction.DebugError(empty);
+			message = "Empty Response\n";
+            CommonFunction.DebugError(message);
 		}	
 	}
 
