@@ -39,23 +39,23 @@ public class ComVideoPlayer : MonoBehaviour
 		{
 			int videoWidth = ic_MediaPlayer.GetVideoWidth();
 			int videoHeight = ic_MediaPlayer.GetVideoHeight();
-			float num = (float)videoWidth / (float)videoHeight;
+			float videoAspect = (float)videoWidth / (float)videoHeight;
 			float width = _VideoRect.width;
 			float height = _VideoRect.height;
-			float num2 = width / height;
+			float rectAspect = width / height;
 			ic_MediaPlayer.GetComponent<RawImage>().enabled = true;
 			// Fit the picture inside the screen rect, keeping its aspect. For a 16:9 rect (1.78)
 			// and a 4:3 clip (1.33), x becomes 0.75 and y stays 1.
-			if (num2 >= num)
+			if (rectAspect >= videoAspect)
 			{
-				float x = num / num2;
+				float x = videoAspect / rectAspect;
 				float y = 1f;
 				ic_MediaPlayer.GetComponent<RectTransform>().localScale = new Vector3(x, y);
 			}
 			else
 			{
 				float x2 = 1f;
-				float y2 = num2 / num;
+				float y2 = rectAspect / videoAspect;
 				ic_MediaPlayer.GetComponent<RectTransform>().localScale = new Vector3(x2, y2);
 			}
 			// A pause requested while the clip was still loading is applied once the first frame
