@@ -85,7 +85,7 @@ public class AttributeValueGraphic : MaskableGraphic {
             Rect rect = GetPixelAdjustedRect();
             Vector3 v = new Vector3(0, 0);
             // Angle step between corners in degrees, not a radius: 5 sides gives 72.
-            float currentR = 360f / side_num;//目前外圈半徑
+            float angleStep = 360f / side_num;//目前外圈半徑
             float[] center_rate = { 0.5f, 0.5f };//家值比的中心點(中心點畫圖集貼圖的中心點)
             float radius = Mathf.Min(rect.width, rect.height) / 2;//半徑
 
@@ -93,8 +93,8 @@ public class AttributeValueGraphic : MaskableGraphic {
             float h = rect.height / 2;
             // Scales UVs by the fraction of the texture in use; with a full texture, width *
             // texelSize.x is 1.
-            float u = texture.width * texture.texelSize.x;
-            float v2 = texture.height * texture.texelSize.y;
+            float uScale = texture.width * texture.texelSize.x;
+            float vScale = texture.height * texture.texelSize.y;
 
             Color32 color_tmp = color;
 
@@ -102,8 +102,8 @@ public class AttributeValueGraphic : MaskableGraphic {
             v = new Vector3(0, 0);
             Vector2 uv = new Vector2(center_rate[0], center_rate[1]);
 
-            uv.x *= u;
-            uv.y *= v2;
+            uv.x *= uScale;
+            uv.y *= vScale;
             vh.AddVert(v, color_tmp, uv);
             float angle, rd, r_x, r_y;
             for (int i = 0; i < side_num; i++)
@@ -111,7 +111,7 @@ public class AttributeValueGraphic : MaskableGraphic {
                 rd = i < values.Length ? values[i] : 0;
                 // Starting at 90 degrees puts the first corner straight up, then corners run
                 // counter-clockwise.
-                angle = (90 + currentR * i) * Mathf.Deg2Rad;
+                angle = (90 + angleStep * i) * Mathf.Deg2Rad;
 
                 r_x = Mathf.Cos(angle) * rd;
                 r_y = Mathf.Sin(angle) * rd;
@@ -123,8 +123,8 @@ public class AttributeValueGraphic : MaskableGraphic {
                 side_vertexes[i]= v;
                 uv.x = center_rate[0] + 0.5f * r_x;
                 uv.y = center_rate[1] + 0.5f * r_y;
-                uv.x *= u;
-                uv.y *= v2;
+                uv.x *= uScale;
+                uv.y *= vScale;
                 vh.AddVert(v, color_tmp, uv);
             }
 
@@ -162,15 +162,15 @@ public class AttributeValueGraphic : MaskableGraphic {
                 v.x = Mathf.Cos(angle * Mathf.Deg2Rad) * side_width;
                 v.y = Mathf.Sin(angle * Mathf.Deg2Rad) * side_width;
                 var p3 = side-v  ;
-                int ii = vh.currentVertCount;
+                int edgeStart = vh.currentVertCount;
                 // Edge quads use their own vertices so side_color does not blend with the fill
                 // colour.
                 vh.AddVert(side_vertexes[i], side_color, Vector2.zero);
                 vh.AddVert(side_vertexes[i+1], side_color, Vector2.zero);
                 vh.AddVert(p3, side_color, Vector2.zero);           
                 vh.AddVert(p4, side_color, Vector2.zero);
-                vh.AddTriangle(ii, ii + 1, ii + 2);
-                vh.AddTriangle(ii + 2, ii + 3, ii);
+                vh.AddTriangle(edgeStart, edgeStart + 1, edgeStart + 2);
+                vh.AddTriangle(edgeStart + 2, edgeStart + 3, edgeStart);
             }
         }
     }
