@@ -270,18 +270,18 @@ public class UIController : MonoBehaviour
     /// <summary>
     /// 載入UI物件
     /// </summary>
-    public void LoadPrefab(GameObject iOgj)
+    public void LoadPrefab(GameObject prefab)
     {
         // Cleared first so a failed load can be retried by a later Show.
         _IsLoading = false;
 
-        if (iOgj == null)
+        if (prefab == null)
         {
             CommonFunction.DebugError("LoadPrefab fail : (Ogj == null)");
             return;
         }
 
-        _clonePrefab = UnityObject.Instantiate(iOgj) as GameObject;
+        _clonePrefab = UnityObject.Instantiate(prefab) as GameObject;
 
         SetPrefabObjectTransformProperty();
 
@@ -305,11 +305,11 @@ public class UIController : MonoBehaviour
         RectTransform rt = _clonePrefab.GetComponent<RectTransform>();
         if (rt)
         {
-            RectTransform m = iOgj.GetComponent<RectTransform>();
-            rt.anchorMin = m.anchorMin;
-            rt.anchorMax = m.anchorMax;
-            rt.sizeDelta = m.sizeDelta;
-            rt.anchoredPosition = m.anchoredPosition;
+            RectTransform prefabRect = prefab.GetComponent<RectTransform>();
+            rt.anchorMin = prefabRect.anchorMin;
+            rt.anchorMax = prefabRect.anchorMax;
+            rt.sizeDelta = prefabRect.sizeDelta;
+            rt.anchoredPosition = prefabRect.anchoredPosition;
         }
 
         // 一般介面
