@@ -52,7 +52,7 @@ public class ADAsk : MonoBehaviour {
 
         NO.onClick.AddListener(Refuse);
 
-        ADKind = (byte)1;
+        ADKind = 1;
 
         BGMask = Mask.color;
     }
@@ -70,7 +70,7 @@ public class ADAsk : MonoBehaviour {
         OK.gameObject.SetActive(true);
 
         switch (ADKind) {
-            case (byte)3: {
+            case 3: {
                     // Video mode reads the first AD entry and throws if the list is empty.
                     GS_ADData LinkData = PlayerControl.CurrentControl.PlayerData.ADList[0];
                     info.Init(LinkData);
@@ -93,15 +93,15 @@ public class ADAsk : MonoBehaviour {
     public void Agree() {
         UnityEngine.Debug.Log("Agree");
         switch (ADKind) {
-            case (byte)1:   //google interstitial
+            case 1:   //google interstitial
                 ADUnit.RequestInterstitial();
                 WaitingAD();
                 break;
-            case (byte)2:   //google rewardVideo
+            case 2:   //google rewardVideo
                 ADUnit.RequestRewardBasedVideo();
                 WaitingAD();
                 break;
-            case (byte)3:   //movie
+            case 3:   //movie
                 // The movie is already loaded in Init, so the mask is switched to black at once
                 // instead of waiting for a ready callback.
                 ReadyAD();
