@@ -6,7 +6,7 @@ using UnityEngine;
 public class Test2 : MonoBehaviour {
 
 
-	WebCamTexture c;
+	WebCamTexture camTexture;
 	public GameObject g;
 	public Quaternion baseRotation;
 	void Start ()
@@ -23,11 +23,11 @@ public class Test2 : MonoBehaviour {
 			print( "----------------------------------------------------------------" );
 			// Index 1 when there are at least two cameras; with only one, that one.
 			print ( "目前使用的攝影機是：" + devices [ Mathf.Min ( 1, devices.Length - 1 ) ].name );
-			c = new WebCamTexture (devices [ Mathf.Min ( 1, devices.Length - 1 ) ].name );
-			g.GetComponent<UnityEngine.UI.RawImage>().texture = c;
-			g.GetComponent<UnityEngine.UI.RawImage>().material.mainTexture  = c ;
+			camTexture = new WebCamTexture (devices [ Mathf.Min ( 1, devices.Length - 1 ) ].name );
+			g.GetComponent<UnityEngine.UI.RawImage>().texture = camTexture;
+			g.GetComponent<UnityEngine.UI.RawImage>().material.mainTexture  = camTexture ;
 
-			c.Play();
+			camTexture.Play();
 
 		}
 	}
@@ -40,9 +40,9 @@ public class Test2 : MonoBehaviour {
 	/// Stops the camera so it is released while this object is disabled.
 	/// </summary>
 	void OnDisable (){
-		if(c != null)
+		if(camTexture != null)
 		{
-			c.Stop();
+			camTexture.Stop();
 
 		}
 	}

@@ -157,12 +157,12 @@ public class TestIOS : MonoBehaviour {
 
 			return;
 		}
-		if(!(bool)texPig)
+		if(!texPig)
 		{
-			int o	= int.Parse (sid);
+			int textureId	= int.Parse (sid);
 			// Returns the texture to the pool and asks for another frame; an id not in dict throws
 			// KeyNotFoundException.
-			frees.Add(dict[o]);
+			frees.Add(dict[textureId]);
 			waitDrop = true;
 			Debug.Log("sid End:" + sid);
 		}
@@ -179,7 +179,7 @@ public class TestIOS : MonoBehaviour {
 		{
 			return false;
 		}
-		if((bool)texPig)
+		if(texPig)
 		{
 			return true;
 		}
