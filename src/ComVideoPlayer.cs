@@ -79,8 +79,7 @@ public class ComVideoPlayer : MonoBehaviour
 			ic_MediaPlayer.UnLoad();
 			GC.Collect();
 		};
-		RectTransform component = ic_MediaPlayer.GetComponent<RectTransform>();
-		_VideoRect = component.rect;
+		_VideoRect = ic_MediaPlayer.GetComponent<RectTransform>().rect;
 	}
 
 	public void InitOnce_Advertise()
