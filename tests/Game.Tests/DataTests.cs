@@ -5,8 +5,8 @@ using System.Linq;
 using System.Text;
 using Xunit;
 
-// J6: a table's bytes, loaded as GameTableLoader loads them, read back through the screens' lookups.
-// J60: files packed by CompressBundle.Write come back byte for byte through CompressProcess.Decompress.
+// A table's bytes, loaded as GameTableLoader loads them, read back through the screens' lookups.
+// Files packed by CompressBundle.Write come back byte for byte through CompressProcess.Decompress.
 public class DataTests {
 	static void Str(BinaryWriter w, string s) { w.Write(s.Length); w.Write(Encoding.Unicode.GetBytes(s)); }
 

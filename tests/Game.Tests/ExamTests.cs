@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J23 exam button branches, J25 local test, J27 transcript; J24 lobby and J26 server exam; then the exam modes'
+// The exam button's branches, the local test and its transcript, the lobby and the server exam; then the exam modes'
 // judging and ending.
 public class ExamTests {
 	static QuestionMain Exam { get { return UIStation.Class<ExaminationUI>()._main; } }

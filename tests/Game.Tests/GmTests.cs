@@ -3,7 +3,7 @@ using Servers;
 using UnityEngine;
 using Xunit;
 
-// J30: an administrator (Competence 1, S:18-4 at login) opens GManagerUI from the main menu's setting button and
+// An administrator (Competence 1, S:18-4 at login) opens GManagerUI from the main menu's setting button and
 // drives quiz tables; each action goes out behind its confirmations and S:18-1 to S:18-3 update the panel.
 public class GmTests {
 	static ushort Status { get { return GManager.Instance.Status; } }

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J13-J14, J21, J41: the login screen's rules, a new account to the main menu and its first-login tour,
+// The login screen's rules, a new account to the main menu and its first-login tour,
 // then the next start with the saved account.
 public class LoginTests {
 	static readonly string Saved = Path.Combine(Path.GetTempPath(), "login-next-" + Environment.ProcessId);

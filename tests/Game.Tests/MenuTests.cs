@@ -30,7 +30,7 @@ static class Steps {
 	}
 }
 
-// J20 main menu (labels, five buttons, fan page, live video) and J22 settings (texts, customer service, the two
+// The main menu (labels, five buttons, fan page, live video) and the settings (texts, customer service, the two
 // sound choices kept across starts, sound off silencing the game).
 public class MenuTests {
 	[Fact]

@@ -6,7 +6,7 @@ using Servers;
 using UnityEngine;
 using Xunit;
 
-// The game's frame codec (src/PlayerPacket.cs) against the server stand-in's, and J15-J18: the link's
+// The game's frame codec (src/PlayerPacket.cs) against the server stand-in's, and the link's
 // upkeep, the server's own messages, the back key.
 public class ProtocolTests {
 	[Fact]
@@ -52,11 +52,11 @@ public class ProtocolTests {
 			PlayerControl control = PlayerControl.CurrentControl;
 			PlayerData data = control.PlayerData;
 
-			// J15: C:1-8 answered by S:1-8, S:1-6 echoed.
+			// The heartbeat: C:1-8 answered by S:1-8, S:1-6 echoed.
 			h.Game.Command("ping");
 			Assert.True(Harness.Until(() => log.Any(l => l.Contains("C:1-6")) && control.HeartbeatState.IsGoodSignal, 5));
 
-			// J16-J17: the clock runs on in whole seconds from S:1-5; S:3-1 values; S:2-9 and S:2-7 dialogs.
+			// The clock runs on in whole seconds from S:1-5; S:3-1 values; S:2-9 and S:2-7 dialogs.
 			DateTime clock = control.ServerTime;
 			h.Game.Command("gold 1200");
 			h.Game.Command("diamond 35");
@@ -97,12 +97,12 @@ public class ProtocolTests {
 			Assert.Equal("127.0.0.1", Login.Instance.ServerIP2);
 			Assert.False(Harness.Shown<DescriptionUI>());
 
-			// J18: back on the main menu asks to quit; "cancel" keeps playing.
+			// The back key on the main menu asks to quit; "cancel" keeps playing.
 			Input.PressKey(KeyCode.Escape);
 			Assert.True(Harness.Until(() => Taps.Shown() == Taps.Text(1), 5));
 			Harness.Click(Taps.Button(2));
 
-			// J15: the server goes away: the reconnect prompt, then the login screen.
+			// The server goes away: the reconnect prompt, then the login screen.
 			h.Game.Stop();
 			Assert.True(Harness.Until(() => Taps.Shown() == Taps.Text(2), 10));
 			Assert.True(Harness.Until(Harness.Shown<LoginUI>, 10));

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J28-J29: the registration form opened from the main menu's exam button (sign 11), its head picture from the
+// The registration form opened from the main menu's exam button (sign 11), its head picture from the
 // gallery folders uploaded to the picture server, the form sent as C:1-2 and the server's S:1-3 results.
 public class RegistrationTests {
 	// The exam button of the main menu; with sign 11 and no sign 12 it opens the registration form.

@@ -43,7 +43,7 @@ public class StageTests {
 
 	static bool Active(Component c) { return c.gameObject.activeSelf; }
 
-	// J31-J34: the stage list with what the server sent, a stage's info, a 4-, a 3- and a 2-character stage played
+	// The stage list with what the server sent, a stage's info, a 4-, a 3- and a 2-character stage played
 	// by taps, and their results. A topic is wrong when one of its slots is, each wrong costs a life, the stage ends
 	// after the third wrong (LifeTime 2) or the client's time-up, and it is passed at StarGet_1 (6) right.
 	[Fact]
@@ -59,7 +59,7 @@ public class StageTests {
 			PlayerPrefs.SetString(a.CardID + "-TWD_Stage01-0100", "0:5:0/");    // stage 1's best time on this device
 			Assert.True(h.LogInAs(a.Name, 3));
 
-			// J31: rows of ten stages.
+			// The stage list: rows of ten stages.
 			LevelMainView list = StageList(h, "2 60");
 			Assert.Equal(new[] { "Lv.2", "60/200", "champ", "6" }, new[] { list.LV.text, list.LVText.text, list.BLFirstName.text, list.TotalQusetion.text });
 			Assert.Equal(2, list._VerticalScrollRect.content.childCount);
@@ -67,7 +67,7 @@ public class StageTests {
 			Assert.True(Book(list, 2).BookButton.enabled && Book(list, 2).BookPen.activeSelf);
 			Assert.False(Book(list, 3).BookButton.enabled || Book(list, 11).BookButton.enabled);
 
-			// J32
+			// A stage's info, then its start.
 			Harness.Click(Book(list, 1).BookButton);
 			Assert.True(Harness.Until(Harness.Shown<AboutLevelUI>, 10));
 			AboutLevelView about = View<AboutLevelView>(UIStation.Class<AboutLevelUI>());
@@ -77,7 +77,7 @@ public class StageTests {
 			Harness.Click(about.StartPlayingButtton);
 			Assert.True(Harness.Until(Harness.Shown<ParticeUI>, 10));
 
-			// J33, 4 characters: a two-slot topic with one slot wrong, right up to seven, then wrong.
+			// 4 characters: a two-slot topic with one slot wrong, right up to seven, then wrong.
 			string halfWrong = null;
 			for (int i = 1, right = 0, wrong = 0; i <= 10; i++) {
 				GameServer.Topic t = Topic(h, "stage01", i);
@@ -89,7 +89,7 @@ public class StageTests {
 			}
 			Assert.True(Harness.Until(Harness.Shown<ClearanceUI>, 10));
 
-			// J34: a better score than the best, in a slower time than the best.
+			// The result: a better score than the best, in a slower time than the best.
 			ClearanceView clear = View<ClearanceView>(UIStation.Class<ClearanceUI>());
 			Assert.Equal(new[] { "第1關", "7", "答對率 70%", "剩餘次數 3", "答對 7 題" },
 				new[] { clear.StageNum.text, clear.RightAns.text, clear.CorrectRate.text, clear.PlayTime.text, clear.Record_Ans.text });
@@ -137,7 +137,7 @@ public class StageTests {
 			Assert.Equal("第3關", View<AboutLevelView>(UIStation.Class<AboutLevelUI>()).StageNum.text);
 			Assert.False(Harness.Shown<LoseUI>() || Harness.Shown<ParticeUI>());
 
-			// J18: the back key hides the stage info, then the stage list, with no dialog.
+			// The back key hides the stage info, then the stage list, with no dialog.
 			Input.PressKey(KeyCode.Escape);
 			Assert.True(Harness.Until(() => !Harness.Shown<AboutLevelUI>() && Harness.Shown<LevelMainUI>(), 5));
 			Input.PressKey(KeyCode.Escape);
@@ -146,7 +146,7 @@ public class StageTests {
 		}
 	}); }
 
-	// J35-J36: a stage out of attempts offers an ad; the ad watched gives one more attempt (C:10-13), which the start
+	// A stage out of attempts offers an ad; the ad watched gives one more attempt (C:10-13), which the start
 	// uses; the lost stage offers the ad again and shares through Facebook. Then stage 1, of four characters after
 	// three, with a best of 7 in 12 questions (58%).
 	[Fact]
@@ -178,7 +178,7 @@ public class StageTests {
 			Assert.Equal("剩餘次數 0", lose.PlayTime.text);
 			Assert.True(Active(lose.VideoButton) && !Active(lose.ReplayStage));
 
-			// J36: this platform is no Android 4-7, so the result goes to Facebook, whose stand-in prints the share.
+			// This platform is no Android 4-7, so the result goes to Facebook, whose stand-in prints the share.
 			StringWriter printed = new StringWriter();
 			TextWriter console = Console.Out, log = TextWriter.Synchronized(printed);
 			Console.SetOut(log);

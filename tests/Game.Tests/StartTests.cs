@@ -8,8 +8,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// J1-J12, J19: from GameLaunch on a new GameObject to the login screen, with the file server on loopback.
-// J5: the patch download's rules, against a file server folder of the test's own.
+// From GameLaunch on a new GameObject to the login screen, with the file server on loopback.
+// The patch download's rules, against a file server folder of the test's own.
 public class StartTests {
 	// The runs of one test share these folders; each run has fresh statics, so the path comes from the process.
 	static string Dir { get { return Path.Combine(Path.GetTempPath(), "game-start-" + Environment.ProcessId); } }
@@ -51,7 +51,7 @@ public class StartTests {
 					Assert.Equal("夏季檢定開跑", R_String.Get(148));
 					Assert.Equal(R_String.Get(35), Harness.LoginForm.LoginTxt.text);
 
-					// J19: resuming cancels the pending quit; the timer's thread ends at once.
+					// Resuming cancels the pending quit; the timer's thread ends at once.
 					PlayerLoop.Pause(true);
 					Thread timer = (Thread)typeof(GameLaunchTask).GetField("_appBackGroundQuitThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameLaunchTask.Instance);
 					PlayerLoop.Pause(false);
