@@ -1,7 +1,7 @@
-// Stand-in game server: what the device jobs nothing starts yet read back. Phone binding by SMS (J39, src/PhoneLogin.cs):
+// Stand-in game server: what the device code nothing starts yet reads back. Phone binding by SMS (src/PhoneLogin.cs):
 // C:1-11 asks for a code for a number, which the server "texts" by printing it; C:1-12 checks the code. Wrong codes are
 // counted in sign count 0x0132 (the client shows the count); at 3 no more codes are given. Bound numbers are kept in
-// memory only. The console command `ad <youtube link>` pushes one video ad (S:1-17 type 1) that ADAsk's movie mode plays (J47).
+// memory only. The console command `ad <youtube link>` pushes one video ad (S:1-17 type 1) that ADAsk's movie mode plays.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in game server: what the code nothing starts yet reads back (J48, J57): the ticker notices the server
+// Stand-in game server: what the code nothing starts yet reads back: the ticker notices the server
 // pushes (S:2-2 text, S:2-8 table id) on console commands, and the automatic role creation (C:1-3 -> S:1-3).
 using System;
 

@@ -1,4 +1,4 @@
-// Stand-in game server: the server-run exam (J24, J26). It holds one exam at a time, opened and driven from the
+// Stand-in game server: the server-run exam. It holds one exam at a time, opened and driven from the
 // console (`exam open|start|next|close`): S:10-1 tells every player its state, C:10-1 signs a player up (S:10-2 to
 // them, S:10-6 the count to all), the questions go one at a time (S:10-3: modes auto and manual) or as one list
 // (S:10-4: modes toend and onelife), the answers come back as C:10-2 or C:10-3, and S:10-5 gives each taker the

@@ -1,7 +1,7 @@
 // Stand-in game server: listens on 127.0.0.1 (3587 by default) in the game's frame format, answers the client's
 // packets from its own state through one handler table keyed by (main, sub), pings logged-in clients with S:1-6,
 // and sends the server's own messages on console commands. Handlers live in partial files by area
-// (LoginHandlers.cs now; exam, GM and practice-stage handlers go in files of their own, registered in the constructor).
+// (login, menu, exam, GM, practice stages, ...), each registered in the constructor.
 using System;
 using System.Collections.Generic;
 using System.Net;

@@ -1,6 +1,6 @@
 // Stand-in game server: what it remembers (accounts and each player's data), kept in memory and, when a state
-// file is given, saved to it as JSON after each change. Later handlers (exam, GM, practice stages) add their
-// fields here.
+// file is given, saved to it as JSON after each change. The practice-stage handlers keep their
+// fields here too.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Stand-in game server: the administrator's quiz tables (J30, src/GManagerUI.cs). An account with a Competence gets
+// Stand-in game server: the administrator's quiz tables (src/GManagerUI.cs). An account with a Competence gets
 // S:18-4 at login; with Competence 1 it may drive tables 1-10: C:18-1 sets one up (S:18-1 echoes it with its questions from ExamBank),
 // C:18-2 opens or closes its room, C:18-3 starts or ends the answering, C:18-4 pauses or resumes it, C:18-5 gives the
 // next question, each answered with S:18-2 (players, question number, status); C:18-6 asks for S:18-3: the count of

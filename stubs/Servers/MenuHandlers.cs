@@ -1,4 +1,4 @@
-// Stand-in game server: what the main menu gets pushed (J20, J23): the live video link (S:1-17 type 3, which the
+// Stand-in game server: what the main menu gets pushed: the live video link (S:1-17 type 3, which the
 // menu's video player plays) and the player's rights (S:18-4 Competence, which the exam button and the setting
 // button branch on), both from console commands.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in game server: the practice stages (J31-J35), with the field orders of src/PlayerControl.cs and
+// Stand-in game server: the practice stages, with the field orders of src/PlayerControl.cs and
 // src/ProtocolDecoder.cs. Its stage rules are those of the game's R_Stage rows as shipped: 20 stages, GameKind 1/2/3
 // (4, 3, 2 characters) in turn, 10 topics, 2 wrong answers allowed (stage 3: 9, no limit), 6/8/10 right for 1/2/3
 // stars, 5 attempts counted under PlayTimeMark 200+n; its experience rule is R_Level's (100 + 50 × (lv − 1) finishes
