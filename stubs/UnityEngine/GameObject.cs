@@ -23,11 +23,11 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            Type tt = typeof(Transform);
+            Type transformType = typeof(Transform);
             if (components != null)
                 foreach (Type t in components)
-                    if (typeof(Transform).IsAssignableFrom(t)) tt = t;
-            Attach((Component)Activator.CreateInstance(tt));
+                    if (typeof(Transform).IsAssignableFrom(t)) transformType = t;
+            Attach((Component)Activator.CreateInstance(transformType));
             PlayerLoop.objects.Add(this);
             if (components != null)
                 foreach (Type t in components)
