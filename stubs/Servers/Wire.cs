@@ -20,9 +20,9 @@ namespace Servers
             frame[0] = HeaderID[0];
             frame[1] = HeaderID[1];
             BitConverter.GetBytes(2 + body.Length).CopyTo(frame, 2);
-            frame[6] = main;
-            frame[7] = sub;
-            body.CopyTo(frame, 8);
+            frame[HeaderSize] = main;
+            frame[HeaderSize + 1] = sub;
+            body.CopyTo(frame, HeaderSize + 2);
             for (int i = 0; i < frame.Length; i++)
                 frame[i] ^= Key;
             return frame;
