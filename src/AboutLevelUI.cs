@@ -71,11 +71,11 @@ public class AboutLevelUI : UIController
         _View.TotalQuestion.text = TableData.GetData<R_Stage>(MyStage).TotalQuestion.ToString();
 
         // Whole minutes and leftover seconds; a Time_Sec of 125 shows 2 and 5.
-        int Hr = TableData.GetData<R_Stage>(MyStage).Time_Sec / 60;
-        int Mi = TableData.GetData<R_Stage>(MyStage).Time_Sec % 60;
+        int Min = TableData.GetData<R_Stage>(MyStage).Time_Sec / 60;
+        int Sec = TableData.GetData<R_Stage>(MyStage).Time_Sec % 60;
 
-        _View.TotalTime_Min.text = Hr.ToString();
-        _View.TotalTime_Sec.text = Mi.ToString();
+        _View.TotalTime_Min.text = Min.ToString();
+        _View.TotalTime_Sec.text = Sec.ToString();
 
         int ErrorNum = TableData.GetData<R_Stage>(MyStage).LifeTime;
         // A LifeTime of 9 gets its own wording and an empty count; any other value is shown plus
