@@ -115,19 +115,19 @@ public class LoseUI : UIController
         // The stage limit is rebuilt as a TimeSpan, e.g. 150 s gives 2 min + 30 s. A longer
         // elapsed time is clamped to it, so the shown time never exceeds the limit.
         int time_Sec = TableData.GetData<R_Stage>(this.MyStage).Time_Sec;
-        int num = time_Sec / 60;
-        int num2 = time_Sec % 60;
-        TimeSpan t = TimeSpan.FromMinutes((double)num) + TimeSpan.FromSeconds((double)num2);
-        if (this._GamePassData.TimeSpan >= t)
+        int minutes = time_Sec / 60;
+        int seconds = time_Sec % 60;
+        TimeSpan timeLimit = TimeSpan.FromMinutes((double)minutes) + TimeSpan.FromSeconds((double)seconds);
+        if (this._GamePassData.TimeSpan >= timeLimit)
         {
-            this._GamePassData.TimeSpan = t;
+            this._GamePassData.TimeSpan = timeLimit;
         }
         this._View.StageNum.text = string.Format(R_String.Get(1526), this.MyStage);
         this._View.RightAns.text = this._GamePassData.CorrectAns.ToString();
         // Rounded to two places before scaling, e.g. 3 of 4 gives 0.75 and then 75. The division
         // is in float, so a TotalQuestion of zero gives infinity or NaN rather than an exception.
-        double d = Math.Round((double)((float)this._GamePassData.CorrectAns / (float)TableData.GetData<R_Stage>(this.MyStage).TotalQuestion), 2) * 100.0;
-        this._View.CorrectRate.text = string.Format(R_String.Get(1582), d);
+        double correctRate = Math.Round((float)this._GamePassData.CorrectAns / (float)TableData.GetData<R_Stage>(this.MyStage).TotalQuestion, 2) * 100.0;
+        this._View.CorrectRate.text = string.Format(R_String.Get(1582), correctRate);
         // The first MyScore.star entries are lit and the rest hidden; extra stars beyond the array
         // length are ignored.
         for (int i = 0; i < this._View.Star.Length; i++)
@@ -141,11 +141,11 @@ public class LoseUI : UIController
                 this._View.Star[i].SetActive(false);
             }
         }
-        string arg = string.Format("{0:00}", this._GamePassData.TimeSpan.Minutes);
-        string arg2 = string.Format("{0:00}", this._GamePassData.TimeSpan.Seconds);
+        string min = string.Format("{0:00}", this._GamePassData.TimeSpan.Minutes);
+        string sec = string.Format("{0:00}", this._GamePassData.TimeSpan.Seconds);
         // Except is 10, turning milliseconds into hundredths, e.g. 456 ms shows as 45.
-        string arg3 = string.Format("{0:00}", this._GamePassData.TimeSpan.Milliseconds / this.Except);
-        this._View.Time.text = string.Format(R_String.Get(1584), arg, arg2, arg3);
+        string mSec = string.Format("{0:00}", this._GamePassData.TimeSpan.Milliseconds / this.Except);
+        this._View.Time.text = string.Format(R_String.Get(1584), min, sec, mSec);
         // With no correct answers a fixed text replaces the average.
         if (this._GamePassData.CorrectAns == 0)
         {
@@ -155,8 +155,8 @@ public class LoseUI : UIController
         {
             // Seconds per answer divide by answerNumber, not CorrectAns, e.g. 1:30.5 over 10
             // answers gives 9.05. Only Minutes and Seconds are read, so any hours part is dropped.
-            double num3 = Math.Round((double)((float)(this._GamePassData.TimeSpan.Minutes * 60 + this._GamePassData.TimeSpan.Seconds + (float)this._GamePassData.TimeSpan.Milliseconds * 0.001) / this._GamePassData.answerNumber), 2);
-            this._View.TimeAvg.text = string.Format(R_String.Get(1585), num3);
+            double timeAvg = Math.Round((float)(this._GamePassData.TimeSpan.Minutes * 60 + this._GamePassData.TimeSpan.Seconds + (float)this._GamePassData.TimeSpan.Milliseconds * 0.001) / this._GamePassData.answerNumber, 2);
+            this._View.TimeAvg.text = string.Format(R_String.Get(1585), timeAvg);
         }
         // Zero stars: both groups sit at y 160 instead of 200, and every record indicator is
         // hidden.
@@ -296,16 +296,16 @@ public class LoseUI : UIController
     private void ShareBtnPress()
     {
         UnityEngine.Debug.Log("ShareBtnPress");
-        byte b = 0;
+        byte version = 0;
         string operatingSystem = SystemInfo.operatingSystem;
         operatingSystem = operatingSystem.Replace("Android OS ", string.Empty);
-        int num = operatingSystem.IndexOf(' ');
-        operatingSystem = operatingSystem.Substring(0, num);
+        int spacePos = operatingSystem.IndexOf(' ');
+        operatingSystem = operatingSystem.Substring(0, spacePos);
         byte.TryParse(operatingSystem.Split(new char[]
         {
             '.'
-        })[0], out b);
-        switch (b)
+        })[0], out version);
+        switch (version)
         {
             case 4:
             case 5:
@@ -384,8 +384,8 @@ public class LoseUI : UIController
     /// </summary>
     public void LevelUp()
     {
-        bool getLevelUpBool = UIStation.Class<LevelMainUI>().GetLevelUpBool;
-        if (getLevelUpBool)
+        bool isLevelUp = UIStation.Class<LevelMainUI>().GetLevelUpBool;
+        if (isLevelUp)
         {
             this._View.BadgeAudioSource.SetActive(false);
             this._View.LevelUpPanel.SetActive(true);
@@ -407,9 +407,9 @@ public class LoseUI : UIController
             }
             else
             {
-                LVData getLVData2 = UIStation.Class<LevelMainUI>().GetLVData;
+                LVData getLVData = UIStation.Class<LevelMainUI>().GetLVData;
                 // Without a level-up the gain stays within one level: NowExp minus HistoryExp.
-                this._View.ExpGet.text = string.Format(R_String.Get(1608), getLVData2.NowExp - getLVData2.HistoryExp);
+                this._View.ExpGet.text = string.Format(R_String.Get(1608), getLVData.NowExp - getLVData.HistoryExp);
             }
             AudioClipManager.Instance.PlaySound(18);
         }
