@@ -29,7 +29,7 @@ public class ClearanceUI : UIController
     private bool ReViewBool;
     private Vector3 UPVector = new Vector3 (0F, 200F, 0F);
     private Vector3 DownVector = new Vector3 (0F, 160F, 0F);
-    private int Except = 10;
+    private int MsPerHundredth = 10;
 
     /// <summary>
     /// Runs once. EndStage reuses the back handler. Show and hide handlers are assigned with =,
@@ -156,8 +156,8 @@ public class ClearanceUI : UIController
         }
         string _min = string.Format ("{0:00}", _GamePassData.TimeSpan.Minutes);
         string _sec = string.Format ("{0:00}", _GamePassData.TimeSpan.Seconds);
-        // Except turns milliseconds into hundredths. For example, 456 ms gives 45, shown as "45".
-        string _mSec = string.Format ("{0:00}", _GamePassData.TimeSpan.Milliseconds / Except);
+        // MsPerHundredth turns milliseconds into hundredths. For example, 456 ms gives 45, shown as "45".
+        string _mSec = string.Format ("{0:00}", _GamePassData.TimeSpan.Milliseconds / MsPerHundredth);
         _View.Time.text = string.Format (R_String.Get (String_1584), _min, _sec, _mSec);
         // Average seconds per answer. For example, 1:05.500 over 10 answers gives 65.5 / 10 =
         // 6.55. Only the Minutes, Seconds and Milliseconds parts are read. Because this is float
@@ -200,7 +200,7 @@ public class ClearanceUI : UIController
                     _View.NewTimeRecord.SetActive (false);
                 }
                 _View.ReTimeAvg.SetActive (true);
-                _View.ReTimeAvgText.text = string.Format (R_String.Get (String_1593), _GamePassData.TimeSpan.Minutes, _GamePassData.TimeSpan.Seconds, _GamePassData.TimeSpan.Milliseconds / Except);
+                _View.ReTimeAvgText.text = string.Format (R_String.Get (String_1593), _GamePassData.TimeSpan.Minutes, _GamePassData.TimeSpan.Seconds, _GamePassData.TimeSpan.Milliseconds / MsPerHundredth);
             } else if(_GamePassData.CorrectAns == MyScore.AnsNum) {
                 _View.ScoreUp.SetActive (false);
                 _View.ScoreDown.SetActive (false);
@@ -231,7 +231,7 @@ public class ClearanceUI : UIController
                 if (_RecordTime == TimeSpan.MaxValue) {
                     _View.ReTimeAvgText.text = string.Format (R_String.Get (String_1594));
                 } else {
-                    _View.ReTimeAvgText.text = string.Format (R_String.Get (String_1593), _RecordTime.Minutes, _RecordTime.Seconds, _RecordTime.Milliseconds / Except);
+                    _View.ReTimeAvgText.text = string.Format (R_String.Get (String_1593), _RecordTime.Minutes, _RecordTime.Seconds, _RecordTime.Milliseconds / MsPerHundredth);
                 }
             } else {
                 _View.ScoreUp.SetActive (false);
@@ -254,7 +254,7 @@ public class ClearanceUI : UIController
                 if (MyScore.BestTime == TimeSpan.MaxValue) {
                     _View.ReTimeAvgText.text = string.Format (R_String.Get (String_1594));
                 } else {
-                    _View.ReTimeAvgText.text = string.Format (R_String.Get (String_1593), MyScore.BestTime.Minutes, MyScore.BestTime.Seconds, MyScore.BestTime.Milliseconds / Except);
+                    _View.ReTimeAvgText.text = string.Format (R_String.Get (String_1593), MyScore.BestTime.Minutes, MyScore.BestTime.Seconds, MyScore.BestTime.Milliseconds / MsPerHundredth);
                 }
             }
         }

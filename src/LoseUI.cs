@@ -143,8 +143,8 @@ public class LoseUI : UIController
         }
         string min = string.Format("{0:00}", this._GamePassData.TimeSpan.Minutes);
         string sec = string.Format("{0:00}", this._GamePassData.TimeSpan.Seconds);
-        // Except is 10, turning milliseconds into hundredths, e.g. 456 ms shows as 45.
-        string mSec = string.Format("{0:00}", this._GamePassData.TimeSpan.Milliseconds / this.Except);
+        // MsPerHundredth is 10, turning milliseconds into hundredths, e.g. 456 ms shows as 45.
+        string mSec = string.Format("{0:00}", this._GamePassData.TimeSpan.Milliseconds / this.MsPerHundredth);
         this._View.Time.text = string.Format(R_String.Get(1584), min, sec, mSec);
         // With no correct answers a fixed text replaces the average.
         if (this._GamePassData.CorrectAns == 0)
@@ -219,7 +219,7 @@ public class LoseUI : UIController
                 {
                     this.MyScore.BestTime.Minutes,
                     this.MyScore.BestTime.Seconds,
-                    this.MyScore.BestTime.Milliseconds / this.Except
+                    this.MyScore.BestTime.Milliseconds / this.MsPerHundredth
                 });
             }
         }
@@ -444,7 +444,7 @@ public class LoseUI : UIController
     /// <summary>
     /// Divisor from milliseconds to two-digit hundredths.
     /// </summary>
-    private int Except = 10;
+    private int MsPerHundredth = 10;
 
     private bool ReViewBool;
 
