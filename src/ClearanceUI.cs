@@ -283,7 +283,7 @@ public class ClearanceUI : UIController
     /// </summary>
     private void NextStagePress()
     {
-        AudioClipManager.Instance.PlaySound (1);
+        AudioClipManager.Instance.PlaySound (AudioName.UIBtn_A);
         Hide ();
         UIStation.Class<ParticeUI> ().Hide ();
         CommonObject<Loading>.Object.Show (LoadingKind.ReadData, true);
@@ -296,7 +296,7 @@ public class ClearanceUI : UIController
     private void RePlayBtnPress()
     {
         if (UIStation.Exist<LevelMainUI>()) {
-            AudioClipManager.Instance.PlaySound (1);
+            AudioClipManager.Instance.PlaySound (AudioName.UIBtn_A);
             CommonObject<Loading>.Object.Show (LoadingKind.ReadData, true);
             UIStation.Class<ParticeUI> ().Hide ();
             Hide ();
@@ -316,7 +316,7 @@ public class ClearanceUI : UIController
     private void WatchVideoBtnPress()
     {
         Debug.Log ("WatchVideoBtnPress");
-        AudioClipManager.Instance.PlaySound (1);
+        AudioClipManager.Instance.PlaySound (AudioName.UIBtn_A);
         UIStation.Class<ParticeUI> ().Hide ();
         Hide ();
         UIStation.Class<AbRequestUI> ().Show (ADEnding);
@@ -406,7 +406,7 @@ public class ClearanceUI : UIController
     private void BackBtnPress()
     {
         if (UIStation.Exist<ClearanceUI>()) {
-            AudioClipManager.Instance.PlaySound (1);
+            AudioClipManager.Instance.PlaySound (AudioName.UIBtn_A);
             Hide ();
             LevelMain.Instance.GetPlayerChooseStage = 0;
             UIStation.Class<ParticeUI>().Hide ();

@@ -117,7 +117,7 @@ public class LevelMainStage : MonoBehaviour
         // Clicks count only while the player is not in a stage.
         if (MyStage <= PlayerStage && LevelMain.Instance.GetPlayerState == PlayerState.NotPlaying)
         {
-            AudioClipManager.Instance.PlaySound(1);
+            AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
             UIStation.Class<AboutLevelUI>().Show();
             LevelMain.Instance.GetPlayerChooseStage = MyStage;
         }

@@ -258,12 +258,12 @@ public class LevelMainUI : UIController, IGameListener
     void MoreFunctionPress()
     {
         UIStation.Class<SetPreferenceUI>().Show();
-        AudioClipManager.Instance.PlaySound(1);
+        AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
     }
 
     void OptionBtnPress(int idx)
     {
-        AudioClipManager.Instance.PlaySound(1);
+        AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
         switch (idx)
         {
             case 0:
@@ -293,7 +293,7 @@ public class LevelMainUI : UIController, IGameListener
     {
         if (UIStation.Exist<LevelMainUI>())
         {
-            AudioClipManager.Instance.PlaySound(1);
+            AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
             Hide();
             // Cancels a queued swing so it does not run after the screen is hidden.
             CancelInvoke("DoUT");

@@ -229,7 +229,7 @@ public class LoseUI : UIController
 
     private void NextStagePress()
     {
-        AudioClipManager.Instance.PlaySound(1);
+        AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
         base.Hide();
         UIStation.Class<ParticeUI>().Hide();
         UIStation.Class<AboutLevelUI>().Show();
@@ -245,7 +245,7 @@ public class LoseUI : UIController
     private void WatchVideoBtnPress()
     {
         UnityEngine.Debug.Log("WatchVideoBtnPress");
-        AudioClipManager.Instance.PlaySound(1);
+        AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
         UIStation.Class<ParticeUI>().Hide();
         base.Hide();
         UIStation.Class<AbRequestUI>().Show(new Action(this.ADEnding));
@@ -276,7 +276,7 @@ public class LoseUI : UIController
         {
             return;
         }
-        AudioClipManager.Instance.PlaySound(1);
+        AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
         CommonObject<Loading>.Object.Show(LoadingKind.ReadData, true);
         UIStation.Class<ParticeUI>().Hide();
         base.Hide();
@@ -354,7 +354,7 @@ public class LoseUI : UIController
         {
             return;
         }
-        AudioClipManager.Instance.PlaySound(1);
+        AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
         base.Hide();
         // Zero clears the chosen stage when leaving without a next stage.
         LevelMain.Instance.GetPlayerChooseStage = 0;

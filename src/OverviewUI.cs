@@ -18,14 +18,14 @@ public class OverviewUI : MonoBehaviour {
 
         _over.RightUpExitButton.onClick.AddListener(() =>
          {
-             AudioClipManager.Instance.PlaySound(1);
+             AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
              UIStation.Class<ClearanceUI>().GetReViewBool = false;
              gameObject.SetActive(false);
          });
 
         _over.ExitButton.onClick.AddListener(() =>
         {
-            AudioClipManager.Instance.PlaySound(1);
+            AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
             UIStation.Class<ClearanceUI>().GetReViewBool = false;
             gameObject.SetActive(false);
         });
@@ -56,7 +56,7 @@ public class OverviewUI : MonoBehaviour {
         // Replay does nothing unless the level main screen exists.
         if (UIStation.Exist<LevelMainUI>())
         {
-            AudioClipManager.Instance.PlaySound(1);
+            AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
             CommonObject<Loading>.Object.Show(LoadingKind.ReadData, true);
             UIStation.Class<ParticeUI>().Hide();
             UIStation.Class<AboutLevelUI>().Show();
