@@ -158,11 +158,11 @@ public class LevelMain
     /// </summary>
     private void GetStageTime()
     {
-        for (int i1 = 0; i1 < StageScoreList.Count / 100 + 1; i1++)
+        for (int j = 0; j < StageScoreList.Count / 100 + 1; j++)
         {
-            if (PlayerPrefs.HasKey(PlayerControl.CurrentControl.PlayerData.CardID + "-TWD_Stage" + i1 + 1 + "-" + i1 + 100)) // 檢查儲存資訊
+            if (PlayerPrefs.HasKey(PlayerControl.CurrentControl.PlayerData.CardID + "-TWD_Stage" + j + 1 + "-" + j + 100)) // 檢查儲存資訊
             {
-                string Value = PlayerPrefs.GetString((PlayerControl.CurrentControl.PlayerData.CardID + "-TWD_Stage" + i1 + 1 + "-" + i1 + 100).ToString());
+                string Value = PlayerPrefs.GetString((PlayerControl.CurrentControl.PlayerData.CardID + "-TWD_Stage" + j + 1 + "-" + j + 100).ToString());
                 string[] StrArray = Value.Split(new char[] { '/' });
                 for (int i = 0; i < StageScoreList.Count; i++)
                 {
@@ -325,26 +325,26 @@ public class LevelMain
     {
         get
         {
-            LeaderBoardData01 PlayerData = new LeaderBoardData01();
+            LeaderBoardData01 FirstPeople = new LeaderBoardData01();
             // Assumes the leaderboard has at least one entry. With no champion the player is shown
             // as rank 1, using their own counters 106 and 103.
             if (LeaderBoardList_01[0].CardID == 0)//無冠軍者預設為個人
             {
-                PlayerData.Rank = 1;
-                PlayerData.CardID = PlayerControl.CurrentControl.PlayerData.CardID;
-                PlayerData.Name = PlayerControl.CurrentControl.PlayerData.Name;
-                PlayerData.LV = PlayerControl.CurrentControl.PlayerData.Lv;
-                PlayerData.Total3Star = PlayerControl.CurrentControl.PlayerData.StaticSignCount.GetCount(106);
-                PlayerData.TotalPass = PlayerControl.CurrentControl.PlayerData.StaticSignCount.GetCount(103);
-                PlayerData.TotalAns = GetPlayerAnsData.CrroctAns;
+                FirstPeople.Rank = 1;
+                FirstPeople.CardID = PlayerControl.CurrentControl.PlayerData.CardID;
+                FirstPeople.Name = PlayerControl.CurrentControl.PlayerData.Name;
+                FirstPeople.LV = PlayerControl.CurrentControl.PlayerData.Lv;
+                FirstPeople.Total3Star = PlayerControl.CurrentControl.PlayerData.StaticSignCount.GetCount(106);
+                FirstPeople.TotalPass = PlayerControl.CurrentControl.PlayerData.StaticSignCount.GetCount(103);
+                FirstPeople.TotalAns = GetPlayerAnsData.CrroctAns;
             }
             else
             {
                 // Returns the stored row itself, not a copy.
-                PlayerData = LeaderBoardList_01[0];
+                FirstPeople = LeaderBoardList_01[0];
             }
 
-            return PlayerData;
+            return FirstPeople;
         }
     }
 

@@ -208,19 +208,19 @@ public class LevelMainUI : UIController, IGameListener
 
 
 
-        LeaderBoardData01 PlayerData = _LevelMain.GetFirstPeople;
+        LeaderBoardData01 FirstPeople = _LevelMain.GetFirstPeople;
 
-        _View.LBFirstHeadIcon.LoadPersonalImage(PlayerData.CardID);
+        _View.LBFirstHeadIcon.LoadPersonalImage(FirstPeople.CardID);
 
-        if (PlayerData.Name == string.Empty)
-            _View.BLFirstName.text = PlayerData.CardID.ToString();
+        if (FirstPeople.Name == string.Empty)
+            _View.BLFirstName.text = FirstPeople.CardID.ToString();
         else
-            _View.BLFirstName.text = PlayerData.Name;
+            _View.BLFirstName.text = FirstPeople.Name;
 
-        _View.BLFirstGrade.text = string.Format(R_String.Get(String_1501), PlayerData.LV);
-        _View.BLFirstStage.text = PlayerData.Total3Star.ToString();
-        _View.BLFirstStar.text = PlayerData.TotalPass.ToString();
-        _View.BLFirstQuestion.text = PlayerData.TotalAns.ToString();
+        _View.BLFirstGrade.text = string.Format(R_String.Get(String_1501), FirstPeople.LV);
+        _View.BLFirstStage.text = FirstPeople.Total3Star.ToString();
+        _View.BLFirstStar.text = FirstPeople.TotalPass.ToString();
+        _View.BLFirstQuestion.text = FirstPeople.TotalAns.ToString();
     }
 
     /// <summary>
