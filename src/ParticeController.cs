@@ -164,8 +164,8 @@ public class ParticeController : MonoBehaviour
             count++;
         }
         // Elapsed time since InitTopicPassTime in 16 bits; times over 65535 ms are sent as 65535.
-        UInt16 second = (UInt16)Math.Min((DateTime.Now - data.calTime).TotalMilliseconds, UInt16.MaxValue);
-        data.tdp.topicMilSec = second;
+        UInt16 milSec = (UInt16)Math.Min((DateTime.Now - data.calTime).TotalMilliseconds, UInt16.MaxValue);
+        data.tdp.topicMilSec = milSec;
     }
 
     public void PushTopicPass()

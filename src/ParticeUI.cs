@@ -171,7 +171,7 @@ public class ParticeUI : UIController
         else if (ParticeController.Instance.IsServerTimeUp)
         {
             _UIPara.CountDownTime.text = "00:00:00"; 
-            _UIPara.LifeBar.fillAmount = (float)0; 
+            _UIPara.LifeBar.fillAmount = 0; 
         }
     }
 
@@ -211,10 +211,10 @@ public class ParticeUI : UIController
     }
 
     //Life Point Ani
-    private void ReduceUserLifePointAni(int min)
+    private void ReduceUserLifePointAni(int lifeIndex)
     {
-        StartCoroutine(ShowSrcEffect((_UIPara.Life[min].transform.GetComponent<uTweenColor>()), LIFE_POINT_COLOR_ANI_TIME));
-		StartCoroutine(ShowSrcEffect((_UIPara.Life[min].transform.GetComponent<uTweenScale>()), LIFE_POINT_SCALE_ANI_TIME));
+        StartCoroutine(ShowSrcEffect((_UIPara.Life[lifeIndex].transform.GetComponent<uTweenColor>()), LIFE_POINT_COLOR_ANI_TIME));
+		StartCoroutine(ShowSrcEffect((_UIPara.Life[lifeIndex].transform.GetComponent<uTweenScale>()), LIFE_POINT_SCALE_ANI_TIME));
     }
 
     /// <summary>
@@ -568,15 +568,15 @@ public class ParticeUI : UIController
         int[] switchPos = ParticeController.Instance.GetSwitchPos();
         for (int i = 0; i < switchPos.Length; i++)
         {
-            int ii = switchPos[i] + startP;
+            int slot = switchPos[i] + startP;
             
-            LeftWordPositionRight[ii].ResetToBeginning();
-            LeftWordPositionLeft[ii].ResetToBeginning();
-            LeftWordColor[ii].ResetToBeginning();
+            LeftWordPositionRight[slot].ResetToBeginning();
+            LeftWordPositionLeft[slot].ResetToBeginning();
+            LeftWordColor[slot].ResetToBeginning();
             
-            RightWordPositionRight[ii].ResetToBeginning();
-            RightWordPositionLeft[ii].ResetToBeginning();
-            RightWordColor[ii].ResetToBeginning();
+            RightWordPositionRight[slot].ResetToBeginning();
+            RightWordPositionLeft[slot].ResetToBeginning();
+            RightWordColor[slot].ResetToBeginning();
         }
     }
 
@@ -785,13 +785,13 @@ public class ParticeUI : UIController
     {
         ParticeController.Instance.ClearTopicPass();
 
-        int[] allNumber = ParticeController.Instance.GetSwitchPos();
-        for (int i = 0; i < allNumber.Length; i++)
+        int[] switchPos = ParticeController.Instance.GetSwitchPos();
+        for (int i = 0; i < switchPos.Length; i++)
         {
-            int realIndex = allNumber[i];
+            int realIndex = switchPos[i];
             ParticeController.Instance.AddTopicPass(realIndex, (int)WordPosition.Null);
             ParticeController.Instance.RemoveNotAnsList(realIndex);
-            DisableTopicButtonByIndex(allNumber[i] + startP);
+            DisableTopicButtonByIndex(switchPos[i] + startP);
         }
         ParticeController.Instance.OrgTopicPass();
         ParticeController.Instance.PushTopicPass();
