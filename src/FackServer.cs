@@ -140,7 +140,7 @@ public class FackServer
         }
     }
 
-    string RandomReplace(string ori, string s1, string s2, TopicDataRev df, int pos)
+    string RandomReplace(string topic, string rightWord, string wrongWord, TopicDataRev tdr, int pos)
     {
         // Case 0 shows the wrong character in the idiom and answer 1; case 1 keeps it correct with
         // answer 0.
@@ -148,18 +148,18 @@ public class FackServer
         switch (ran)
         {
             case 0:
-                df.switchWord[pos] = s1;
+                tdr.switchWord[pos] = rightWord;
                 ans[ansIndex] = 1;
                 ansIndex ++;
-                // Replace swaps every occurrence of s1, not just the one at the given position.
-                return ori.Replace(s1, s2);
+                // Replace swaps every occurrence of rightWord, not just the one at the given position.
+                return topic.Replace(rightWord, wrongWord);
             case 1:
                 ans[ansIndex] = 0;
-                df.switchWord[pos] = s2;
+                tdr.switchWord[pos] = wrongWord;
                 ansIndex ++;
-                return ori;
+                return topic;
             default:
-                return ori;
+                return topic;
         }
     }
 
@@ -191,22 +191,22 @@ public class FackServer
     {
         index = 0;
         ParticeController.Instance.IsGaming = false;
-        GamePassData tdp = new GamePassData();
+        GamePassData passData = new GamePassData();
 
         int allTopicNumber = ParticeController.Instance.GetTopicNumber();
 
-        tdp.ID = ParticeController.Instance.GetStageNumber();
-        tdp.CorrectAns = ParticeController.Instance.GetCorrectNumber();
-        tdp.TimeSpan = UIStation.Class<ParticeUI>().GetUseTime();
+        passData.ID = ParticeController.Instance.GetStageNumber();
+        passData.CorrectAns = ParticeController.Instance.GetCorrectNumber();
+        passData.TimeSpan = UIStation.Class<ParticeUI>().GetUseTime();
 
-        if (ParticeController.Instance.IsCompleteStage(allTopicNumber, tdp.CorrectAns))
+        if (ParticeController.Instance.IsCompleteStage(allTopicNumber, passData.CorrectAns))
         {
-            Clearance.Instance.PassData = tdp;
+            Clearance.Instance.PassData = passData;
             UIStation.Class<ParticeUI>().ShowClearanceUI();
         }
         else
         {
-            Lose.Instance.PassData = tdp;
+            Lose.Instance.PassData = passData;
             UIStation.Class<ParticeUI>().ShowLoseUI();
         }
     }
