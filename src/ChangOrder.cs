@@ -6,17 +6,17 @@ public class ChangOrder : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Canvas T = GetComponent<Canvas>();
+        Canvas canvas = GetComponent<Canvas>();
         // Adds a Canvas if none exists, because sorting order can only be overridden on a Canvas.
-        if (T == null)
+        if (canvas == null)
         {
-            T = gameObject.AddComponent<Canvas>();
+            canvas = gameObject.AddComponent<Canvas>();
         }
 
         // Without overrideSorting the nested Canvas keeps its parent's order and sortingOrder has
         // no effect.
-        T.overrideSorting = true;
-        T.sortingOrder = order;
+        canvas.overrideSorting = true;
+        canvas.sortingOrder = order;
         
     }
 

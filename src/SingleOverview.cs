@@ -32,7 +32,7 @@ public class SingleOverview : MonoBehaviour {
         }
 
         string correctMessage = string.Empty;
-        string UCombine = string.Empty;
+        string userMessage = string.Empty;
         for (int i = 0; i < st.topic.Length; i++)
         {
             string message = string.Empty;
@@ -53,10 +53,10 @@ public class SingleOverview : MonoBehaviour {
                 message = st.topic[i].ToString();
             }
             correctMessage += message;
-            UCombine += userChoose;
+            userMessage += userChoose;
         }
 
         CorrectMessage.text = string.Format(R_String.Get(1602),correctMessage);
-        UserMessage.text = string.Format(R_String.Get(1603),UCombine);
+        UserMessage.text = string.Format(R_String.Get(1603),userMessage);
     }
 }

@@ -24,7 +24,7 @@ public class Transcripts
         }
     }
 
-    public void Open(TranscriptsData date)
+    public void Open(TranscriptsData data)
     {
         if (!_UI)
         { _UI = UIStation.Class<TranscriptsUI>(); }
@@ -34,12 +34,12 @@ public class Transcripts
         // Copies each field so later changes to the caller's object do not alter this report.
         _DateQA = new TranscriptsData();
 
-        _DateQA.No = date.No;
-        _DateQA.Question = date.Question;
-        _DateQA.Completed = date.Completed;
-        _DateQA.Answer = date.Answer;
-        _DateQA.Time = date.Time;
-        _DateQA.Finish = date.Finish;
+        _DateQA.No = data.No;
+        _DateQA.Question = data.Question;
+        _DateQA.Completed = data.Completed;
+        _DateQA.Answer = data.Answer;
+        _DateQA.Time = data.Time;
+        _DateQA.Finish = data.Finish;
     }
 
     public void SetData()
