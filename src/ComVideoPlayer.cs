@@ -362,6 +362,6 @@ public class ComVideoPlayer : MonoBehaviour
 			return;
 		}
 		Application.OpenURL(_adData.Link);
-		AudioClipManager.Instance.PlaySound(1);
+		AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
 	}
 }

@@ -88,7 +88,7 @@ public class MovieInfo : MonoBehaviour {
 
     public void PlayMovie() {
         playMode = true;
-        AudioClipManager.Instance.PlaySound(1);
+        AudioClipManager.Instance.PlaySound(AudioName.UIBtn_A);
 
         VideoPic.gameObject.SetActive(false);
         _ctrl.Play();
