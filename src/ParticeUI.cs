@@ -446,7 +446,7 @@ public class ParticeUI : UIController
         else
         {
             //Single Touch Sound
-            AudioClipManager.Instance.PlaySound((int)Music.TouchCondition);
+            AudioClipManager.Instance.PlaySound(Music.TouchCondition);
         }
         return;
     }
@@ -544,7 +544,7 @@ public class ParticeUI : UIController
     {
         yield return new WaitForSeconds(WORD_SCR_Time);
 
-        AudioClipManager.Instance.PlaySound((int)Music.EffectPassTopic);
+        AudioClipManager.Instance.PlaySound(Music.EffectPassTopic);
         
         yield return new WaitForSeconds(0.8f);
 
@@ -727,12 +727,12 @@ public class ParticeUI : UIController
 
             if (ParticeController.Instance.IsTopicCorrect())
             {
-                AudioClipManager.Instance.PlaySound((int)Music.AnswerCorrect);
+                AudioClipManager.Instance.PlaySound(Music.AnswerCorrect);
                 TopicData.Instance.correctNumber++;
             }
             else
             {
-                AudioClipManager.Instance.PlaySound((int)Music.AnswerError);
+                AudioClipManager.Instance.PlaySound(Music.AnswerError);
                 ReduceUserLifePoint();
             }
 

@@ -24,7 +24,7 @@ public class PlayGroundUI : UIController {
     /// Plays the cancel sound before hiding the screen.
     /// </summary>
     public void UIBackBtnOnClick() {
-        AudioClipManager.Instance.PlaySound((int)AudioClipList.Cancel);
+        AudioClipManager.Instance.PlaySound(AudioClipList.Cancel);
         UIStation.Class<PlayGroundUI>().Hide();
     }
 }

@@ -158,7 +158,7 @@ public class QuestionMain : MonoBehaviour {
         {
             _Counter = 0f;
             TmpSec = ShowSec;
-            AudioClipManager.Instance.PlaySound((int)SoundClip.Sound_fx_Timer);
+            AudioClipManager.Instance.PlaySound(SoundClip.Sound_fx_Timer);
         }
 
         // Subtracts only while positive, so the clock stops within one frame of zero.
@@ -294,7 +294,7 @@ public class QuestionMain : MonoBehaviour {
             case ExamMode.OneLifeOneStageDescount:
             case ExamMode.GSControlStageOneLife:
                 TimeoutLight.SetActive(true);
-                AudioClipManager.Instance.PlaySound((int)SoundClip.Sound_fx_Timer_Timeout);
+                AudioClipManager.Instance.PlaySound(SoundClip.Sound_fx_Timer_Timeout);
 
                 // An unanswered round is stored with Point 0 and Ans 0 and the full Sec as answer
                 // time. Point 0 makes AnsLight skip the slot highlight.
@@ -312,7 +312,7 @@ public class QuestionMain : MonoBehaviour {
                 if (_ansdata == null || _ansdata.QuestIndex != NowQuestNum)
                 {
                     TimeoutLight.SetActive(true);
-                    AudioClipManager.Instance.PlaySound((int)SoundClip.Sound_fx_Timer_Timeout);
+                    AudioClipManager.Instance.PlaySound(SoundClip.Sound_fx_Timer_Timeout);
 
                     _ansdata = new AnsData();
                     _ansdata.QuestIndex = NowQuestNum;
@@ -327,7 +327,7 @@ public class QuestionMain : MonoBehaviour {
 
             case ExamMode.GSControlStageAuto:
                 TimeoutLight.SetActive(true);
-                AudioClipManager.Instance.PlaySound((int)SoundClip.Sound_fx_Timer_Timeout);
+                AudioClipManager.Instance.PlaySound(SoundClip.Sound_fx_Timer_Timeout);
 
                 // A round already judged on click is ignored by the mode's once-per-round guard. A
                 // timeout is answer 0 with the time left, as in the GSControlStageToEnd branch.
@@ -465,11 +465,11 @@ public class QuestionMain : MonoBehaviour {
 
         if (GameMode.Correct)
         {
-            AudioClipManager.Instance.PlaySound((int)SoundClip.Sound_fx_correct);
+            AudioClipManager.Instance.PlaySound(SoundClip.Sound_fx_correct);
         }
         else
         {
-            AudioClipManager.Instance.PlaySound((int)SoundClip.Sound_fx_wrong);
+            AudioClipManager.Instance.PlaySound(SoundClip.Sound_fx_wrong);
         }
 
         yield return new WaitForSeconds(1f);
